@@ -1,0 +1,10 @@
+namespace SmartDeviceCommunicator.Domain
+{
+    /// <summary>
+    /// Lets shared code close the application.
+    /// </summary>
+    public interface ICloseApplication
+    {
+        void CloseApplication();
+    }
+}

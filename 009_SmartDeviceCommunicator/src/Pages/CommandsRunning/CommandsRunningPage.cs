@@ -1,0 +1,124 @@
+using System;
+using System.Collections.Generic;
+using System.Threading;
+using Hart.CommandTransaction;
+using SmartDeviceCommunicator.Runner;
+using Xamarin.Forms;
+
+namespace SmartDeviceCommunicator.Pages.CommandsRunning
+{
+    public class CommandsRunningPage : ContentPage, IPageWithResult<bool>
+    {
+        private readonly IEnumerable<ICommand> _commands;
+        private ICommandsRunner _commandsRunner;
+
+        private CancellationTokenSource _tokenSource;
+        private Label _label;
+
+        public CommandsRunningPage(Func<Page, ISingleCommandRunner> singleCommandRunner,  
+            Func<ISingleCommandRunner, ICommandsRunner> commandsRunner, IEnumerable<ICommand> commands)
+        {
+            _commands = commands;
+            InitView();
+            InitCommandsRunner(singleCommandRunner, commandsRunner);
+        }
+
+
+        protected override void OnAppearing()
+        {
+            // Any run left from an earlier appearance is cancelled before a new token is handed to
+            // the runner.
+            _tokenSource?.Cancel();
+            _tokenSource = new CancellationTokenSource();
+            // Handlers are added on every appearance and removed in OnDisappearing, so they must
+            // stay paired to avoid duplicate calls.
+            _commandsRunner.PreExecute += CommandsRunnerOnPreExecute;
+            _commandsRunner.End += CommandsRunnerOnEnd;
+            _commandsRunner.Canceled += CommandsRunnerOnCanceled;
+            _commandsRunner.Execute(_commands, _tokenSource.Token);
+            base.OnAppearing();
+        }
+
+        protected override void OnDisappearing()
+        {
+            _tokenSource?.Cancel();
+            _commandsRunner.PreExecute -= CommandsRunnerOnPreExecute;
+            _commandsRunner.End -= CommandsRunnerOnEnd;
+            _commandsRunner.Canceled -= CommandsRunnerOnCanceled;
+            base.OnDisappearing();
+        }
+
+        private void InitView()
+        {
+             _label = new Label
+            {
+                HorizontalOptions = LayoutOptions.CenterAndExpand,
+                HorizontalTextAlignment = TextAlignment.Center,
+                LineBreakMode = LineBreakMode.WordWrap,
+                Margin = new Thickness(10, 10, 10, 10)
+            };
+
+            var cancelButton = new Button
+            {
+                Text = AppResources.Cancel,
+                HorizontalOptions = LayoutOptions.Center
+            };
+            cancelButton.Clicked += OnDismissButtonClicked;
+
+            var layout = new StackLayout
+            {
+                HorizontalOptions = LayoutOptions.Center,
+                VerticalOptions = LayoutOptions.Center,
+                Children = { _label, new ActivityIndicator { IsRunning = true }, cancelButton}
+            };
+            Content = layout;
+        }
+
+        private void InitCommandsRunner(Func<Page, ISingleCommandRunner> singleCommandRunner,
+            Func<ISingleCommandRunner, ICommandsRunner> commandsRunner)
+        {
+
+            _commandsRunner = commandsRunner(singleCommandRunner(this));
+        }
+
+        private void CommandsRunnerOnCanceled(object sender, CommandEventArgs commandEventArgs)
+        {
+            // False means the run did not finish; callers read it through IPageWithResult after
+            // the page closes.
+            PageResult = false;
+            _tokenSource.Cancel();
+
+        }
+
+        private void CommandsRunnerOnEnd(object sender, ExecuteEventArgs executeEventArgs)
+        {
+            PageResult = true;
+            // Runner events can arrive on a worker thread, so navigation and label updates are
+            // sent to the main thread.
+            Device.BeginInvokeOnMainThread(() =>
+            {
+                Navigation.PopModalAsync();
+            });
+        }
+
+        private void CommandsRunnerOnPreExecute(object sender, ExecuteEventArgs executeEventArgs)
+        {
+            Device.BeginInvokeOnMainThread(() =>
+            {
+                _label.Text = executeEventArgs.CurrentCommand.Description;
+            });
+        }
+
+        private void OnDismissButtonClicked(object sender, EventArgs args)
+        {
+            // The result is set before cancelling so that a later End event is the only thing that
+            // can turn it true.
+            PageResult = false;
+            _tokenSource.Cancel();
+            // Closes the page through the same path as the hardware back button.
+            SendBackButtonPressed();
+        }
+
+        public bool PageResult { get; private set; }
+    }
+}

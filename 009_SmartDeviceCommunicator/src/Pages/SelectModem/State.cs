@@ -1,0 +1,14 @@
+namespace SmartDeviceCommunicator.Pages.SelectModem
+{
+    /// <summary>
+    /// Bluetooth and discovery states for the modem selection page.
+    /// </summary>
+    public enum State
+    {
+        Unknown,
+        BluetoothOn,
+        BluetoothOff,
+        Discovering,
+        Connecting,
+    }
+}
