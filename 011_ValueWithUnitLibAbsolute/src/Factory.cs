@@ -4,45 +4,45 @@ namespace ValueWithUnitLib.Absolute
 {
     public static class Factory
     {
-        public static Absolute.AbsoluteValueWithUnit CreateValueWithUnit(double value, Hart.Universal.Tables.UnitCodes unit)
+        public static AbsoluteValueWithUnit CreateValueWithUnit(double value, Hart.Universal.Tables.UnitCodes unit)
         {
             switch (unit)
             {
-                case UnitCodes.Pascal:
+                case UnitCodes.Pa:
                     return  (Absolute.Pascal)value ;
-                case UnitCodes.MilliBar:
+                case UnitCodes.mbar:
                     return  (Absolute.MilliBar)value ;
                 case UnitCodes.bar:
                     return  (Absolute.Bar)value ;
-                case UnitCodes.KiloPascal:
+                case UnitCodes.kPa:
                     return  (Absolute.KiloPascal)value ;
-                case UnitCodes.MegaPascal:
+                case UnitCodes.MPa:
                     return  (Absolute.MegaPascal)value ;
                 case UnitCodes.InH2O:
                     return  (Absolute.InH2O)value ;
-                case UnitCodes.InH2O60degreesF:
+                case UnitCodes.in_H2O_60_degrees_F:
                     return  (Absolute.InH2O_60_degrees_F)value ;
-                case UnitCodes.InH2O4degreesC:
+                case UnitCodes.in_H2O_4_degrees_C:
                     return  (Absolute.InH2O_4_degrees_C)value ;
-                case UnitCodes.InHG:
+                case UnitCodes.InHg:
                     return  (Absolute.InHG)value ;
                 case UnitCodes.FtH2O:
                     return  (Absolute.FtH2O)value ;
-                case UnitCodes.MmH2O:
+                case UnitCodes.mmH2O:
                     return  (Absolute.MmH2O)value ;
-                case UnitCodes.MmH2O4degreesC:
+                case UnitCodes.mm_H2O_4_degrees_C:
                     return  (Absolute.MmH2O_4_degrees_C)value ;
-                case UnitCodes.MH2O4degreesC:
+                case UnitCodes.m_H2O_4_degrees_C:
                     return  (Absolute.mH2O_4_degrees_C)value ;
-                case UnitCodes.MmHg:
+                case UnitCodes.mmHg:
                     return  (Absolute.MmHg)value ;
                 case UnitCodes.psi:
                     return  (Absolute.Psi)value ;
-                case UnitCodes.gSqCm:
+                case UnitCodes.g_SqCm:
                     return  (Absolute.G_SqCm)value ;
-                case UnitCodes.KgSqCm:
+                case UnitCodes.kg_SqCm:
                     return  (Absolute.Kg_SqCm)value ;
-                case UnitCodes.Torr:
+                case UnitCodes.torr:
                     return  (Absolute.Torr)value ;
                 case UnitCodes.Fahrenheit:
                     return  (Absolute.Fahrenheit)value ;
@@ -54,15 +54,15 @@ namespace ValueWithUnitLib.Absolute
                     return  (Absolute.ATM)value ;
                 case UnitCodes.Ohm:
                     return (Absolute.Ohm)value ;
-                case UnitCodes.KiloOhm:
+                case UnitCodes.kOhm:
                     return (Absolute.KiloOhm)value ;
                 case UnitCodes.Volt:
                     return (Absolute.Volt)value;
-                case UnitCodes.MilliVolt:
+                case UnitCodes.mV:
                     return (Absolute.MilliVolt)value;
                 case UnitCodes.Celsius:
                     return (Absolute.Celsius)value;
-                case UnitCodes.Missing:
+                case UnitCodes.None:
                     return (Absolute.Celsius)value;                    
                 default:
                     return new Absolute.UnknownUnit(value,unit );

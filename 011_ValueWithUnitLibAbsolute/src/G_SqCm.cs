@@ -5,7 +5,7 @@ namespace ValueWithUnitLib.Absolute
     public class G_SqCm : AbsoluteValueWithUnit
     {
         public G_SqCm (double value)
-            : base (value ,UnitCodes.gSqCm )
+            : base (value ,UnitCodes.g_SqCm )
         {
         }
         public static explicit operator G_SqCm(double value)

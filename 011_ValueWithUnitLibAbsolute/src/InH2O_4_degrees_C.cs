@@ -5,7 +5,7 @@ namespace ValueWithUnitLib.Absolute
     public class InH2O_4_degrees_C : AbsoluteValueWithUnit
     {
         public InH2O_4_degrees_C (double value)
-            : base (value ,UnitCodes.InH2O4degreesC )
+            : base (value ,UnitCodes.in_H2O_4_degrees_C )
         {
         }
         public static explicit operator InH2O_4_degrees_C(double value)

@@ -5,7 +5,7 @@ namespace ValueWithUnitLib.Absolute
     public class InH2O_60_degrees_F : AbsoluteValueWithUnit
     {
         public InH2O_60_degrees_F (double value)
-            : base (value ,UnitCodes.InH2O60degreesF )
+            : base (value ,UnitCodes.in_H2O_60_degrees_F )
         {
         }
         public static explicit operator InH2O_60_degrees_F(double value)

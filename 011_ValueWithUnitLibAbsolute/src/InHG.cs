@@ -5,7 +5,7 @@ namespace ValueWithUnitLib.Absolute
     public class InHG : AbsoluteValueWithUnit
     {
         public InHG (double value)
-            : base (value ,UnitCodes.InHG )
+            : base (value ,UnitCodes.InHg )
         {
         }
         public static explicit operator InHG(double value)

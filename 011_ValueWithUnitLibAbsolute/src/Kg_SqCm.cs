@@ -5,7 +5,7 @@ namespace ValueWithUnitLib.Absolute
     public class Kg_SqCm : AbsoluteValueWithUnit
     {
         public Kg_SqCm (double value)
-            : base (value ,UnitCodes.KgSqCm )
+            : base (value ,UnitCodes.kg_SqCm )
         {
         }
         public static explicit operator Kg_SqCm(double value)

@@ -5,7 +5,7 @@ namespace ValueWithUnitLib.Absolute
     public class KiloOhm : AbsoluteValueWithUnit
     {
         public KiloOhm (double value)
-            : base (value ,UnitCodes.KiloOhm )
+            : base (value ,UnitCodes.kOhm )
         {
         }
         public static explicit operator KiloOhm(double value)

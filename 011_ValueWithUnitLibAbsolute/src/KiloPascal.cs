@@ -5,7 +5,7 @@ namespace ValueWithUnitLib.Absolute
     public class KiloPascal : AbsoluteValueWithUnit
     {
         public KiloPascal (double value)
-            : base (value ,UnitCodes.KiloPascal )
+            : base (value ,UnitCodes.kPa )
         {
         }
         public static explicit operator KiloPascal(double value)

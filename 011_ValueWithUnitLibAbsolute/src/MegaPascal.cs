@@ -5,7 +5,7 @@ namespace ValueWithUnitLib.Absolute
     public class MegaPascal : AbsoluteValueWithUnit
     {
         public MegaPascal (double value)
-            : base (value ,UnitCodes.MegaPascal )
+            : base (value ,UnitCodes.MPa )
         {
         }
         public static explicit operator MegaPascal(double value)

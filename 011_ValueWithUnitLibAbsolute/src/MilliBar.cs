@@ -5,7 +5,7 @@ namespace ValueWithUnitLib.Absolute
     public class MilliBar : AbsoluteValueWithUnit
     {
         public MilliBar (double value)
-            : base (value ,UnitCodes.MilliBar )
+            : base (value ,UnitCodes.mbar )
         {
         }
         public static explicit operator MilliBar(double value)

@@ -5,7 +5,7 @@ namespace ValueWithUnitLib.Absolute
     public class MilliVolt : AbsoluteValueWithUnit
     {
         public MilliVolt (double value)
-            : base (value ,UnitCodes.MilliVolt )
+            : base (value ,UnitCodes.mV )
         {
         }
         public static explicit operator MilliVolt(double value)

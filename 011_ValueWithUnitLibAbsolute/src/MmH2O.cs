@@ -5,7 +5,7 @@ namespace ValueWithUnitLib.Absolute
     public class MmH2O : AbsoluteValueWithUnit
     {
         public MmH2O (double value)
-            : base (value ,UnitCodes.MmH2O )
+            : base (value ,UnitCodes.mmH2O )
         {
         }
         public static explicit operator MmH2O(double value)

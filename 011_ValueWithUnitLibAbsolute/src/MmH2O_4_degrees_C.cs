@@ -5,7 +5,7 @@ namespace ValueWithUnitLib.Absolute
     public class MmH2O_4_degrees_C : AbsoluteValueWithUnit
     {
         public MmH2O_4_degrees_C (double value)
-            : base (value ,UnitCodes.MmH2O4degreesC )
+            : base (value ,UnitCodes.mm_H2O_4_degrees_C )
         {
         }
         public static explicit operator MmH2O_4_degrees_C(double value)

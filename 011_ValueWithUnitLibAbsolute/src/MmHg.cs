@@ -5,7 +5,7 @@ namespace ValueWithUnitLib.Absolute
     public class MmHg : AbsoluteValueWithUnit
     {
         public MmHg (double value)
-            : base (value ,UnitCodes.MmHg )
+            : base (value ,UnitCodes.mmHg )
         {
         }
         public static explicit operator MmHg(double value)

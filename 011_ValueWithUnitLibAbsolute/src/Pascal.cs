@@ -6,7 +6,7 @@ namespace ValueWithUnitLib.Absolute
     public class Pascal : AbsoluteValueWithUnit
     {
         public Pascal (double value)
-            : base (value ,UnitCodes.Pascal )
+            : base (value ,UnitCodes.Pa )
         {
         }
         public static explicit operator Pascal(double value)

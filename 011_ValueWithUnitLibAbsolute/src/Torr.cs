@@ -5,7 +5,7 @@ namespace ValueWithUnitLib.Absolute
     public class Torr : AbsoluteValueWithUnit
     {
         public Torr (double value)
-            : base (value ,UnitCodes.Torr )
+            : base (value ,UnitCodes.torr )
         {
         }
         public static explicit operator Torr(double value)

@@ -5,45 +5,45 @@ namespace ValueWithUnitLib.Absolute
     public static class UnitConverter
     {
 
-        internal static ValueWithUnitLib.Absolute.AbsoluteValueWithUnit ConvertToUnit(ValueWithUnitLib.Absolute.AbsoluteValueWithUnit value, Hart.Universal.Tables.UnitCodes unit)
+        internal static ValueWithUnitLib.AbsoluteValueWithUnit ConvertToUnit(ValueWithUnitLib.AbsoluteValueWithUnit value, Hart.Universal.Tables.UnitCodes unit)
         {
             switch (unit)
             {
-                case UnitCodes.Pascal:
+                case UnitCodes.Pa:
                     return  (Absolute.Pascal)value.BaseValue;
-                case UnitCodes.MilliBar:
+                case UnitCodes.mbar:
                     return  (Absolute.MilliBar)(Absolute.Pascal)value.BaseValue;
                 case UnitCodes.bar:
                     return  (Absolute.Bar)(Absolute.Pascal)value.BaseValue;
-                case UnitCodes.KiloPascal:
+                case UnitCodes.kPa:
                     return  (Absolute.KiloPascal)(Absolute.Pascal)value.BaseValue;
-                case UnitCodes.MegaPascal:
+                case UnitCodes.MPa:
                     return (Absolute.MegaPascal) (Absolute.Pascal) value.BaseValue;
                 case UnitCodes.InH2O:
                     return  (Absolute.InH2O)(Absolute.Pascal)value.BaseValue;
-                case UnitCodes.InH2O60degreesF:
+                case UnitCodes.in_H2O_60_degrees_F:
                     return (Absolute.InH2O_60_degrees_F) (Absolute.Pascal) value.BaseValue;
-                case UnitCodes.InH2O4degreesC:
+                case UnitCodes.in_H2O_4_degrees_C:
                     return (Absolute.InH2O_4_degrees_C) (Absolute.Pascal) value.BaseValue;
-                case UnitCodes.InHG:
+                case UnitCodes.InHg:
                     return  (Absolute.InHG)(Absolute.Pascal)value.BaseValue;
                 case UnitCodes.FtH2O:
                     return  (Absolute.FtH2O)(Absolute.Pascal)value.BaseValue;
-                case UnitCodes.MmH2O:
+                case UnitCodes.mmH2O:
                     return  (Absolute.MmH2O)(Absolute.Pascal)value.BaseValue;
-                case UnitCodes.MmH2O4degreesC:
+                case UnitCodes.mm_H2O_4_degrees_C:
                     return (Absolute.MmH2O_4_degrees_C) (Absolute.Pascal) value.BaseValue;
-                case UnitCodes.MH2O4degreesC:
+                case UnitCodes.m_H2O_4_degrees_C:
                     return (Absolute.mH2O_4_degrees_C) (Absolute.Pascal) value.BaseValue;
-                case UnitCodes.MmHg:
+                case UnitCodes.mmHg:
                     return  (Absolute.MmHg)(Absolute.Pascal)value.BaseValue;
                 case UnitCodes.psi:
                     return  (Absolute.Psi)(Absolute.Pascal)value.BaseValue;
-                case UnitCodes.gSqCm:
+                case UnitCodes.g_SqCm:
                     return  (Absolute.G_SqCm)(Absolute.Pascal)value.BaseValue;
-                case UnitCodes.KgSqCm:
+                case UnitCodes.kg_SqCm:
                     return  (Absolute.Kg_SqCm)(Absolute.Pascal)value.BaseValue;
-                case UnitCodes.Torr:
+                case UnitCodes.torr:
                     return  (Absolute.Torr)(Absolute.Pascal)value.BaseValue;
                 case UnitCodes.Fahrenheit:
                     return  (Absolute.Fahrenheit)(Absolute.Celsius)value.BaseValue;
@@ -57,13 +57,13 @@ namespace ValueWithUnitLib.Absolute
                     return (Absolute.Ohm)value.BaseValue;
                 case UnitCodes.Volt:
                     return (Absolute.Volt)(Absolute.MilliVolt)value.BaseValue;
-                case UnitCodes.MilliVolt:
+                case UnitCodes.mV:
                     return (Absolute.MilliVolt)value.BaseValue;
-                case UnitCodes.KiloOhm:
+                case UnitCodes.kOhm:
                     return (Absolute.KiloOhm)(Absolute.Ohm)value.BaseValue;
                 case UnitCodes.Celsius:
                     return (Absolute.Celsius)value.BaseValue;
-                case UnitCodes.Missing:
+                case UnitCodes.None:
                     return (Absolute.Celsius)value.BaseValue;
                 default:
                     return new Absolute.UnknownUnit(value.BaseValue,unit);

@@ -5,7 +5,7 @@ namespace ValueWithUnitLib.Absolute
     public class mH2O_4_degrees_C : AbsoluteValueWithUnit
     {
         public mH2O_4_degrees_C (double value)
-            : base (value ,UnitCodes.MH2O4degreesC )
+            : base (value ,UnitCodes.m_H2O_4_degrees_C )
         {
         }
         public static explicit operator mH2O_4_degrees_C(double value)

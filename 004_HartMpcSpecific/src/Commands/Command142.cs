@@ -1,5 +1,5 @@
 using System;
-using Enum.Extensions;
+using Hart.Universal.Extensions;
 using Hart.Universal;
 
 namespace Hart.MpcSpecific.Commands

@@ -9,9 +9,9 @@ namespace Hart.MptSpecific.Commands
     public class Command202 : HartCommand
     {
         private readonly float _setPoint;
-        private readonly Tables.UnitCodes _unit;
+        private readonly Universal.Tables.UnitCodes _unit;
 
-        public Command202(Device device, float setPoint, Tables.UnitCodes unit)
+        public Command202(Device device, float setPoint, Universal.Tables.UnitCodes unit)
             : this(202, device, setPoint, unit, "Input zero calibration")
         { }
 
@@ -19,7 +19,7 @@ namespace Hart.MptSpecific.Commands
         /// Derived calibration commands pass their own number and description but share payload and
         /// status texts.
         /// </summary>
-        protected Command202(byte cmdNo, Device device, float setPoint, Tables.UnitCodes unit, string description)
+        protected Command202(byte cmdNo, Device device, float setPoint, Universal.Tables.UnitCodes unit, string description)
             : base(cmdNo, device, description)
         {
             _setPoint = setPoint;
@@ -27,7 +27,7 @@ namespace Hart.MptSpecific.Commands
         }
 
         public float SetPoint { get; private set; }
-        public Tables.UnitCodes Unit { get; private set; }
+        public Universal.Tables.UnitCodes Unit { get; private set; }
 
         public override byte[] GetData()
         {
@@ -48,7 +48,7 @@ namespace Hart.MptSpecific.Commands
             {
                 return false;
             }
-            Unit = (Tables.UnitCodes)data[0];
+            Unit = (Universal.Tables.UnitCodes)data[0];
             SetPoint = GetFloatValue(data, 1);
             return true;
         }

@@ -7,7 +7,7 @@ namespace Hart.MptSpecific.Commands
     /// </summary>
     public class Command203 : Command202
     {
-        public Command203(Device device, float setPoint, Tables.UnitCodes unit) 
+        public Command203(Device device, float setPoint, Universal.Tables.UnitCodes unit) 
             : base(203, device, setPoint, unit, "Input gain calibration")
         { }
     }

@@ -7,7 +7,7 @@ namespace Hart.MptSpecific.Commands
     /// </summary>
     public class Command220 : Command202
     {
-        public Command220(Device device, float setPoint, Tables.UnitCodes unit) 
+        public Command220(Device device, float setPoint, Universal.Tables.UnitCodes unit) 
             : base(220, device, setPoint, unit, "SV1 zero calibration")
         { }
     }

@@ -7,7 +7,7 @@ namespace Hart.MptSpecific.Commands
     /// </summary>
     public class Command221 : Command202
     {
-        public Command221(Device device, float setPoint, Tables.UnitCodes unit)
+        public Command221(Device device, float setPoint, Universal.Tables.UnitCodes unit)
             : base(221, device, setPoint, unit, "SV1 gain calibration")
         { }
     }

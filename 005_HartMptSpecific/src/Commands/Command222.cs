@@ -7,7 +7,7 @@ namespace Hart.MptSpecific.Commands
     /// </summary>
     public class Command222 : Command202
     {
-        public Command222(Device device, float setPoint, Tables.UnitCodes unit) 
+        public Command222(Device device, float setPoint, Universal.Tables.UnitCodes unit) 
             : base(222, device, setPoint, unit, "SV2 zero calibration")
         { }
     }

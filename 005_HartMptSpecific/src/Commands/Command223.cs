@@ -7,7 +7,7 @@ namespace Hart.MptSpecific.Commands
     /// </summary>
     public class Command223 : Command202
     {
-        public Command223(Device device, float setPoint, Tables.UnitCodes unit)
+        public Command223(Device device, float setPoint, Universal.Tables.UnitCodes unit)
             : base(223, device, setPoint, unit, "SV2 gain calibration")
         { }
     }

@@ -10,6 +10,7 @@ namespace Hart.MptSpecific.Commands
 		Delete = 2,
 		Insert = 3,
 		Replace = 4,
-		Reset = 5
+		Reset = 5,
+		CvReset = 6
 	}
 }

@@ -1,4 +1,4 @@
-using Enum.Extensions;
+using Hart.Universal.Extensions;
 
 namespace Hart.Universal.Statuses
 {

@@ -8,7 +8,7 @@
  */
 using System;
 using System.Threading.Tasks;
-using Enum.Extensions;
+using Hart.Universal.Extensions;
 using Hart.CommandTransaction;
 using SmartDeviceCommunicator.Domain;
 using SmartDeviceCommunicator.Pages;

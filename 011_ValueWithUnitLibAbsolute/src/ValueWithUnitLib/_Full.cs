@@ -142,7 +142,7 @@ namespace ValueWithUnitLib
             return Relative.UnitConverter.ConvertToUnit(value, unit);
         }
 
-        public static AbsoluteValueWithUnit CreateAbsoluteValueWithUnit(double value, Hart.Universal.Tables.UnitCodes unit)
+        public static AbsoluteValueWithUnit CreateAbsoluteValueWithUnit(this double value, Hart.Universal.Tables.UnitCodes unit)
         {
             return Absolute.Factory.CreateValueWithUnit(value, unit);
         }
@@ -272,23 +272,23 @@ namespace ValueWithUnitLib.Relative
         {
             switch (unit)
             {
-                    case Hart.Universal.Tables.UnitCodes.Pascal                 :   return (Pascal)value.BaseValue;
-                    case Hart.Universal.Tables.UnitCodes.MilliBar               :   return (MilliBar)((Pascal)value.BaseValue);
-                    case Hart.Universal.Tables.UnitCodes.BAR                    :   return (Bar)((Pascal)value.BaseValue);
+                    case Hart.Universal.Tables.UnitCodes.Pa                 :   return (Pascal)value.BaseValue;
+                    case Hart.Universal.Tables.UnitCodes.mbar               :   return (MilliBar)((Pascal)value.BaseValue);
+                    case Hart.Universal.Tables.UnitCodes.bar                    :   return (Bar)((Pascal)value.BaseValue);
                     case Hart.Universal.Tables.UnitCodes.kPa                    :   return (KiloPascal)((Pascal)value.BaseValue);
                     case Hart.Universal.Tables.UnitCodes.MPa                    :   return (MegaPascal)((Pascal)value.BaseValue);
                     case Hart.Universal.Tables.UnitCodes.InH2O                  :   return (InH2O)((Pascal)value.BaseValue);
-                    case Hart.Universal.Tables.UnitCodes.InH2O_60DegreeF        :   return (InH2O_60_degrees_F)((Pascal)value.BaseValue);
-                    case Hart.Universal.Tables.UnitCodes.InH2O_4DegreeC         :   return (InH2O_4_degrees_C)((Pascal)value.BaseValue);
-                    case Hart.Universal.Tables.UnitCodes.InHG                   :   return (InHG)((Pascal)value.BaseValue);
+                    case Hart.Universal.Tables.UnitCodes.in_H2O_60_degrees_F        :   return (InH2O_60_degrees_F)((Pascal)value.BaseValue);
+                    case Hart.Universal.Tables.UnitCodes.in_H2O_4_degrees_C         :   return (InH2O_4_degrees_C)((Pascal)value.BaseValue);
+                    case Hart.Universal.Tables.UnitCodes.InHg                   :   return (InHG)((Pascal)value.BaseValue);
                     case Hart.Universal.Tables.UnitCodes.FtH2O                  :   return (FtH2O)((Pascal)value.BaseValue);
                     case Hart.Universal.Tables.UnitCodes.mmH2O                  :   return (MmH2O)((Pascal)value.BaseValue);
-                    case Hart.Universal.Tables.UnitCodes.mmH2O_4DegreeC         :   return (MmH2O_4_degrees_C)((Pascal)value.BaseValue);
-                    case Hart.Universal.Tables.UnitCodes.mH2O_4DegreeC          :   return (mH2O_4_degrees_C)((Pascal)value.BaseValue);
+                    case Hart.Universal.Tables.UnitCodes.mm_H2O_4_degrees_C         :   return (MmH2O_4_degrees_C)((Pascal)value.BaseValue);
+                    case Hart.Universal.Tables.UnitCodes.m_H2O_4_degrees_C          :   return (mH2O_4_degrees_C)((Pascal)value.BaseValue);
                     case Hart.Universal.Tables.UnitCodes.mmHg                   :   return (MmHg)((Pascal)value.BaseValue);
-                    case Hart.Universal.Tables.UnitCodes.Psi                    :   return (Psi)((Pascal)value.BaseValue);
-                    case Hart.Universal.Tables.UnitCodes.Gramm_Centimeter2      :   return (G_SqCm)((Pascal)value.BaseValue);
-                    case Hart.Universal.Tables.UnitCodes.kg_Centimeter2         :   return (Kg_SqCm)((Pascal)value.BaseValue);
+                    case Hart.Universal.Tables.UnitCodes.psi                    :   return (Psi)((Pascal)value.BaseValue);
+                    case Hart.Universal.Tables.UnitCodes.g_SqCm      :   return (G_SqCm)((Pascal)value.BaseValue);
+                    case Hart.Universal.Tables.UnitCodes.kg_SqCm         :   return (Kg_SqCm)((Pascal)value.BaseValue);
                     case Hart.Universal.Tables.UnitCodes.torr                   :   return (Torr)((Pascal)value.BaseValue);
         
                     case Hart.Universal.Tables.UnitCodes.Fahrenheit             :   return (Fahrenheit)((Celsius)value.BaseValue);
@@ -303,7 +303,7 @@ namespace ValueWithUnitLib.Relative
                     
                     
                     case Hart.Universal.Tables.UnitCodes.Celsius                :   return (Celsius)(value.BaseValue);
-                    case Hart.Universal.Tables.UnitCodes.Zero_Void              :   return (Celsius)(value.BaseValue);
+                    case Hart.Universal.Tables.UnitCodes.None              :   return (Celsius)(value.BaseValue);
                     default: return new UnknownUnit(value.BaseValue, unit);
 
             }
@@ -319,23 +319,23 @@ namespace ValueWithUnitLib.Relative
         {
             switch (unit)
             {
-                case Hart.Universal.Tables.UnitCodes.Pascal: return (Pascal)value;
-                case Hart.Universal.Tables.UnitCodes.MilliBar: return (MilliBar)value;
-                case Hart.Universal.Tables.UnitCodes.BAR: return (Bar)value;
+                case Hart.Universal.Tables.UnitCodes.Pa: return (Pascal)value;
+                case Hart.Universal.Tables.UnitCodes.mbar: return (MilliBar)value;
+                case Hart.Universal.Tables.UnitCodes.bar: return (Bar)value;
                 case Hart.Universal.Tables.UnitCodes.kPa: return (KiloPascal)value;
                 case Hart.Universal.Tables.UnitCodes.MPa: return (MegaPascal)value;
                 case Hart.Universal.Tables.UnitCodes.InH2O: return (InH2O)value;
-                case Hart.Universal.Tables.UnitCodes.InH2O_60DegreeF: return (InH2O_60_degrees_F)value;
-                case Hart.Universal.Tables.UnitCodes.InH2O_4DegreeC: return (InH2O_4_degrees_C)value;
-                case Hart.Universal.Tables.UnitCodes.InHG: return (InHG)value;
+                case Hart.Universal.Tables.UnitCodes.in_H2O_60_degrees_F: return (InH2O_60_degrees_F)value;
+                case Hart.Universal.Tables.UnitCodes.in_H2O_4_degrees_C: return (InH2O_4_degrees_C)value;
+                case Hart.Universal.Tables.UnitCodes.InHg: return (InHG)value;
                 case Hart.Universal.Tables.UnitCodes.FtH2O: return (FtH2O)value;
                 case Hart.Universal.Tables.UnitCodes.mmH2O: return (MmH2O)value;
-                case Hart.Universal.Tables.UnitCodes.mmH2O_4DegreeC: return (MmH2O_4_degrees_C)value;
-                case Hart.Universal.Tables.UnitCodes.mH2O_4DegreeC: return (mH2O_4_degrees_C)value;
+                case Hart.Universal.Tables.UnitCodes.mm_H2O_4_degrees_C: return (MmH2O_4_degrees_C)value;
+                case Hart.Universal.Tables.UnitCodes.m_H2O_4_degrees_C: return (mH2O_4_degrees_C)value;
                 case Hart.Universal.Tables.UnitCodes.mmHg: return (MmHg)value;
-                case Hart.Universal.Tables.UnitCodes.Psi: return (Psi)value;
-                case Hart.Universal.Tables.UnitCodes.Gramm_Centimeter2: return (G_SqCm)value;
-                case Hart.Universal.Tables.UnitCodes.kg_Centimeter2: return (Kg_SqCm)value;
+                case Hart.Universal.Tables.UnitCodes.psi: return (Psi)value;
+                case Hart.Universal.Tables.UnitCodes.g_SqCm: return (G_SqCm)value;
+                case Hart.Universal.Tables.UnitCodes.kg_SqCm: return (Kg_SqCm)value;
                 case Hart.Universal.Tables.UnitCodes.torr: return (Torr)value;
 
                 case Hart.Universal.Tables.UnitCodes.Fahrenheit: return (Fahrenheit)value;
@@ -350,7 +350,7 @@ namespace ValueWithUnitLib.Relative
 
 
                 case Hart.Universal.Tables.UnitCodes.Celsius: return (Celsius)value;
-                case Hart.Universal.Tables.UnitCodes.Zero_Void: return (Celsius)value;
+                case Hart.Universal.Tables.UnitCodes.None: return (Celsius)value;
                 default: return new UnknownUnit(value, unit);
             }
 
@@ -371,7 +371,7 @@ namespace ValueWithUnitLib.Relative
 
     public class Bar : RelativeValueWithUnit
     {
-        public Bar(double value) : base(value, Hart.Universal.Tables.UnitCodes.BAR) { }
+        public Bar(double value) : base(value, Hart.Universal.Tables.UnitCodes.bar) { }
 
         public static explicit operator Bar(double value) { return new Bar(value); }
         public static implicit operator Bar(Pascal value) { return new Bar((double)value * 1e-05); }
@@ -416,7 +416,7 @@ namespace ValueWithUnitLib.Relative
 
     public class G_SqCm : RelativeValueWithUnit
     {
-        public G_SqCm(double value) : base(value, Hart.Universal.Tables.UnitCodes.Gramm_Centimeter2) { }
+        public G_SqCm(double value) : base(value, Hart.Universal.Tables.UnitCodes.g_SqCm) { }
         public static explicit operator G_SqCm(double value) { return new G_SqCm(value); }
         public static implicit operator G_SqCm(Pascal value)
         {
@@ -446,7 +446,7 @@ namespace ValueWithUnitLib.Relative
 
     public class InH2O_4_degrees_C : RelativeValueWithUnit
     {
-        public InH2O_4_degrees_C(double value) : base(value, Hart.Universal.Tables.UnitCodes.InH2O_4DegreeC) { }
+        public InH2O_4_degrees_C(double value) : base(value, Hart.Universal.Tables.UnitCodes.in_H2O_4_degrees_C) { }
         public static explicit operator InH2O_4_degrees_C(double value) { return new InH2O_4_degrees_C(value); }
         public static implicit operator InH2O_4_degrees_C(Pascal value)
         {
@@ -461,7 +461,7 @@ namespace ValueWithUnitLib.Relative
 
     public class InH2O_60_degrees_F : RelativeValueWithUnit
     {
-        public InH2O_60_degrees_F(double value) : base(value, Hart.Universal.Tables.UnitCodes.InH2O_60DegreeF) { }
+        public InH2O_60_degrees_F(double value) : base(value, Hart.Universal.Tables.UnitCodes.in_H2O_60_degrees_F) { }
         public static explicit operator InH2O_60_degrees_F(double value) { return new InH2O_60_degrees_F(value); }
         public static implicit operator InH2O_60_degrees_F(Pascal value)
         {
@@ -476,7 +476,7 @@ namespace ValueWithUnitLib.Relative
 
     public class InHG : RelativeValueWithUnit
     {
-        public InHG(double value) : base(value, Hart.Universal.Tables.UnitCodes.InHG) { }
+        public InHG(double value) : base(value, Hart.Universal.Tables.UnitCodes.InHg) { }
         public static explicit operator InHG(double value) { return new InHG(value); }
         public static implicit operator InHG(Pascal value)
         {
@@ -501,7 +501,7 @@ namespace ValueWithUnitLib.Relative
 
     public class Kg_SqCm : RelativeValueWithUnit
     {
-        public Kg_SqCm(double value) : base(value, Hart.Universal.Tables.UnitCodes.kg_Centimeter2) { }
+        public Kg_SqCm(double value) : base(value, Hart.Universal.Tables.UnitCodes.kg_SqCm) { }
         public static explicit operator Kg_SqCm(double value) { return new Kg_SqCm(value); }
         public static implicit operator Kg_SqCm(Pascal value)
         {
@@ -562,7 +562,7 @@ namespace ValueWithUnitLib.Relative
 
     public class mH2O_4_degrees_C : RelativeValueWithUnit
     {
-        public mH2O_4_degrees_C(double value) : base(value, Hart.Universal.Tables.UnitCodes.mH2O_4DegreeC) { }
+        public mH2O_4_degrees_C(double value) : base(value, Hart.Universal.Tables.UnitCodes.m_H2O_4_degrees_C) { }
         public static explicit operator mH2O_4_degrees_C(double value) { return new mH2O_4_degrees_C(value); }
         public static implicit operator mH2O_4_degrees_C(Pascal value)
         {
@@ -577,7 +577,7 @@ namespace ValueWithUnitLib.Relative
 
     public class MilliBar : RelativeValueWithUnit
     {
-        public MilliBar(double value) : base(value, Hart.Universal.Tables.UnitCodes.MilliBar) { }
+        public MilliBar(double value) : base(value, Hart.Universal.Tables.UnitCodes.mbar) { }
         public static explicit operator MilliBar(double value) { return new MilliBar(value); }
         public static implicit operator MilliBar(Pascal value)
         {
@@ -614,7 +614,7 @@ namespace ValueWithUnitLib.Relative
 
     public class MmH2O_4_degrees_C : RelativeValueWithUnit
     {
-        public MmH2O_4_degrees_C(double value) : base(value, Hart.Universal.Tables.UnitCodes.mmH2O_4DegreeC) { }
+        public MmH2O_4_degrees_C(double value) : base(value, Hart.Universal.Tables.UnitCodes.mm_H2O_4_degrees_C) { }
         public static explicit operator MmH2O_4_degrees_C(double value) { return new MmH2O_4_degrees_C(value); }
         public static implicit operator MmH2O_4_degrees_C(Pascal value)
         {
@@ -652,7 +652,7 @@ namespace ValueWithUnitLib.Relative
 
     public class Pascal : RelativeValueWithUnit
     {
-        public Pascal(double value) : base(value, Hart.Universal.Tables.UnitCodes.Pascal) { }
+        public Pascal(double value) : base(value, Hart.Universal.Tables.UnitCodes.Pa) { }
         public static explicit operator Pascal(double value) { return new Pascal(value); }
 
         public override double BaseValue { get { return (Pascal)this; } }
@@ -660,7 +660,7 @@ namespace ValueWithUnitLib.Relative
 
     public class Psi : RelativeValueWithUnit
     {
-        public Psi(double value) : base(value, Hart.Universal.Tables.UnitCodes.Psi) { }
+        public Psi(double value) : base(value, Hart.Universal.Tables.UnitCodes.psi) { }
         public static explicit operator Psi(double value) { return new Psi(value); }
 
         public static implicit operator Psi(Pascal value)

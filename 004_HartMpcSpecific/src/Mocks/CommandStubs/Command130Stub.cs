@@ -37,7 +37,7 @@ namespace Hart.MpcSpecific.Mocks.CommandStubs
 		/// <value>
 		/// The unit.
 		/// </value>
-		public UnitCodes Unit { get; set; } = UnitCodes.Kilopascal;
+		public UnitCodes Unit { get; set; } = UnitCodes.kPa;
 
 		/// <summary>
 		/// Upper trim-point

@@ -59,12 +59,12 @@ namespace Hart.MpcSpecific.Mpc3.Commands
 			// leaves all values unchanged.
 			if (data.Length >= 24)
 			{
-				// Offsets 4..7 are skipped; the floats are decoded with GetMsp430Float rather than
+				// Offsets 4..7 are skipped; the floats are decoded with MSP430_2_IEE754 rather than
 				// GetFloatValue.
-				Bufc0 = data.GetMsp430Float(0);
-				Bufc2 = data.GetMsp430Float(8);
-				Bufc3 = data.GetMsp430Float(12);
-				PV = data.GetMsp430Float(16);
+				Bufc0 = MSP430_2_IEE754(data, 0);
+				Bufc2 = MSP430_2_IEE754(data, 8);
+				Bufc3 = MSP430_2_IEE754(data, 12);
+				PV = MSP430_2_IEE754(data, 16);
 				return true;
 			}
 

@@ -12,7 +12,7 @@ namespace Hart.Msp1Specific.Mocks.CommandStubs
         private readonly DeviceStub _device;
         private Enum _deviceVariable;
 
-        public Command128Stub(DeviceStub device) : base(128, device.Device)
+        public Command128Stub(DeviceStub device) : base(128, device.Device, string.Empty)
         {
             _device = device;
         }

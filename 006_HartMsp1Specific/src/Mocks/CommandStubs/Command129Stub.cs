@@ -13,7 +13,7 @@ namespace Hart.Msp1Specific.Mocks.CommandStubs
         private readonly DeviceStub _device;
         private Enum _deviceVariable;
 
-        public Command129Stub(DeviceStub device) : base(129, device.Device)
+        public Command129Stub(DeviceStub device) : base(129, device.Device, string.Empty)
         {
             _device = device;
         }

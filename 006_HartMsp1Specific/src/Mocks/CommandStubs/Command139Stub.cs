@@ -11,7 +11,7 @@ namespace Hart.Msp1Specific.Mocks.CommandStubs
         private readonly DeviceStub _device;
 
         public Command139Stub(DeviceStub device)
-            : base(139, device.Device)
+            : base(139, device.Device, string.Empty)
         {
             _device = device;
         }

@@ -11,7 +11,7 @@ namespace Hart.Msp1Specific.Mocks.CommandStubs
         private readonly DeviceStub _device;
 
         public Command140Stub(DeviceStub device)
-            : base(140, device.Device)
+            : base(140, device.Device, string.Empty)
         {
             _device = device;
         }

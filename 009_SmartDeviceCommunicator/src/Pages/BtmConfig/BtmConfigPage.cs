@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Threading;
-using Enum.Extensions;
+using Hart.Universal.Extensions;
 using Hart.CommandTransaction;
 using SmartDeviceCommunicator.Pages.BtmConfig.Commands;
 using SmartDeviceCommunicator.Pages.Functions.Identification;

@@ -1,4 +1,4 @@
-using Enum.Extensions;
+using Hart.Universal.Extensions;
 using Hart.CommandTransaction;
 using Hart.CommandTransaction.CommandTransactions;
 using Hart.MpcSpecific;

@@ -1,7 +1,7 @@
 using System;
 using System.Globalization;
 using System.Linq;
-using Enum.Extensions;
+using Hart.Universal.Extensions;
 using Hart.CommandTransaction;
 using Hart.MpcSpecific.Commands;
 using Hart.Universal;

@@ -5,7 +5,7 @@
  */
 using System;
 using System.Globalization;
-using Enum.Extensions;
+using Hart.Universal.Extensions;
 using Hart.MptSpecific;
 using Xamarin.Forms;
 

@@ -10,7 +10,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
-using Enum.Extensions;
+using Hart.Universal.Extensions;
 
 namespace SmartDeviceCommunicator.Pages.Functions.MptSpecific
 {

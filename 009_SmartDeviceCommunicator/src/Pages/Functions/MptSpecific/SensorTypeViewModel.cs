@@ -10,7 +10,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
 using Hart.MptSpecific;
-using Enum.Extensions;
+using Hart.Universal.Extensions;
 
 namespace SmartDeviceCommunicator.Pages.Functions.MptSpecific
 {

@@ -3,7 +3,7 @@ namespace SmartDeviceCommunicator.Pages.Functions.Msp1Specific
     using System.Collections.Generic;
     using System.Globalization;
     using System.Linq;
-    using Enum.Extensions;
+    using Hart.Universal.Extensions;
     using Hart.Msp1Specific;
     using Hart.Msp1Specific.Commands;
     using Hart.Universal;

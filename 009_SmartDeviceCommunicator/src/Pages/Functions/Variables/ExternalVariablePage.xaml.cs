@@ -1,7 +1,7 @@
 using System;
 using System.Globalization;
 using System.Threading;
-using Enum.Extensions;
+using Hart.Universal.Extensions;
 using Hart.CommandTransaction;
 using Hart.Universal;
 using Hart.Universal.Commands;

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
-using Enum.Extensions;
+using Hart.Universal.Extensions;
 using Hart.CommandTransaction;
 using Hart.Universal;
 using Hart.Universal.CommandTransactions;

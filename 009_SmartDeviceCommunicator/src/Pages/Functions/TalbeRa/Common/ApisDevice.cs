@@ -971,7 +971,7 @@ namespace SmartDeviceCommunicator.Pages.Functions.TalbeRa.Common
 		public ApisEventEnum GetApisEventFromByte(byte EventByte)
 		{
 			if (SoftwareRevision < 30)
-				return (ApisEventEnum)global::Enum.Extensions.EnumExtensions.Parse(typeof(ApisEventEnum), ((ApisEventEnumOldSoftware)EventByte).ToString(), false, null);
+				return (ApisEventEnum)Hart.Universal.Extensions.EnumExtensions.Parse(typeof(ApisEventEnum), ((ApisEventEnumOldSoftware)EventByte).ToString(), false, null);
 			else
 				return (ApisEventEnum)EventByte;
 		}

@@ -1,0 +1,9 @@
+using Hart.Frames;
+using Xunit;
+
+namespace Hart.Tests
+{
+    public class FramesTests
+    {
+    }
+}
