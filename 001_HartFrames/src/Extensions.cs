@@ -22,7 +22,7 @@ namespace Hart.Frames
 
 		public static HartFrame AsSecondaryMaster(this HartFrame frame)
 		{
-			var address = frame.Address;
+			var address = (byte[]) frame.Address.Clone();
 			address[0] = (byte) (address[0] & 0x7F);
 			return new HartFrame(frame.Preambles, frame.Delimiter, address, frame.Command, frame.ResponseStatus, frame.Data);
 		}

@@ -16,8 +16,8 @@ namespace Hart.Frames
 
 		public HartFrame(int preambles, byte delimiter, byte[] address, byte command, byte[] responseStatus, byte[] data)
 		{
-			// A frame carries 3 to 20 preamble bytes of 0xFF.
-			if (preambles < 3 || preambles > 20)
+			// A frame carries 2 to 20 preamble bytes of 0xFF (a slave may answer with 2).
+			if (preambles < 2 || preambles > 20)
 				throw new ArgumentException("preambles");
 			if (address == null || (address.Length != 1 && address.Length != 5))
 				throw new ArgumentException("address");

@@ -3,7 +3,7 @@ using System;
 namespace Hart.Frames
 {
 	/// <summary>
-	/// One byte: polling address in the low 4 bits, master flag in bit 7.
+	/// One byte: polling address in the low 6 bits, master flag in bit 7.
 	/// </summary>
 	public class ShortAddress : IEquatable<ShortAddress>
 	{
@@ -12,8 +12,8 @@ namespace Hart.Frames
 		public ShortAddress(byte pollingAddress, bool primaryMaster = true)
 		{
 			var high = primaryMaster ? 0x80 : 0x00;
-			// Only polling addresses 0 to 15 survive. Bits 4 to 6 are always cleared.
-			_address = (byte) ((pollingAddress & 0x0F) | high);
+			// Polling addresses 0 to 63 survive. Bit 6 (burst mode) is always cleared.
+			_address = (byte) ((pollingAddress & 0x3F) | high);
 		}
 
 		public static ShortAddress Zero => new ShortAddress(0, true);
@@ -36,7 +36,7 @@ namespace Hart.Frames
 				return false;
 			}
 			// The master flag is read from bit 7 of the wire byte, and the constructor keeps only
-			// its low nibble.
+			// its polling address bits.
 			var pm = (buffer[index] & 0x80) == 0x80;
 			result = new ShortAddress(buffer[index], pm);
 			return true;
@@ -57,8 +57,8 @@ namespace Hart.Frames
 			if (other == null)
 				return false;
 			// Only the polling address is compared; the master bit is ignored.
-			var i1 = _address & 0x0F;
-			var i2 = other._address & 0x0F;
+			var i1 = _address & 0x3F;
+			var i2 = other._address & 0x3F;
 			return i1.Equals(i2);
 		}
 	}

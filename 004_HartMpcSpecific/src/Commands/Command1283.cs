@@ -92,8 +92,8 @@ namespace Hart.MpcSpecific.Commands
         protected override Boolean OnSetData(Byte[] data)
         {
             // Seven single-byte fields at 0..6 and two 4-byte floats at 7..10 and 11..14 make 15
-            // bytes, yet only 14 are required here.
-            if (data.Length < 14)
+            // bytes.
+            if (data.Length < 15)
             {
                 return false;
             }

@@ -94,7 +94,7 @@ namespace Hart.MpcSpecific.Mocks
 		/// <summary>
 		/// Represents long tag
 		/// </summary>
-		public String LongTag { get; set; }
+		public String LongTag { get; set; } = String.Empty;
 
 		/// <summary>
 		/// Gets lin table by index

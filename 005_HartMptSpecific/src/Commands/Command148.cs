@@ -43,13 +43,9 @@ namespace Hart.MptSpecific.Commands
             // The wire index is one-based while Index is zero-based, so Index 0 is sent as 1;
             // Index 255 wraps to 0 in the byte cast.
             data[1] = (byte)(Index + 1);
-            // X and Y are only copied into the request for the Read op code; for every other op
-            // code bytes 2 to 9 stay zero.
-            if (_opCode == UserTableOpCodes.Read)
-			{
-				SetFloatValue(_x, data, 2);
-				SetFloatValue(_y, data, 6);
-			}
+            // X and Y go out with every op code; a read sends the zeros it was given.
+            SetFloatValue(_x, data, 2);
+            SetFloatValue(_y, data, 6);
 
             return data;
         }

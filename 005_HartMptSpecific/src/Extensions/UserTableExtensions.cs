@@ -1,7 +1,8 @@
 /*
  * Builds and interprets the command sequences that read, write, reset and query the two 60-record
- * user tables: Command148 for the output table and Command149 for the input table. The write
- * helpers number records from 1 in array order, and the read helpers enumerate a one-based range.
+ * user tables: Command148 for the output table and Command149 for the input table. The commands
+ * take zero-based indexes; the write helpers use array order, and the read helpers enumerate a
+ * one-based range of record numbers.
  * The reset and status helpers yield a single command with record 0. The sequences are lazy, so
  * each enumeration creates new command objects.
  */
@@ -42,7 +43,7 @@ namespace Hart.MptSpecific.Extensions
 				.Select((point, i) => new Command148(
 					device,
 					UserTableOpCodes.Insert,
-					(byte)(i + 1),
+					(byte)i,
 					point.X,
 					point.Y));
 		}
@@ -53,7 +54,7 @@ namespace Hart.MptSpecific.Extensions
 				.Select((point, i) => new Command149(
 					device,
 					UserTableOpCodes.Insert,
-					(byte)(i + 1),
+					(byte)i,
 					point.X,
 					point.Y));
 		}
@@ -79,7 +80,7 @@ namespace Hart.MptSpecific.Extensions
 				.Select(i => new Command148(
 					device,
 					UserTableOpCodes.Read,
-					(byte)i,
+					(byte)(i - 1),
 					0,
 					0));
 		}
@@ -91,7 +92,7 @@ namespace Hart.MptSpecific.Extensions
 				.Select(i => new Command149(
 					device,
 					UserTableOpCodes.Read,
-					(byte)i,
+					(byte)(i - 1),
 					0,
 					0));
 		}

@@ -75,9 +75,8 @@ namespace Hart.Universal.CommandTransactions
             if (addr.Length == 0) return false;
 
             // Masking the top two bits drops the master and burst flags before testing for all
-            // zeros. This writes into the array passed in, the transmit frame's address.
-            addr[0] &= 0x3F;
-            return addr.All(b => b == 0);
+            // zeros; the transmit frame's address is left as it is.
+            return (addr[0] & 0x3F) == 0 && addr.Skip(1).All(b => b == 0);
         }
     }
 }

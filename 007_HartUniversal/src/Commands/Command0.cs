@@ -156,8 +156,9 @@ namespace Hart.Universal.Commands
             Device.DeviceRevisionLevel = data[5];
             Device.SoftwareRevisionLevel = data[6];
             // Byte 7 packs two fields: the upper five bits hold the hardware revision and the
-            // lower three the signaling code. For example, 0x2B gives revision 5 and code 3.
-            Device.HardwareRevisionLevel = (byte)(data[7] >> 3);
+            // lower three the signaling code. The raw byte is kept as the hardware revision level,
+            // as every reader compares it; the signaling code is taken apart.
+            Device.HardwareRevisionLevel = data[7];
             Device.PhisicalSignalingCode = (PhysicalSignalingCodes)(data[7] & 0x07);  // Last 3 bits.
             Device.Flags = (FlagAssignments)data[8];
             // The device id occupies three bytes, 9 to 11, so it never exceeds 0xFFFFFF.

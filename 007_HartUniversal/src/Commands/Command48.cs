@@ -65,9 +65,8 @@ namespace Hart.Universal.Commands
                 return false;
             }
 
-            // The two 24-bit values are read at 10 and 13 only when the reply is at least 14 bytes
-            // long.
-            if (data.Length >= 14)
+            // The two 24-bit values are read at 10 and 13 only when the reply holds both, 16 bytes.
+            if (data.Length >= 16)
             {
                 this.AnalogOutputSaturated = new _24BitUInt(data, 10);
                 this.AnalogOutputFixed = new _24BitUInt(data, 13);

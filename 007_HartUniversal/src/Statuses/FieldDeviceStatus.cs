@@ -1,4 +1,6 @@
 using System;
+using System.Linq;
+using Hart.Universal.Extensions;
 
 namespace Hart.Universal.Statuses
 {
@@ -16,18 +18,30 @@ namespace Hart.Universal.Statuses
 
 		public string ToString(string format, IFormatProvider formatProvider)
 		{
-			switch(format.ToUpper())
+			// No format gives the list of conditions, as "L" does.
+			switch((format ?? "L").ToUpper())
 			{
 				case "D":
 				case "X":
-					return ((byte)Value).ToString(format);
+					return ((byte)Value).ToString(format, formatProvider);
 
 				case "L":
 					return ToString();
 
 				default:
-					return String.Format(formatProvider, "{0:" + format + "}", this);
+					return Value.ToString(format);
 			}
+		}
+
+		/// <summary>
+		/// The conditions that are set, one a line; empty when none is.
+		/// </summary>
+		public override string ToString()
+		{
+			return String.Join(Environment.NewLine, System.Enum.GetValues(typeof(FieldDeviceStatusFlags))
+				.Cast<FieldDeviceStatusFlags>()
+				.Where(IsSet)
+				.Select(flag => flag.GetDescription(Resource.ResourceManager)));
 		}
 
 

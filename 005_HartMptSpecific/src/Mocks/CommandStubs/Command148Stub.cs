@@ -25,19 +25,13 @@ namespace Hart.MptSpecific.Mocks.CommandStubs
 			// Record numbers are one-based on the wire, so record 5 maps to OutTable[4].
 			_index = (byte)(data[1] - 1);
 
-			Command148 c = new Command148(
-				Device,
-				_subCmd,
-				_index,
-				0f,
-				0f);
-
-			if (c.SetData(data))
+			// The request carries op code, record number and the point: 10 bytes.
+			if (data.Length >= 10)
 			{
 				// Other sub-commands are accepted but leave the table unchanged.
 				if (_subCmd == UserTableOpCodes.Insert)
 				{
-					_device.OutTable[_index] = new Point(c.X, c.Y);
+					_device.OutTable[_index] = new Point(GetFloatValue(data, 2), GetFloatValue(data, 6));
 				}
 
 				return true;
@@ -68,7 +62,7 @@ namespace Hart.MptSpecific.Mocks.CommandStubs
 			d[13] = info.Min;
 			d[14] = (byte)_device.OutTableStatus;
 
-			return c.GetData();
+			return d;
 		}
 	}
 }

@@ -25,19 +25,13 @@ namespace Hart.MptSpecific.Mocks.CommandStubs
 			// Record numbers are one-based on the wire, so record 1 maps to InTable[0].
 			_index = (byte)(data[1] - 1);
 
-			Command149 c = new Command149(
-				Device,
-				_subCmd,
-				_index,
-				0,
-				0);
-
-			if (c.SetData(data))
+			// The request carries op code, record number and the point: 10 bytes.
+			if (data.Length >= 10)
 			{
 				// Other sub-commands are accepted but leave the table unchanged.
 				if (_subCmd == UserTableOpCodes.Insert)
 				{
-					_device.InTable[_index] = new Point(c.X, c.Y);
+					_device.InTable[_index] = new Point(GetFloatValue(data, 2), GetFloatValue(data, 6));
 				}
 
 				return true;
@@ -68,7 +62,7 @@ namespace Hart.MptSpecific.Mocks.CommandStubs
 			d[13] = info.Min;
 			d[14] = (byte)_device.InTableStatus;
 
-			return c.GetData();
+			return d;
 		}
 	}
 }

@@ -1,5 +1,6 @@
 using Hart.Frames;
 using System;
+using System.Linq;
 using System.Text;
 
 namespace Hart.Universal.Mocks.CommandStubs
@@ -23,7 +24,7 @@ namespace Hart.Universal.Mocks.CommandStubs
             byte[] did = BitConverter.GetBytes(_device.DeviceId);
 
             // The leading 254 is a fixed first byte; every later field sits one place after it.
-            return new byte[]
+            var data = new byte[]
             {
                 254,
                 _device.ManufacturerId,
@@ -38,6 +39,25 @@ namespace Hart.Universal.Mocks.CommandStubs
                 did[1],
                 did[0]
             };
+            if (_device.HartProtocolMajorRevision != 7)
+                return data;
+
+            // Revision 7 adds ten bytes: response preambles, device variables count, change
+            // counter, extended status, manufacturer code, private label code and profile.
+            var device = _device.Device;
+            return data.Concat(new byte[]
+            {
+                device.ResponsePreambles,
+                device.MaximumNumberOfDeviceVariables,
+                (byte)(device.ConfigurationChangeCounter >> 8),
+                (byte)device.ConfigurationChangeCounter,
+                (byte)device.ExtendedFieldDeviceStatus,
+                0,
+                _device.ManufacturerId,
+                0,
+                _device.PrivateLabelDistributorCode,
+                (byte)device.DeviceProfile
+            }).ToArray();
         }
     }
 }

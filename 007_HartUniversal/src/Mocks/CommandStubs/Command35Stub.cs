@@ -20,8 +20,8 @@ namespace Hart.Universal.Mocks.CommandStubs
             {
                 return false;
             }
-            // This sets Units, not PvUnit, so Command15's unit byte stays the same.
-            _device.Units = (UnitCodes)data[0];
+            // The range unit is the PV unit that Command15 reports.
+            _device.PvUnit = (UnitCodes)data[0];
             _device.UpperRangeValue = GetFloatValue(data, 1);
             _device.LowerRangeValue = GetFloatValue(data, 5);
             return true;
@@ -29,7 +29,7 @@ namespace Hart.Universal.Mocks.CommandStubs
         public override byte[] GetData()
         {
             var data = new byte[9];
-            data[0] = (byte)_device.Units;
+            data[0] = (byte)_device.PvUnit;
             SetFloatValue(_device.UpperRangeValue, data, 1);
             SetFloatValue(_device.LowerRangeValue, data, 5);
             return data;
