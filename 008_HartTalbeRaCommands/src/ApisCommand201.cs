@@ -10,6 +10,12 @@ namespace Hart.TalbeRa.Commands
 
         public int[] HistogramData = new int[10];
 
+        public enum HistogramType : byte
+        {
+            HistogramPV1,
+            HistogramPV2
+        }
+
         public ApisCommand201(Device device, byte Part40Address) : base(201, device, AppResources.HistogramPVRead)
         {
             this.Part40Address = Part40Address;

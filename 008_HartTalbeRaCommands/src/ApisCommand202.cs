@@ -10,6 +10,13 @@ namespace Hart.TalbeRa.Commands
 
         public int[] HistogramData = new int[10];
 
+        public enum HistogramType : byte
+        {
+            HistogramTP1,
+            HistogramTP2,
+            HistogramTP3
+        }
+
         public ApisCommand202(Device device, byte Part40Address) : base(202, device, AppResources.HistogramTPRead)
         {
             this.Part40Address = Part40Address;

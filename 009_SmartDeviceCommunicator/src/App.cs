@@ -7,7 +7,7 @@ namespace SmartDeviceCommunicator
 {
     public class App : Application
     {
-        private const string LicenseAcceptedKey = "AmcLicenseAccepted";
+        internal const string LicenseAcceptedKey = "AmcLicenseAccepted";
 
         /// <summary>
         /// The factory is passed on to EulaPage so the main page is only built when it is shown.

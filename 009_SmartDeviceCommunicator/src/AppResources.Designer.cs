@@ -1756,6 +1756,15 @@ namespace SmartDeviceCommunicator {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to By tapping Accept you confirm that you have read the license terms of this application and accept them. If you do not accept them, tap Exit and the application closes..
+        /// </summary>
+        public static string LicenseAgreementText {
+            get {
+                return ResourceManager.GetString("LicenseAgreementText", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to Limit Hi.
         /// </summary>
         public static string LimitHi {

@@ -25,6 +25,10 @@ namespace Hart.DalnoRix.Mocks
 			}.ToDictionary(c => c.CmdNo, c => c);
 		}
 
+		public LcdLocalControl LocalControl { get; set; } = LcdLocalControl.Enabled;
+		public LcdMeterConfiguration MeterConfig { get; set; } = LcdMeterConfiguration.IntegralLCD;
+		public LcdMeterDisplayMode MeterDispMode { get; set; } = LcdMeterDisplayMode.LeftRotation;
+		public byte MeterDispEBiasCnt { get; set; } = 10;
 		public LcdMeterDisplayVariable MeterDispVar { get; set; }
 		public LcdMeterDisplayDecimalPoint MeterDispDecPoint { get; set; }
 

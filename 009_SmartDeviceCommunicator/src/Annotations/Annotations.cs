@@ -89,6 +89,12 @@ namespace SmartDeviceCommunicator.Annotations
     public sealed class InvokerParameterNameAttribute : Attribute { }
 
     /// <summary>
+    /// Marks the method that raises PropertyChanged for the property named by its argument.
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Method)]
+    public sealed class NotifyPropertyChangedInvocatorAttribute : Attribute { }
+
+    /// <summary>
     /// Indicates that method doesn't contain observable side effects.
     /// </summary>
     [AttributeUsage(AttributeTargets.Method)]

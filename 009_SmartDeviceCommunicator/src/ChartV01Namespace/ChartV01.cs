@@ -3,22 +3,11 @@ using System;
 using Android.Content;
 using Android.Util;
 using Android.Graphics;
-using Android.Webkit;
-using Android.Media;
-using Android.Database;
-using Android.Net.Wifi;
-using Android.Nfc;
-using Java.IO;
-using Android.Speech.Tts;
 using Android.Content.Res;
-using Android.Net;
-using Android.Widget;
 using Android.App;
 
 using Android.Views;
 using Android.Runtime;
-using Android.Text;
-using Android.Provider;
 
 namespace ChartV01Namespace
 {

@@ -107,10 +107,10 @@ namespace SmartDeviceCommunicator.Modules
                     PollAddress = 1,
                     Tag = "DEMO1",
                     Descriptor = "DEMO1",
-                    Pv = () => (float)random.Next(0, 10000) / 100, PvUnit = Hart.Universal.Tables.UnitCodes.KiloPascals,
-                    Sv = () => (float)random.Next(1500,3500)/100, SvUnit = Hart.Universal.Tables.UnitCodes.DegreesCelsius, 
-                    Tv = () => (float)random.Next(1500, 3500) / 100, TvUnit = Hart.Universal.Tables.UnitCodes.DegreesCelsius, 
-                    Fv = () => (float)random.Next(1500, 3500) / 100, FvUnit = Hart.Universal.Tables.UnitCodes.DegreesCelsius, 
+                    Pv = () => (float)random.Next(0, 10000) / 100, PvUnit = Hart.Universal.Tables.UnitCodes.kPa,
+                    Sv = () => (float)random.Next(1500,3500)/100, SvUnit = Hart.Universal.Tables.UnitCodes.Celsius, 
+                    Tv = () => (float)random.Next(1500, 3500) / 100, TvUnit = Hart.Universal.Tables.UnitCodes.Celsius, 
+                    Fv = () => (float)random.Next(1500, 3500) / 100, FvUnit = Hart.Universal.Tables.UnitCodes.Celsius, 
                     Current = () => (float)random.Next(390, 2100) / 100, 
                     Por = () => (float)random.Next(0, 10000) / 100,
                     LowerSensorLimit = -1.0f,
@@ -122,7 +122,7 @@ namespace SmartDeviceCommunicator.Modules
                 // simulated device.
                 var deviceStub1Brasatra = new Hart.DalnoRix.Mocks.DeviceStub(deviceStub1.Device)
                 {
-                    MeterDispDecPoint = Hart.DalnoRix.DataTypes.LcdMeterDisplayDecimalPoint.WithFull
+                    MeterDispDecPoint = Hart.DalnoRix.DataTypes.LcdMeterDisplayDecimalPoint.XXXXX_
                 };
 
                 var deviceStub1Specific = new Hart.MpcSpecific.Mocks.DeviceStub(deviceStub1.Device)
@@ -146,10 +146,10 @@ namespace SmartDeviceCommunicator.Modules
                     PollAddress = 3,
                     Tag = "DEMO3",
                     Descriptor = "DEMO3",
-                    Pv = () => (float)random.Next(0, 10000) / 100, PvUnit = Hart.Universal.Tables.UnitCodes.DegreesCelsius,
-                    Sv = () => (float)random.Next(1500, 3500) / 100, SvUnit = Hart.Universal.Tables.UnitCodes.DegreesCelsius,
-                    Tv = () => (float)random.Next(1500, 3500) / 100, TvUnit = Hart.Universal.Tables.UnitCodes.DegreesCelsius,
-                    Fv = () => (float)random.Next(1500, 3500) / 100, FvUnit = Hart.Universal.Tables.UnitCodes.DegreesCelsius,
+                    Pv = () => (float)random.Next(0, 10000) / 100, PvUnit = Hart.Universal.Tables.UnitCodes.Celsius,
+                    Sv = () => (float)random.Next(1500, 3500) / 100, SvUnit = Hart.Universal.Tables.UnitCodes.Celsius,
+                    Tv = () => (float)random.Next(1500, 3500) / 100, TvUnit = Hart.Universal.Tables.UnitCodes.Celsius,
+                    Fv = () => (float)random.Next(1500, 3500) / 100, FvUnit = Hart.Universal.Tables.UnitCodes.Celsius,
                     Current = () => (float)random.Next(390, 2100) / 100,
                     Por = () => (float)random.Next(0, 10000) / 100,
                     LowerSensorLimit = -1.0f,
@@ -159,7 +159,7 @@ namespace SmartDeviceCommunicator.Modules
                 };
                 var deviceStub1Brasatra3 = new Hart.DalnoRix.Mocks.DeviceStub(deviceStub3.Device)
                 {
-                    MeterDispDecPoint = Hart.DalnoRix.DataTypes.LcdMeterDisplayDecimalPoint.WithFull
+                    MeterDispDecPoint = Hart.DalnoRix.DataTypes.LcdMeterDisplayDecimalPoint.XXXXX_
                 };
                 var deviceStub1Specific3 = new Hart.MptSpecific.Mocks.DeviceStub(deviceStub3.Device);
                 var stubComposite3 = new DeviceStubComposite(deviceStub3, deviceStub1Brasatra3, deviceStub1Specific3);
@@ -174,25 +174,25 @@ namespace SmartDeviceCommunicator.Modules
                     PollAddress = 2,
                     Tag = "DEMO2",
                     Descriptor = "DEMO2",
-                    Pv = () => (float)random.Next(0, 10000) / 100, PvUnit = Hart.Universal.Tables.UnitCodes.KiloPascals,
-                    Sv = () => (float)random.Next(1500, 3500) / 100, SvUnit = Hart.Universal.Tables.UnitCodes.DegreesCelsius,
-                    Tv = () => (float)random.Next(1500, 3500) / 100, TvUnit = Hart.Universal.Tables.UnitCodes.DegreesCelsius, 
-                    Fv = () => (float)random.Next(1500, 3500) / 100, FvUnit = Hart.Universal.Tables.UnitCodes.DegreesCelsius,
+                    Pv = () => (float)random.Next(0, 10000) / 100, PvUnit = Hart.Universal.Tables.UnitCodes.kPa,
+                    Sv = () => (float)random.Next(1500, 3500) / 100, SvUnit = Hart.Universal.Tables.UnitCodes.Celsius,
+                    Tv = () => (float)random.Next(1500, 3500) / 100, TvUnit = Hart.Universal.Tables.UnitCodes.Celsius, 
+                    Fv = () => (float)random.Next(1500, 3500) / 100, FvUnit = Hart.Universal.Tables.UnitCodes.Celsius,
                     Current = () => (float)random.Next(390, 2100) / 100,
                     Por = () => (float)random.Next(0, 10000) / 100,
                     LowerSensorLimit =  -1.0f,
                     UpperSensorLimit =  101.0f, 
                     UpperRangeValue =  100.0f, 
                     Damping = 0.3f,
-                    PrimaryVariableAssignments = Hart.Msp1Specific.DeviceVariableCodes.PressureOrLevel,
-                    SecondaryVariableAssignments = Hart.Msp1Specific.DeviceVariableCodes.Temp,
-                    TertiaryVariableAssignments = Hart.Msp1Specific.DeviceVariableCodes.Tc_68_9_1_AllUsed,
-                    QuaternaryVariableAssignments = Hart.Msp1Specific.DeviceVariableCodes.LoadResistance
+                    PrimaryVariableAssignments = Hart.Msp1Specific.DeviceVariableCodes.CisnienieRoznicowe,
+                    SecondaryVariableAssignments = Hart.Msp1Specific.DeviceVariableCodes.TemperaturaCzujnikaPt1,
+                    TertiaryVariableAssignments = Hart.Msp1Specific.DeviceVariableCodes.TemperaturaCpuPt1,
+                    QuaternaryVariableAssignments = Hart.Msp1Specific.DeviceVariableCodes.TemperaturaHuba
                 };
 
                 var deviceStub2Brasatra = new Hart.DalnoRix.Mocks.DeviceStub(deviceStub2.Device)
                 {
-                    MeterDispDecPoint = Hart.DalnoRix.DataTypes.LcdMeterDisplayDecimalPoint.WithFull
+                    MeterDispDecPoint = Hart.DalnoRix.DataTypes.LcdMeterDisplayDecimalPoint.XXXXX_
                 };
 
                 var deviceStub2Msp1 = new Hart.Msp1Specific.Mocks.DeviceStub(deviceStub2.Device)

@@ -14,14 +14,17 @@ namespace Hart.DalnoRix.Mocks.CommandStubs
 		}
 
 		/// <summary>
-		/// The write layout matches command 133, so its parser is reused; only the display variable
-		/// and decimal point are kept.
+		/// The write layout matches command 133, so its parser is reused; all six fields are kept.
 		/// </summary>
 		public override bool SetData(byte[] data)
 		{
 			var cmd = new Command133(_device.Device);
 			if (cmd.SetData(data))
 			{
+				_device.LocalControl = cmd.LocalControl;
+				_device.MeterConfig = cmd.MeterConfig;
+				_device.MeterDispMode = cmd.MeterDispMode;
+				_device.MeterDispEBiasCnt = cmd.MeterDispEBiasCnt;
 				_device.MeterDispVar = cmd.MeterDispVar;
 				_device.MeterDispDecPoint = cmd.MeterDispDecPoint;
 				return true;
@@ -31,8 +34,8 @@ namespace Hart.DalnoRix.Mocks.CommandStubs
 
 		public override byte[] GetData()
 		{
-			// The reply uses the Command132 defaults for every field but the two stored ones.
-			var cmd = new Command132(_device.Device, _device.MeterDispVar, _device.MeterDispDecPoint);
+			var cmd = new Command132(_device.Device, _device.LocalControl, _device.MeterConfig, _device.MeterDispMode,
+				_device.MeterDispVar, _device.MeterDispDecPoint, _device.MeterDispEBiasCnt);
 			return cmd.GetData();
 		}
 	}

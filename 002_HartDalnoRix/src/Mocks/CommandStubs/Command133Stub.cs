@@ -18,7 +18,8 @@ namespace Hart.DalnoRix.Mocks.CommandStubs
 		/// </summary>
 		public override byte[] GetData()
 		{
-			var cmd = new Command132(_device.Device, _device.MeterDispVar, _device.MeterDispDecPoint);
+			var cmd = new Command132(_device.Device, _device.LocalControl, _device.MeterConfig, _device.MeterDispMode,
+				_device.MeterDispVar, _device.MeterDispDecPoint, _device.MeterDispEBiasCnt);
 			return cmd.GetData();
 		}
 	}

@@ -36,10 +36,11 @@ namespace Hart.Universal.Mocks.CommandStubs
             // 1-3 and the unit goes to 4.
             data[0] = _variableCode;
             Set24BitUInt(vinf.DeviceVariableTransducerSerialNumber, data, 1);
-            data[1 + 3] = (byte)vinf.DeviceVariableLimitsMinimumSpanUnitsCode;
+            // Unit and damping written with commands 53 and 55 take the place of the stored ones.
+            data[1 + 3] = (byte)(_device.DeviceVariableUnit.ContainsKey(_variableCode) ? _device.DeviceVariableUnit[_variableCode] : vinf.DeviceVariableLimitsMinimumSpanUnitsCode);
             SetFloatValue(vinf.DeviceVariableUpperTransducerLimit, data, 1 + 4);
             SetFloatValue(vinf.DeviceVariableLowerTransducerLimit, data, 1 + 8);
-            SetFloatValue(vinf.DeviceVariableDampingValue, data, 1 + 12);
+            SetFloatValue(_device.DeviceVariableDamping.ContainsKey(_variableCode) ? _device.DeviceVariableDamping[_variableCode] : vinf.DeviceVariableDampingValue, data, 1 + 12);
             SetFloatValue(vinf.DeviceVariableMinimumSpan, data, 1 + 16);
             data[1 + 20] = (byte)vinf.DeviceVariableClassification;
             data[1 + 21] = (byte)vinf.DeviceVariableFamily;

@@ -364,14 +364,16 @@ namespace SmartDeviceCommunicator.Pages.BtmConfig
             {
                 _setTimeToOffButton.IsEnabled = IsTextValidPowerOffTime(_timeToOff.Text);
             };
+            // The field starts as "???", set before the handler above was attached.
+            _setTimeToOffButton.IsEnabled = IsTextValidPowerOffTime(_timeToOff.Text);
 
             _usbCompliantSwitch = CreateSwitch(
                 s =>
                 {
                     _tokenSource = new CancellationTokenSource();
                     ICommand command1 = s.IsToggled
-                        ? (ICommand)new Command_du(_modem)
-                        : new Command_dt(_modem);
+                        ? (ICommand)new Command_dt(_modem)
+                        : new Command_du(_modem);
                     ICommand command2 = new Command_dv(_modem);
                     _commandsRunner.Execute(new[] { command1, command2 }, _tokenSource.Token);
                 });
@@ -395,6 +397,8 @@ namespace SmartDeviceCommunicator.Pages.BtmConfig
             };
             _sensitivityPicker.SelectedIndexChanged += (sender, args) =>
             {
+                // A status read sets the picker too; like the switches, that sends nothing.
+                if (!_switchActionsEnabled) return;
                 _tokenSource = new CancellationTokenSource();
                 var sensitivity = _sensitivityPicker.SelectedIndex == 1;
                 ICommand command1 = new CommandSensitivity(_modem, sensitivity);
@@ -410,6 +414,8 @@ namespace SmartDeviceCommunicator.Pages.BtmConfig
             };
             _gainPicker.SelectedIndexChanged += (sender, args) =>
             {
+                // A status read sets the picker too; like the switches, that sends nothing.
+                if (!_switchActionsEnabled) return;
                 _tokenSource = new CancellationTokenSource();
                 var gain = _gainPicker.SelectedIndex;
                 ICommand command1 = new CommandGain(_modem, gain);

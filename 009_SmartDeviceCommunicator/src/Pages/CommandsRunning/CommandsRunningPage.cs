@@ -26,22 +26,30 @@ namespace SmartDeviceCommunicator.Pages.CommandsRunning
 
         protected override void OnAppearing()
         {
-            // Any run left from an earlier appearance is cancelled before a new token is handed to
-            // the runner.
-            _tokenSource?.Cancel();
-            _tokenSource = new CancellationTokenSource();
             // Handlers are added on every appearance and removed in OnDisappearing, so they must
             // stay paired to avoid duplicate calls.
             _commandsRunner.PreExecute += CommandsRunnerOnPreExecute;
             _commandsRunner.End += CommandsRunnerOnEnd;
             _commandsRunner.Canceled += CommandsRunnerOnCanceled;
-            _commandsRunner.Execute(_commands, _tokenSource.Token);
+            // The batch runs once: appearing again after a modal on top (the reconnect page)
+            // continues the running batch instead of starting it over.
+            if (_tokenSource == null)
+            {
+                _tokenSource = new CancellationTokenSource();
+                _commandsRunner.Execute(_commands, _tokenSource.Token);
+            }
             base.OnAppearing();
+        }
+
+        protected override bool OnBackButtonPressed()
+        {
+            // Closing the page stops the batch; a modal on top only hides it.
+            _tokenSource?.Cancel();
+            return base.OnBackButtonPressed();
         }
 
         protected override void OnDisappearing()
         {
-            _tokenSource?.Cancel();
             _commandsRunner.PreExecute -= CommandsRunnerOnPreExecute;
             _commandsRunner.End -= CommandsRunnerOnEnd;
             _commandsRunner.Canceled -= CommandsRunnerOnCanceled;
@@ -92,7 +100,8 @@ namespace SmartDeviceCommunicator.Pages.CommandsRunning
 
         private void CommandsRunnerOnEnd(object sender, ExecuteEventArgs executeEventArgs)
         {
-            PageResult = true;
+            // A cancelled run (Cancel button or Cancel in an error dialog) is not reported done.
+            PageResult = !_tokenSource.IsCancellationRequested;
             // Runner events can arrive on a worker thread, so navigation and label updates are
             // sent to the main thread.
             Device.BeginInvokeOnMainThread(() =>
@@ -111,8 +120,7 @@ namespace SmartDeviceCommunicator.Pages.CommandsRunning
 
         private void OnDismissButtonClicked(object sender, EventArgs args)
         {
-            // The result is set before cancelling so that a later End event is the only thing that
-            // can turn it true.
+            // A later End event sees the cancelled token and keeps the result false.
             PageResult = false;
             _tokenSource.Cancel();
             // Closes the page through the same path as the hardware back button.

@@ -4,14 +4,12 @@ using System.Collections.ObjectModel;
 using System.Globalization;
 using System.Threading;
 using Hart.CommandTransaction;
-using Hart.CommandTransaction.Exceptions;
 using Hart.Universal;
 using Hart.Universal.Commands;
 using SmartDeviceCommunicator.Domain;
 using SmartDeviceCommunicator.Modules;
 using SmartDeviceCommunicator.Pages.BtmConfig;
 using SmartDeviceCommunicator.Pages.Functions.Identification;
-using SmartDeviceCommunicator.Resources;
 using SmartDeviceCommunicator.Runner;
 using Stateless;
 using Xamarin.Forms;
@@ -445,13 +443,13 @@ namespace SmartDeviceCommunicator.Pages.SelectDevice
 
         private IEnumerable<ICommand> CreateSearchCommands(byte from, byte to)
         {
-            // Loop bounds come from the address boxes, whose validation allows only values below
-            // 64, so addr never nears byte.MaxValue; with to at 255 the byte counter would wrap to
-            // 0 and the loop would never end. Example: from 2, to 4 yields three transactions, for
-            // addresses 2, 3 and 4, each sending Command0 then Command13.
-            for (byte addr = from; addr <= to; addr++)
+            // Loop bounds come from the address boxes, whose validation only marks values of 64
+            // and above, so to may be 255; an int counter ends there where a byte would wrap to 0.
+            // Example: from 2, to 4 yields three transactions, for addresses 2, 3 and 4, each
+            // sending Command0 then Command13.
+            for (int addr = from; addr <= to; addr++)
             {
-                var device = new Device(addr);
+                var device = new Device((byte)addr);
                 var command0 = new Command0(device);
                 var command13 = new Command13(device);
                 yield return new MultipleCommandTransaction(_modem, device, command0, command13);

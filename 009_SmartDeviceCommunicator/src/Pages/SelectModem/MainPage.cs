@@ -11,7 +11,6 @@ using System.Collections.ObjectModel;
 using System.Threading.Tasks;
 using Plugin.Toast;
 using SmartDeviceCommunicator.Domain;
-using SmartDeviceCommunicator.Domain.Packets;
 using SmartDeviceCommunicator.Pages.SelectDevice;
 using SmartDeviceCommunicator.Runner;
 using Stateless;
@@ -88,7 +87,10 @@ namespace SmartDeviceCommunicator.Pages.SelectModem
                 .Permit(Trigger.BluetoothTurnedOn, State.BluetoothOn)
                 .Permit(Trigger.DiscoveryEnded, State.BluetoothOn)
                 .Permit(Trigger.BluetoothTurnedOff, State.BluetoothOff)
-                .OnEntry(t => Device.BeginInvokeOnMainThread(OnDiscovering));
+                .OnEntry(t => Device.BeginInvokeOnMainThread(OnDiscovering))
+                // Stateless runs no OnEntry of BluetoothOn when leaving its substate for it, so the
+                // list layout is restored here.
+                .OnExit(t => { if (t.Destination == State.BluetoothOn) Device.BeginInvokeOnMainThread(OnBluetoothOn); });
 
             InitializeView();
         }
@@ -285,7 +287,8 @@ namespace SmartDeviceCommunicator.Pages.SelectModem
 
         async Task EnterDemoMode()
         {
-            // Sets the global demo flag before navigating; DoDiscovery clears it again.
+            // Sets the global demo flag before navigating; DoDiscovery and choosing a modem clear
+            // it again.
             SmartDeviceCommunicator.Modules.DemoMode.Enabled = true;
             await OpenSelectDevicePage();
         }
@@ -298,8 +301,9 @@ namespace SmartDeviceCommunicator.Pages.SelectModem
 
         void OnBluetoothOn()
         {
-            // Show discovery button
+            // Show discovery and demo buttons
             _doDiscoveryButton.IsVisible = true;
+            _enterDemoButton.IsVisible = true;
 
             _activityIndicator.IsRunning = false;
             _activityIndicator.IsVisible = false;
@@ -354,6 +358,8 @@ namespace SmartDeviceCommunicator.Pages.SelectModem
         async void PaireddevicesOnItemSelected(object sender,
             SelectedItemChangedEventArgs selectedItemChangedEventArgs)
         {
+            SmartDeviceCommunicator.Modules.DemoMode.Enabled = false;
+
             if (_bluetoothAdapter.IsDiscovering)
                 _bluetoothAdapter.CancelDiscovery();
 

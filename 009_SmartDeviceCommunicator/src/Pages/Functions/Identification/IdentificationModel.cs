@@ -5,6 +5,7 @@ using System.Linq;
 using Hart.CommandTransaction;
 using Hart.Universal;
 using Hart.Universal.Commands;
+using Hart.Universal.CommandTransactions;
 using Hart.Universal.Tables;
 using SmartDeviceCommunicator.Pages.Base;
 using SmartDeviceCommunicator.Pages.SelectDevice;
@@ -363,7 +364,7 @@ namespace SmartDeviceCommunicator.Pages.Functions.Identification
             UniversalCommandRevision = _device.UniversalCommandRevision.ToString();
             TransmitterSpecRevision = _device.TransmitterSpecificCmdRevision.ToString();
             Address = _device.PollAddress.ToString(CultureInfo.InvariantCulture);
-            NumberOfPreambles = _device.Preambles.ToString();
+            NumberOfPreambles = _device.ResponsePreambles.ToString();
         }
 
         #endregion

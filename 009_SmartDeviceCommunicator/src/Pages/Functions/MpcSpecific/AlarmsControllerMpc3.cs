@@ -132,10 +132,13 @@ namespace SmartDeviceCommunicator.Pages.Functions.MpcSpecific
             // change when the posted action runs, not when ReadEnds returns.
             Xamarin.Forms.Device.BeginInvokeOnMainThread(() =>
             {
-                // Only the NAMUR and low-current switches are set from the read; the five error
-                // switches keep their current state.
-                _namurModeSwitch.IsToggled = IsFlagSet(_cmd142.Alarms, Hart.MpcSpecific.Mpc3.AlarmConfigFlags.AlarmsNamur);
-                _alarmCurrentLowSwitch.IsToggled = IsFlagSet(_cmd142.Alarms, Hart.MpcSpecific.Mpc3.AlarmConfigFlags.AlarmLow);
+                _namurModeSwitch.IsToggled = IsFlagSet(_cmd142.Alarms, Hart.MpcSpecific.Mpc3.AlarmConfigFlags.NAMUR_MODE);
+                _alarmCurrentLowSwitch.IsToggled = IsFlagSet(_cmd142.Alarms, Hart.MpcSpecific.Mpc3.AlarmConfigFlags.ALARM_CURRENT_LOW);
+                _adcDynErrorSwitch.IsToggled = IsFlagSet(_cmd142.Alarms, Hart.MpcSpecific.Mpc3.AlarmConfigFlags.ADC7794_DYN_ERROR);
+                _adcErrorSwitch.IsToggled = IsFlagSet(_cmd142.Alarms, Hart.MpcSpecific.Mpc3.AlarmConfigFlags.ADC7794_ERROR);
+                _eepromErrorSwitch.IsToggled = IsFlagSet(_cmd142.Alarms, Hart.MpcSpecific.Mpc3.AlarmConfigFlags.EEPROM_ERROR);
+                _oscilatorErrorSwitch.IsToggled = IsFlagSet(_cmd142.Alarms, Hart.MpcSpecific.Mpc3.AlarmConfigFlags.OSCILLATOR_ERROR);
+                _hartErrorSwitch.IsToggled = IsFlagSet(_cmd142.Alarms, Hart.MpcSpecific.Mpc3.AlarmConfigFlags.HART_MODEM_ERROR);
                 _aifb0 = _cmd142.Aifb0;
                 _aifb1 = _cmd142.Aifb1;
                 _filtration = _cmd142.Filtration;
@@ -150,59 +153,59 @@ namespace SmartDeviceCommunicator.Pages.Functions.MpcSpecific
             Hart.MpcSpecific.Mpc3.AlarmConfigFlags alarms = 0;
             if (_alarmCurrentLowSwitch.IsToggled)
             {
-                alarms |= Hart.MpcSpecific.Mpc3.AlarmConfigFlags.AlarmLow;
+                alarms |= Hart.MpcSpecific.Mpc3.AlarmConfigFlags.ALARM_CURRENT_LOW;
             }
             else
             {
-                alarms &= ~Hart.MpcSpecific.Mpc3.AlarmConfigFlags.AlarmLow;
+                alarms &= ~Hart.MpcSpecific.Mpc3.AlarmConfigFlags.ALARM_CURRENT_LOW;
             }
             if (_namurModeSwitch.IsToggled)
             {
-                alarms |= Hart.MpcSpecific.Mpc3.AlarmConfigFlags.AlarmsNamur;
+                alarms |= Hart.MpcSpecific.Mpc3.AlarmConfigFlags.NAMUR_MODE;
             }
             else
             {
-                alarms &= ~Hart.MpcSpecific.Mpc3.AlarmConfigFlags.AlarmsNamur;
+                alarms &= ~Hart.MpcSpecific.Mpc3.AlarmConfigFlags.NAMUR_MODE;
             }
             if (_adcDynErrorSwitch.IsToggled)
             {
-                alarms |= Hart.MpcSpecific.Mpc3.AlarmConfigFlags.AlarmDyn;
+                alarms |= Hart.MpcSpecific.Mpc3.AlarmConfigFlags.ADC7794_DYN_ERROR;
             }
             else
             {
-                alarms &= ~Hart.MpcSpecific.Mpc3.AlarmConfigFlags.AlarmDyn;
+                alarms &= ~Hart.MpcSpecific.Mpc3.AlarmConfigFlags.ADC7794_DYN_ERROR;
             }
             if (_adcErrorSwitch.IsToggled)
             {
-                alarms |= Hart.MpcSpecific.Mpc3.AlarmConfigFlags.AlarmAdc;
+                alarms |= Hart.MpcSpecific.Mpc3.AlarmConfigFlags.ADC7794_ERROR;
             }
             else
             {
-                alarms &= ~Hart.MpcSpecific.Mpc3.AlarmConfigFlags.AlarmAdc;
+                alarms &= ~Hart.MpcSpecific.Mpc3.AlarmConfigFlags.ADC7794_ERROR;
             }
             if (_eepromErrorSwitch.IsToggled)
             {
-                alarms |= Hart.MpcSpecific.Mpc3.AlarmConfigFlags.AlarmEeprom;
+                alarms |= Hart.MpcSpecific.Mpc3.AlarmConfigFlags.EEPROM_ERROR;
             }
             else
             {
-                alarms &= ~Hart.MpcSpecific.Mpc3.AlarmConfigFlags.AlarmEeprom;
+                alarms &= ~Hart.MpcSpecific.Mpc3.AlarmConfigFlags.EEPROM_ERROR;
             }
             if (_oscilatorErrorSwitch.IsToggled)
             {
-                alarms |= Hart.MpcSpecific.Mpc3.AlarmConfigFlags.AlarmOsc;
+                alarms |= Hart.MpcSpecific.Mpc3.AlarmConfigFlags.OSCILLATOR_ERROR;
             }
             else
             {
-                alarms &= ~Hart.MpcSpecific.Mpc3.AlarmConfigFlags.AlarmOsc;
+                alarms &= ~Hart.MpcSpecific.Mpc3.AlarmConfigFlags.OSCILLATOR_ERROR;
             }
             if (_hartErrorSwitch.IsToggled)
             {
-                alarms |= Hart.MpcSpecific.Mpc3.AlarmConfigFlags.AlarmHart;
+                alarms |= Hart.MpcSpecific.Mpc3.AlarmConfigFlags.HART_MODEM_ERROR;
             }
             else
             {
-                alarms &= ~Hart.MpcSpecific.Mpc3.AlarmConfigFlags.AlarmHart;
+                alarms &= ~Hart.MpcSpecific.Mpc3.AlarmConfigFlags.HART_MODEM_ERROR;
             }
 
             // The command is stored so that WriteEnds can read its values back after the
@@ -215,8 +218,13 @@ namespace SmartDeviceCommunicator.Pages.Functions.MpcSpecific
         {
             Xamarin.Forms.Device.BeginInvokeOnMainThread(() =>
             {
-                _namurModeSwitch.IsToggled = IsFlagSet(_cmd141.Alarms, Hart.MpcSpecific.Mpc3.AlarmConfigFlags.AlarmsNamur);
-                _alarmCurrentLowSwitch.IsToggled = IsFlagSet(_cmd141.Alarms, Hart.MpcSpecific.Mpc3.AlarmConfigFlags.AlarmLow);
+                _namurModeSwitch.IsToggled = IsFlagSet(_cmd141.Alarms, Hart.MpcSpecific.Mpc3.AlarmConfigFlags.NAMUR_MODE);
+                _alarmCurrentLowSwitch.IsToggled = IsFlagSet(_cmd141.Alarms, Hart.MpcSpecific.Mpc3.AlarmConfigFlags.ALARM_CURRENT_LOW);
+                _adcDynErrorSwitch.IsToggled = IsFlagSet(_cmd141.Alarms, Hart.MpcSpecific.Mpc3.AlarmConfigFlags.ADC7794_DYN_ERROR);
+                _adcErrorSwitch.IsToggled = IsFlagSet(_cmd141.Alarms, Hart.MpcSpecific.Mpc3.AlarmConfigFlags.ADC7794_ERROR);
+                _eepromErrorSwitch.IsToggled = IsFlagSet(_cmd141.Alarms, Hart.MpcSpecific.Mpc3.AlarmConfigFlags.EEPROM_ERROR);
+                _oscilatorErrorSwitch.IsToggled = IsFlagSet(_cmd141.Alarms, Hart.MpcSpecific.Mpc3.AlarmConfigFlags.OSCILLATOR_ERROR);
+                _hartErrorSwitch.IsToggled = IsFlagSet(_cmd141.Alarms, Hart.MpcSpecific.Mpc3.AlarmConfigFlags.HART_MODEM_ERROR);
                 _aifb0 = _cmd141.Aifb0;
                 _aifb1 = _cmd141.Aifb1;
                 _filtration = _cmd141.Filtration;

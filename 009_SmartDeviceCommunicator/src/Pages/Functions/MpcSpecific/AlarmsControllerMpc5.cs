@@ -1,14 +1,10 @@
 using Hart.Universal.Extensions;
 using Hart.CommandTransaction;
-using Hart.CommandTransaction.CommandTransactions;
 using Hart.MpcSpecific;
 using Hart.MpcSpecific.Mpc5;
 using Hart.MpcSpecific.Mpc5.Commands;
 using Hart.Universal;
 using Hart.Universal.CommandTransactions;
-using Hart.Universal.DeviceRevision;
-using Hart.Universal.Enums;
-using Hart.Universal.Physical;
 using SmartDeviceCommunicator.Pages.Functions.Identification;
 using System;
 using Xamarin.Forms;
@@ -59,24 +55,24 @@ namespace SmartDeviceCommunicator.Pages.Functions.MpcSpecific
 
 		public View AlarmsView()
 		{
-			return new View[]
+			return FormsHelper.CreateGroup(new View[]
 				{
-					FormsHelper.CreatePosition(!_device.IsMpc5Rev3() ? AppResources.HartModemError : AppResources.AnalogOutputError, _hartErrorSwitch, null),
-					FormsHelper.CreatePosition(AppResources.AdcError, _adcErrorSwitch, null),
-					FormsHelper.CreatePosition(AppResources.EepromError, _eepromErrorSwitch, null),
-					FormsHelper.CreatePosition(AppResources.OscilatorError, _oscilatorErrorSwitch, null),
-					FormsHelper.CreatePosition(AppResources.Ds33Error, _ds33ErrorSwitch, null),
-					FormsHelper.CreatePosition(AppResources.OutOfRangeError, _outOfRangeErrorSwitch, null),
-				}.CreateGroup();
+					FormsHelper.CreatePosition(!_device.IsMpc5Rev3() ? AppResources.HartModemError : AppResources.AnalogOutputError, _hartErrorSwitch),
+					FormsHelper.CreatePosition(AppResources.AdcError, _adcErrorSwitch),
+					FormsHelper.CreatePosition(AppResources.EepromError, _eepromErrorSwitch),
+					FormsHelper.CreatePosition(AppResources.OscilatorError, _oscilatorErrorSwitch),
+					FormsHelper.CreatePosition(AppResources.Ds33Error, _ds33ErrorSwitch),
+					FormsHelper.CreatePosition(AppResources.OutOfRangeError, _outOfRangeErrorSwitch),
+				});
 		}
 
 		public View OutputConfigView()
 		{
-			return new View[]
+			return FormsHelper.CreateGroup(new View[]
 				{
 					new SettingsCell(AppResources.NamurMode, AppResources.SwitchBetweenNamurAndNormal, _namurModeSwitch),
 					new SettingsCell(AppResources.LowAlarmCurrent, AppResources.SwitchBetweenHighAndLowAlarm, _alarmCurrentLowSwitch),
-				}.CreateGroup();
+				});
 		}
 
 		public ICommand[] GetReadCommands(IModem modem, Device device)
@@ -96,14 +92,14 @@ namespace SmartDeviceCommunicator.Pages.Functions.MpcSpecific
 			// that action has run still uses the previous values.
 			Xamarin.Forms.Device.BeginInvokeOnMainThread(() =>
 			{
-				_namurModeSwitch.IsToggled = IsFlagSet(_cmd142.Alarms, AlarmConfigFlags.Spr);
-				_alarmCurrentLowSwitch.IsToggled = IsFlagSet(_cmd142.Alarms, AlarmConfigFlags.AlarmCurrent);
-				_hartErrorSwitch.IsToggled = IsFlagSet(_cmd142.Alarms, AlarmConfigFlags.HartModem);
-				_adcErrorSwitch.IsToggled = IsFlagSet(_cmd142.Alarms, AlarmConfigFlags.Adc);
-				_eepromErrorSwitch.IsToggled = IsFlagSet(_cmd142.Alarms, AlarmConfigFlags.EepromError);
-				_oscilatorErrorSwitch.IsToggled = IsFlagSet(_cmd142.Alarms, AlarmConfigFlags.OscillatorError);
-				_ds33ErrorSwitch.IsToggled = IsFlagSet(_cmd142.Alarms, AlarmConfigFlags.Ds33EthernetError);
-				_outOfRangeErrorSwitch.IsToggled = IsFlagSet(_cmd142.Alarms, AlarmConfigFlags.InputMeasAlarm);
+				_namurModeSwitch.IsToggled = IsFlagSet(_cmd142.Alarms, AlarmConfigFlags.NAMUR_MODE);
+				_alarmCurrentLowSwitch.IsToggled = IsFlagSet(_cmd142.Alarms, AlarmConfigFlags.ALARM_CURRENT_LOW);
+				_hartErrorSwitch.IsToggled = IsFlagSet(_cmd142.Alarms, AlarmConfigFlags.HART_MODEM_ERROR);
+				_adcErrorSwitch.IsToggled = IsFlagSet(_cmd142.Alarms, AlarmConfigFlags.ADC7794_ERROR);
+				_eepromErrorSwitch.IsToggled = IsFlagSet(_cmd142.Alarms, AlarmConfigFlags.EEPROM_ERROR);
+				_oscilatorErrorSwitch.IsToggled = IsFlagSet(_cmd142.Alarms, AlarmConfigFlags.OSCILLATOR_ERROR);
+				_ds33ErrorSwitch.IsToggled = IsFlagSet(_cmd142.Alarms, AlarmConfigFlags.DS33_ERROR);
+				_outOfRangeErrorSwitch.IsToggled = IsFlagSet(_cmd142.Alarms, AlarmConfigFlags.OUT_OF_RANGE_ERROR);
 
 				_aifb0 = _cmd142.Aifb0;
 				_aifb1 = _cmd142.Aifb1;
@@ -117,49 +113,49 @@ namespace SmartDeviceCommunicator.Pages.Functions.MpcSpecific
 			// written as cleared, whatever the device reported.
 			AlarmConfigFlags flags = 0;
 			if (_alarmCurrentLowSwitch.IsToggled)
-				flags |= AlarmConfigFlags.AlarmCurrent;
+				flags |= AlarmConfigFlags.ALARM_CURRENT_LOW;
 			else
-				flags &= ~AlarmConfigFlags.AlarmCurrent;
+				flags &= ~AlarmConfigFlags.ALARM_CURRENT_LOW;
 
 			if (_namurModeSwitch.IsToggled)
-				flags |= AlarmConfigFlags.Spr;
+				flags |= AlarmConfigFlags.NAMUR_MODE;
 			else
-				flags &= ~AlarmConfigFlags.Spr;
+				flags &= ~AlarmConfigFlags.NAMUR_MODE;
 
 			if (_hartErrorSwitch.IsToggled)
 			{
 				if (!_device.IsMpc5Rev3())
-					flags |= AlarmConfigFlags.HartModem;
+					flags |= AlarmConfigFlags.HART_MODEM_ERROR;
 				else
-					flags |= AlarmConfigFlags.HartModem;
+					flags |= AlarmConfigFlags.HART_MODEM_ERROR;
 			}
 			else
-				flags &= ~AlarmConfigFlags.HartModem;
+				flags &= ~AlarmConfigFlags.HART_MODEM_ERROR;
 
 			if (_adcErrorSwitch.IsToggled)
-				flags |= AlarmConfigFlags.Adc;
+				flags |= AlarmConfigFlags.ADC7794_ERROR;
 			else
-				flags &= ~AlarmConfigFlags.Adc;
+				flags &= ~AlarmConfigFlags.ADC7794_ERROR;
 
 			if (_eepromErrorSwitch.IsToggled)
-				flags |= AlarmConfigFlags.EepromError;
+				flags |= AlarmConfigFlags.EEPROM_ERROR;
 			else
-				flags &= ~AlarmConfigFlags.EepromError;
+				flags &= ~AlarmConfigFlags.EEPROM_ERROR;
 
 			if (_oscilatorErrorSwitch.IsToggled)
-				flags |= AlarmConfigFlags.OscillatorError;
+				flags |= AlarmConfigFlags.OSCILLATOR_ERROR;
 			else
-				flags &= ~AlarmConfigFlags.OscillatorError;
+				flags &= ~AlarmConfigFlags.OSCILLATOR_ERROR;
 
 			if (_ds33ErrorSwitch.IsToggled)
-				flags |= AlarmConfigFlags.Ds33EthernetError;
+				flags |= AlarmConfigFlags.DS33_ERROR;
 			else
-				flags &= ~AlarmConfigFlags.Ds33EthernetError;
+				flags &= ~AlarmConfigFlags.DS33_ERROR;
 
 			if (_outOfRangeErrorSwitch.IsToggled)
-				flags |= AlarmConfigFlags.InputMeasAlarm;
+				flags |= AlarmConfigFlags.OUT_OF_RANGE_ERROR;
 			else
-				flags &= ~AlarmConfigFlags.InputMeasAlarm;
+				flags &= ~AlarmConfigFlags.OUT_OF_RANGE_ERROR;
 
 			// Filtration, Aifb0 and Aifb1 have no control here; they are sent back as cached by
 			// the last ReadEnds or WriteEnds, so only the alarm bits change on a write.
@@ -177,14 +173,14 @@ namespace SmartDeviceCommunicator.Pages.Functions.MpcSpecific
 			// a fresh read from the device.
 			Xamarin.Forms.Device.BeginInvokeOnMainThread(() =>
 			{
-				_namurModeSwitch.IsToggled = IsFlagSet(_cmd141.Alarms, AlarmConfigFlags.Spr);
-				_alarmCurrentLowSwitch.IsToggled = IsFlagSet(_cmd141.Alarms, AlarmConfigFlags.AlarmCurrent);
-				_hartErrorSwitch.IsToggled = IsFlagSet(_cmd141.Alarms, AlarmConfigFlags.HartModem);
-				_adcErrorSwitch.IsToggled = IsFlagSet(_cmd141.Alarms, AlarmConfigFlags.Adc);
-				_eepromErrorSwitch.IsToggled = IsFlagSet(_cmd141.Alarms, AlarmConfigFlags.EepromError);
-				_oscilatorErrorSwitch.IsToggled = IsFlagSet(_cmd141.Alarms, AlarmConfigFlags.OscillatorError);
-				_ds33ErrorSwitch.IsToggled = IsFlagSet(_cmd141.Alarms, AlarmConfigFlags.Ds33EthernetError);
-				_outOfRangeErrorSwitch.IsToggled = IsFlagSet(_cmd141.Alarms, AlarmConfigFlags.InputMeasAlarm);
+				_namurModeSwitch.IsToggled = IsFlagSet(_cmd141.Alarms, AlarmConfigFlags.NAMUR_MODE);
+				_alarmCurrentLowSwitch.IsToggled = IsFlagSet(_cmd141.Alarms, AlarmConfigFlags.ALARM_CURRENT_LOW);
+				_hartErrorSwitch.IsToggled = IsFlagSet(_cmd141.Alarms, AlarmConfigFlags.HART_MODEM_ERROR);
+				_adcErrorSwitch.IsToggled = IsFlagSet(_cmd141.Alarms, AlarmConfigFlags.ADC7794_ERROR);
+				_eepromErrorSwitch.IsToggled = IsFlagSet(_cmd141.Alarms, AlarmConfigFlags.EEPROM_ERROR);
+				_oscilatorErrorSwitch.IsToggled = IsFlagSet(_cmd141.Alarms, AlarmConfigFlags.OSCILLATOR_ERROR);
+				_ds33ErrorSwitch.IsToggled = IsFlagSet(_cmd141.Alarms, AlarmConfigFlags.DS33_ERROR);
+				_outOfRangeErrorSwitch.IsToggled = IsFlagSet(_cmd141.Alarms, AlarmConfigFlags.OUT_OF_RANGE_ERROR);
 
 				_aifb0 = _cmd141.Aifb0;
 				_aifb1 = _cmd141.Aifb1;

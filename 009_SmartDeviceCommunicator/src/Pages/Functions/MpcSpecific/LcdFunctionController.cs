@@ -180,40 +180,41 @@ namespace SmartDeviceCommunicator.Pages.Functions.MpcSpecific
             var lcdMeterDisplayVariable = (LcdMeterDisplayVariable)0;
             if (_display1VariablePicker.SelectedIndex == 1)
             {
-                lcdMeterDisplayVariable |= LcdMeterDisplayVariable.DisplayPor;
+                lcdMeterDisplayVariable |= LcdMeterDisplayVariable.PercentOfRange;
             }
             else
             {
-                lcdMeterDisplayVariable &= ~LcdMeterDisplayVariable.DisplayPor;
+                lcdMeterDisplayVariable &= ~LcdMeterDisplayVariable.PercentOfRange;
             }
 
             if (_showUnitsSwitch.IsToggled)
             {
-                lcdMeterDisplayVariable |= LcdMeterDisplayVariable.DisplayShowUnity;
+                lcdMeterDisplayVariable |= LcdMeterDisplayVariable.DisplayUnit;
             }
             else
             {
-                lcdMeterDisplayVariable &= ~LcdMeterDisplayVariable.DisplayShowUnity;
+                lcdMeterDisplayVariable &= ~LcdMeterDisplayVariable.DisplayUnit;
             }
 
-            // Index 1 means pressure only (DisplayP without DisplayT1). Index 0 clears both bits.
+            // Index 1 means the user rerange only (without the temperature bit). Index 0 clears both
+            // bits.
             if (_display2VariablePicker.SelectedIndex == 1)
             {
-                lcdMeterDisplayVariable |= LcdMeterDisplayVariable.DisplayP;
-                lcdMeterDisplayVariable &= ~LcdMeterDisplayVariable.DisplayT1;
+                lcdMeterDisplayVariable |= LcdMeterDisplayVariable.UserRerange;
+                lcdMeterDisplayVariable &= ~LcdMeterDisplayVariable.HeadOrElectronicTemp;
 
             }
             else
             {
-                lcdMeterDisplayVariable &= ~LcdMeterDisplayVariable.DisplayT1;
-                lcdMeterDisplayVariable &= ~LcdMeterDisplayVariable.DisplayP;
+                lcdMeterDisplayVariable &= ~LcdMeterDisplayVariable.HeadOrElectronicTemp;
+                lcdMeterDisplayVariable &= ~LcdMeterDisplayVariable.UserRerange;
             }
 
-            // A locked menu maps to UnitAndSet. Display mode and bias are not shown in the UI and
+            // A locked menu disables local control. Display mode and bias are not shown in the UI and
             // come from the last read.
             _command132 = new Command132(device,
-                _localSettingsChangeSwitch.IsToggled ? LcdLocalControl.UnitAndSet : LcdLocalControl.Set,
-                _lcdEnabledSwitch.IsToggled ? LcdMeterConfiguration.Used : LcdMeterConfiguration.NotUsed,
+                _localSettingsChangeSwitch.IsToggled ? LcdLocalControl.Disabled : LcdLocalControl.Enabled,
+                _lcdEnabledSwitch.IsToggled ? LcdMeterConfiguration.IntegralLCD : LcdMeterConfiguration.NotInstalled,
                 _lcdMeterDisplayMode,
                 lcdMeterDisplayVariable,
                 GetDecimalPointEnum(_commaPositionPicker.SelectedIndex),
@@ -236,20 +237,20 @@ namespace SmartDeviceCommunicator.Pages.Functions.MpcSpecific
         {
             Xamarin.Forms.Device.BeginInvokeOnMainThread(() =>
             {
-                _localSettingsChangeSwitch.IsToggled = _command133.LocalControl == LcdLocalControl.UnitAndSet;
-                _lcdEnabledSwitch.IsToggled = _command133.MeterConfig != LcdMeterConfiguration.NotUsed;
+                _localSettingsChangeSwitch.IsToggled = _command133.LocalControl == LcdLocalControl.Disabled;
+                _lcdEnabledSwitch.IsToggled = _command133.MeterConfig != LcdMeterConfiguration.NotInstalled;
 
-                var display1Por = (_command133.MeterDispVar & LcdMeterDisplayVariable.DisplayPor) == LcdMeterDisplayVariable.DisplayPor;
+                var display1Por = (_command133.MeterDispVar & LcdMeterDisplayVariable.PercentOfRange) == LcdMeterDisplayVariable.PercentOfRange;
                 _display1VariablePicker.SelectedIndex = display1Por ? 1 : 0;
 
-                _showUnitsSwitch.IsToggled = (_command133.MeterDispVar & LcdMeterDisplayVariable.DisplayShowUnity) ==
-                              LcdMeterDisplayVariable.DisplayShowUnity;
+                _showUnitsSwitch.IsToggled = (_command133.MeterDispVar & LcdMeterDisplayVariable.DisplayUnit) ==
+                              LcdMeterDisplayVariable.DisplayUnit;
 
                 var tmp = _command133.MeterDispVar;
-                // Only the two display-2 bits are kept. Only DisplayP alone selects index 1, and
+                // Only the two display-2 bits are kept. Only UserRerange alone selects index 1, and
                 // any other mix shows index 0.
-                tmp &= ((LcdMeterDisplayVariable.DisplayT1 | LcdMeterDisplayVariable.DisplayP));
-                _display2VariablePicker.SelectedIndex = tmp == LcdMeterDisplayVariable.DisplayP ? 1 : 0;
+                tmp &= ((LcdMeterDisplayVariable.HeadOrElectronicTemp | LcdMeterDisplayVariable.UserRerange));
+                _display2VariablePicker.SelectedIndex = tmp == LcdMeterDisplayVariable.UserRerange ? 1 : 0;
 
                 _commaPositionPicker.SelectedIndex = GetDecimalPointIndex(_command133.MeterDispDecPoint);
 
@@ -270,18 +271,18 @@ namespace SmartDeviceCommunicator.Pages.Functions.MpcSpecific
         {
             Xamarin.Forms.Device.BeginInvokeOnMainThread(() =>
             {
-                _localSettingsChangeSwitch.IsToggled = _command132.LocalControl == LcdLocalControl.UnitAndSet;
-                _lcdEnabledSwitch.IsToggled = _command132.MeterConfig != LcdMeterConfiguration.NotUsed;
+                _localSettingsChangeSwitch.IsToggled = _command132.LocalControl == LcdLocalControl.Disabled;
+                _lcdEnabledSwitch.IsToggled = _command132.MeterConfig != LcdMeterConfiguration.NotInstalled;
 
-                var display1Por = (_command132.MeterDispVar & LcdMeterDisplayVariable.DisplayPor) == LcdMeterDisplayVariable.DisplayPor;
+                var display1Por = (_command132.MeterDispVar & LcdMeterDisplayVariable.PercentOfRange) == LcdMeterDisplayVariable.PercentOfRange;
                 _display1VariablePicker.SelectedIndex = display1Por ? 1 : 0;
 
-                _showUnitsSwitch.IsToggled = (_command132.MeterDispVar & LcdMeterDisplayVariable.DisplayShowUnity) ==
-                              LcdMeterDisplayVariable.DisplayShowUnity;
+                _showUnitsSwitch.IsToggled = (_command132.MeterDispVar & LcdMeterDisplayVariable.DisplayUnit) ==
+                              LcdMeterDisplayVariable.DisplayUnit;
 
                 var tmp = _command132.MeterDispVar;
-                tmp &= LcdMeterDisplayVariable.DisplayT1 | LcdMeterDisplayVariable.DisplayP;
-                _display2VariablePicker.SelectedIndex = tmp == LcdMeterDisplayVariable.DisplayP ? 1 : 0;
+                tmp &= LcdMeterDisplayVariable.HeadOrElectronicTemp | LcdMeterDisplayVariable.UserRerange;
+                _display2VariablePicker.SelectedIndex = tmp == LcdMeterDisplayVariable.UserRerange ? 1 : 0;
 
                 _commaPositionPicker.SelectedIndex = GetDecimalPointIndex(_command132.MeterDispDecPoint);
 
@@ -300,19 +301,19 @@ namespace SmartDeviceCommunicator.Pages.Functions.MpcSpecific
             switch (index)
             {
                 case 5:
-                    return LcdMeterDisplayDecimalPoint.XXXXX;
+                    return LcdMeterDisplayDecimalPoint.XXXXX_;
                 case 4:
-                    return LcdMeterDisplayDecimalPoint.XXXXX_ro;
+                    return LcdMeterDisplayDecimalPoint.XXXX_X;
                 case 3:
-                    return LcdMeterDisplayDecimalPoint.XXX_roXX;
+                    return LcdMeterDisplayDecimalPoint.XXX_XX;
                 case 2:
-                    return LcdMeterDisplayDecimalPoint.XX_roXXX;
+                    return LcdMeterDisplayDecimalPoint.XX_XXX;
                 case 1:
-                    return LcdMeterDisplayDecimalPoint.X_roXXXX;
+                    return LcdMeterDisplayDecimalPoint.X_XXXX;
                 case 0:
-                    return LcdMeterDisplayDecimalPoint.roXXXXX;
+                    return LcdMeterDisplayDecimalPoint._XXXXX;
                 default:
-                    return LcdMeterDisplayDecimalPoint.XXX_roXX;
+                    return LcdMeterDisplayDecimalPoint.XXX_XX;
             }
         }
 
@@ -320,17 +321,17 @@ namespace SmartDeviceCommunicator.Pages.Functions.MpcSpecific
         {
             switch (lcdMeterDisplayDecimalPoint)
             {
-                case LcdMeterDisplayDecimalPoint.XXXXX:
+                case LcdMeterDisplayDecimalPoint.XXXXX_:
                     return 5;
-                case LcdMeterDisplayDecimalPoint.XXXXX_ro:
+                case LcdMeterDisplayDecimalPoint.XXXX_X:
                     return 4;
-                case LcdMeterDisplayDecimalPoint.XXX_roXX:
+                case LcdMeterDisplayDecimalPoint.XXX_XX:
                     return 3;
-                case LcdMeterDisplayDecimalPoint.XX_roXXX:
+                case LcdMeterDisplayDecimalPoint.XX_XXX:
                     return 2;
-                case LcdMeterDisplayDecimalPoint.X_roXXXX:
+                case LcdMeterDisplayDecimalPoint.X_XXXX:
                     return 1;
-                case LcdMeterDisplayDecimalPoint.roXXXXX:
+                case LcdMeterDisplayDecimalPoint._XXXXX:
                     return 0;
                 default:
                     // An unknown value shows as "XXX.XX", matching the default of

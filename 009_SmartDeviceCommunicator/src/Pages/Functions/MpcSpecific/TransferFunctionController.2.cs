@@ -142,16 +142,7 @@ namespace SmartDeviceCommunicator.Pages.Functions.MpcSpecific
                 Items =
                 {
                     TransferFunctionCodes.Linear.GetDescription(),
-                    TransferFunctionCodes.SquareRoot.GetDescription(),
-                    TransferFunctionCodes.Custom1.GetDescription(),
-                    TransferFunctionCodes.Custom2.GetDescription(),
-                    TransferFunctionCodes.Custom3.GetDescription(),
-                    TransferFunctionCodes.Custom4.GetDescription(),
-                    TransferFunctionCodes.Custom5.GetDescription(),
-                    TransferFunctionCodes.Custom6.GetDescription(),
-                    TransferFunctionCodes.Custom7.GetDescription(),
-                    TransferFunctionCodes.Custom8.GetDescription(),
-                    TransferFunctionCodes.Apparent.GetDescription()
+                    TransferFunctionCodes.SquareRoot.GetDescription()
                 },
                 VerticalOptions = LayoutOptions.Center,
                 HorizontalOptions = LayoutOptions.FillAndExpand

@@ -54,13 +54,11 @@ namespace SmartDeviceCommunicator.Pages.Functions.MptSpecific
             {
                 _sensorconnections = new[]
                 {
-                    Hart.MptSpecific.SensorConnections.RTDFourWire.GetDescription(AppResources.ResourceManager),
-                    Hart.MptSpecific.SensorConnections.RTDThreeWire.GetDescription(AppResources.ResourceManager),
-                    Hart.MptSpecific.SensorConnections.RTDTwoWire.GetDescription(AppResources.ResourceManager),
-                    Hart.MptSpecific.SensorConnections.RTDFourWireSwapped.GetDescription(AppResources.ResourceManager),
-                    Hart.MptSpecific.SensorConnections.RTDThreeWireSwapped.GetDescription(AppResources.ResourceManager)
+                    Hart.MptSpecific.SensorConnections._4_Wire.GetDescription(AppResources.ResourceManager),
+                    Hart.MptSpecific.SensorConnections._3_Wire.GetDescription(AppResources.ResourceManager),
+                    Hart.MptSpecific.SensorConnections._2_Wire.GetDescription(AppResources.ResourceManager)
                 };
-                _mptModel.SensorConnection = Hart.MptSpecific.SensorConnections.RTDFourWire.GetDescription(AppResources.ResourceManager);
+                _mptModel.SensorConnection = Hart.MptSpecific.SensorConnections._4_Wire.GetDescription(AppResources.ResourceManager);
                 return;
             }
             if (_mptModel.SelectedInputType == AppResources.Voltage)

@@ -3,7 +3,7 @@
  * type changes. A chosen description is mapped back to a SensorTypes value, which is stored in the
  * model. Each rebuild also clears the model's sensor type to 0. When the model reports a new
  * sensor type, the view model announces SelectedSensorType again and picks the matching
- * auto-selected input range. Dispose detaches it from the model's two events.
+ * resistance input range. Dispose detaches it from the model's two events.
  */
 using System;
 using System.Collections.Generic;
@@ -30,22 +30,22 @@ namespace SmartDeviceCommunicator.Pages.Functions.MptSpecific
         private void MptModelOnSelectedSensorTypeChanged(object sender, EventArgs eventArgs)
         {
             OnPropertyChanged(nameof(SelectedSensorType));
-            // Ni100, Pt100384, code 148 and CUSTOM_4 take AutoSelectedA whatever the input type.
-            // Other resistance sensors take AutoSelectedC, and for a voltage input the range is
-            // left as it is. For example, Ni100 gives AutoSelectedA and returns before the
+            // Pt200, Pt500, code 148 (Pt500 GOST) and Pt1000 take the 2200 Ohm range whatever the
+            // input type. Other resistance sensors take 400 Ohm, and for a voltage input the range
+            // is left as it is. For example, Pt200 gives 2200 Ohm and returns before the
             // resistance check runs.
-            if (_mptModel.SensorType == SensorTypes.Ni100 ||
-                _mptModel.SensorType == SensorTypes.Pt100384 ||
+            if (_mptModel.SensorType == SensorTypes.PT200_3850 ||
+                _mptModel.SensorType == SensorTypes.PT500_3850 ||
                 (int)_mptModel.SensorType == 148 ||
-                _mptModel.SensorType == SensorTypes.CUSTOM_4)
+                _mptModel.SensorType == SensorTypes.PT1000_3850)
             {
-                _mptModel.InputRange = InputRanges.AutoSelectedA;
+                _mptModel.InputRange = InputRanges._2200_Ohm;
                 return;
             }
 
             if (_mptModel.SelectedInputType == AppResources.Resistance)
             {
-                _mptModel.InputRange = InputRanges.AutoSelectedC;
+                _mptModel.InputRange = InputRanges._400_Ohm;
             }
         }
 
@@ -58,7 +58,7 @@ namespace SmartDeviceCommunicator.Pages.Functions.MptSpecific
 
         private void SetSensors()
         {
-            // Both lists start with Linear and end with code 1; these two entries are described
+            // Both lists start with None (no linearisation) and end with code 1; these two entries are described
             // through AppResources.ResourceManager and the rest use the plain description. The
             // input type is compared as a localized string, and for any other value the previous
             // list stays.
@@ -66,7 +66,7 @@ namespace SmartDeviceCommunicator.Pages.Functions.MptSpecific
             {
                 _sensors = new[]
                 {
-                    SensorTypes.Linear.GetDescription(AppResources.ResourceManager),
+                    SensorTypes.None.GetDescription(AppResources.ResourceManager),
                     ((SensorTypes)100).GetDescription(),
                     ((SensorTypes)106).GetDescription(),
                     ((SensorTypes)145).GetDescription(),
@@ -77,10 +77,10 @@ namespace SmartDeviceCommunicator.Pages.Functions.MptSpecific
                     ((SensorTypes)102).GetDescription(),
                     ((SensorTypes)108).GetDescription(),
                     ((SensorTypes)147).GetDescription(),
-                    SensorTypes.Ni100.GetDescription(),
-                    SensorTypes.Pt100384.GetDescription(),
+                    SensorTypes.PT200_3850.GetDescription(),
+                    SensorTypes.PT500_3850.GetDescription(),
                     ((SensorTypes)148).GetDescription(),
-                    SensorTypes.CUSTOM_4.GetDescription(),
+                    SensorTypes.PT1000_3850.GetDescription(),
                     ((SensorTypes)150).GetDescription(),
                     ((SensorTypes)153).GetDescription(),
                     ((SensorTypes)242).GetDescription(),
@@ -95,7 +95,7 @@ namespace SmartDeviceCommunicator.Pages.Functions.MptSpecific
             {
                 _sensors = new[]
                 {
-                    SensorTypes.Linear.GetDescription(AppResources.ResourceManager),
+                    SensorTypes.None.GetDescription(AppResources.ResourceManager),
                     ((SensorTypes)128).GetDescription(),
                     ((SensorTypes)131).GetDescription(),
                     ((SensorTypes)133).GetDescription(),

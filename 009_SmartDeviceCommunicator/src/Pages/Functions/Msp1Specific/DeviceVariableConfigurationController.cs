@@ -12,10 +12,11 @@ namespace SmartDeviceCommunicator.Pages.Functions.Msp1Specific
     using Command = Hart.CommandTransaction.ICommand;
     using Modem = Hart.CommandTransaction.IModem;
     using UnitCodes = Hart.Universal.Tables.UnitCodes;
+    using DeviceVariableCodes = Hart.Msp1Specific.DeviceVariableCodes;
 
     /// <summary>
     /// Screen controller for one device variable: unit, damping and user alarm limits, plus the
-    /// operation for the primary variable only.
+    /// operation (PC1 - PC2 or PC2 - PC1) for the differential pressure only.
     /// </summary>
     public class DeviceVariableConfigurationController
     {
@@ -47,16 +48,16 @@ namespace SmartDeviceCommunicator.Pages.Functions.Msp1Specific
 
             _pressUnitsPicker = new Xamarin.Forms.Picker
             {
-                Items = {UnitCodes.Pa.GetDescription(), UnitCodes.Kpa.GetDescription(), UnitCodes.MpaPressure.GetDescription(), UnitCodes.Inh2OatAt68F.GetDescription(), UnitCodes.InhgAt0C.GetDescription(),
-                    UnitCodes.FtH2OatAt68F.GetDescription(), UnitCodes.MH2OatAt4C.GetDescription(), UnitCodes.MmH2OatAt4C.GetDescription(), UnitCodes.Inh2OatAt4C.GetDescription(), UnitCodes.MmH2OatAt68F.GetDescription(),
-                    UnitCodes.MmhgAt0C.GetDescription(), UnitCodes.Psi.GetDescription(), UnitCodes.Bar.GetDescription(), UnitCodes.Mbar.GetDescription(), UnitCodes.GPerCm2.GetDescription(),
-                    UnitCodes.KgfPerCm2.GetDescription(), UnitCodes.Atm.GetDescription(), UnitCodes.Torr.GetDescription()
+                Items = {UnitCodes.Pa.GetDescription(), UnitCodes.kPa.GetDescription(), UnitCodes.MPa.GetDescription(), UnitCodes.InH2O.GetDescription(), UnitCodes.InHg.GetDescription(),
+                    UnitCodes.FtH2O.GetDescription(), UnitCodes.m_H2O_4_degrees_C.GetDescription(), UnitCodes.mm_H2O_4_degrees_C.GetDescription(), UnitCodes.in_H2O_4_degrees_C.GetDescription(), UnitCodes.mmH2O.GetDescription(),
+                    UnitCodes.mmHg.GetDescription(), UnitCodes.psi.GetDescription(), UnitCodes.bar.GetDescription(), UnitCodes.mbar.GetDescription(), UnitCodes.g_SqCm.GetDescription(),
+                    UnitCodes.kg_SqCm.GetDescription(), UnitCodes.ATM.GetDescription(), UnitCodes.torr.GetDescription()
                 }, VerticalOptions = Xamarin.Forms.LayoutOptions.Center, HorizontalOptions = Xamarin.Forms.LayoutOptions.FillAndExpand
             };
 
             _tempUnitsPicker = new Xamarin.Forms.Picker
             {
-                Items = {UnitCodes.Degc.GetDescription(), UnitCodes.Degf.GetDescription(), UnitCodes.Degr.GetDescription(), UnitCodes.K.GetDescription()}
+                Items = {UnitCodes.Celsius.GetDescription(), UnitCodes.Fahrenheit.GetDescription(), UnitCodes.Rankine.GetDescription(), UnitCodes.Kelvin.GetDescription()}
                 , VerticalOptions = Xamarin.Forms.LayoutOptions.Center, HorizontalOptions = Xamarin.Forms.LayoutOptions.FillAndExpand
             };
 
@@ -84,9 +85,9 @@ namespace SmartDeviceCommunicator.Pages.Functions.Msp1Specific
                 new System.Tuple<string, Xamarin.Forms.View>(AppResources.Unit ?? "", _unitsPicker), new System.Tuple<string, Xamarin.Forms.View>(AppResources.Damping ?? "", _dampingEntry), new System.Tuple<string, Xamarin.Forms.View>(AppResources.AlarmEnabled ?? "", _alarmEnabledSwitch), new System.Tuple<string, Xamarin.Forms.View>(AppResources.LowerLimit ?? "", _alarmLowerLimitEntry), new System.Tuple<string, Xamarin.Forms.View>(AppResources.UpperLimit ?? "", _alarmUpperLimitEntry), new System.Tuple<string, Xamarin.Forms.View>(AppResources.Hysteresis ?? "", _alarmHysteresisEntry)
             };
 
-            // The primary variable gets one extra "Operation" row in front, so its grid has more
+            // The differential pressure gets one extra "Operation" row in front, so its grid has more
             // children than the others.
-            _grid = _deviceVariableCode == DeviceVariableCodes.PrimaryVariable ? SmartDeviceCommunicator.Pages.Functions.Identification.FormsHelper.CreateGrid(firstPart.Concat(secondPart).ToArray()) : SmartDeviceCommunicator.Pages.Functions.Identification.FormsHelper.CreateGrid(secondPart);
+            _grid = _deviceVariableCode == DeviceVariableCodes.CisnienieRoznicowe ? SmartDeviceCommunicator.Pages.Functions.Identification.FormsHelper.CreateGrid(firstPart.Concat(secondPart).ToArray()) : SmartDeviceCommunicator.Pages.Functions.Identification.FormsHelper.CreateGrid(secondPart);
             // Must follow the grid assignment; HideAlarmParameters reads _grid and throws if it is
             // still null, which is also why View must be called before the switch is toggled.
             HideAlarmParameters();
@@ -107,7 +108,8 @@ namespace SmartDeviceCommunicator.Pages.Functions.Msp1Specific
 
         public bool IsValid()
         {
-            return true;
+            return new[] {_dampingEntry, _alarmLowerLimitEntry, _alarmUpperLimitEntry, _alarmHysteresisEntry}
+                .All(e => e.Behaviors.OfType<SmartDeviceCommunicator.Pages.Functions.Identification.IValidatorBehavior>().All(b => b.IsValid));
         }
 
         public IEnumerable<Command> GetReadCommands(Modem modem, Hart.Universal.Device uniDev)
@@ -117,12 +119,12 @@ namespace SmartDeviceCommunicator.Pages.Functions.Msp1Specific
         }
 
         /// <summary>
-        /// The primary variable reads Command140 first; every variable then reads Command54 (unit,
+        /// The differential pressure reads Command140 first; every variable then reads Command54 (unit,
         /// damping) and Command129 (alarm limits). The commands are kept in fields for ReadEnds.
         /// </summary>
         public IEnumerable<HartCommand> GetReadCommands(Hart.Msp1Specific.Device device)
         {
-            if (_deviceVariableCode == DeviceVariableCodes.PrimaryVariable)
+            if (_deviceVariableCode == DeviceVariableCodes.CisnienieRoznicowe)
             {
                 _command140 = new Command140(device);
                 yield return _command140;
@@ -143,10 +145,10 @@ namespace SmartDeviceCommunicator.Pages.Functions.Msp1Specific
 
         public IEnumerable<HartCommand> GetWriteCommands(Hart.Msp1Specific.Device device)
         {
-            if (_deviceVariableCode == DeviceVariableCodes.PrimaryVariable)
+            if (_deviceVariableCode == DeviceVariableCodes.CisnienieRoznicowe)
             {
                 // Any index other than 0, including -1 for no selection, sends Pc2_Pc1.
-                var code = _operationPicker.SelectedIndex == 0 ? Dv0Sub.Pc1_Pc2 : Dv0Sub.Pc2_Pc1;
+                var code = _operationPicker.SelectedIndex == 0 ? Dv0Sub.Pt1MinusPt2 : Dv0Sub.Pt2MinusPt1;
                 _command139 = new Command139(device, code);
                 yield return _command139;
             }
@@ -157,13 +159,12 @@ namespace SmartDeviceCommunicator.Pages.Functions.Msp1Specific
             _command53 = new Command53(device, _deviceVariableCode, unit);
             yield return _command53;
 
-            // float.Parse throws on empty or non-numeric text; the validation behavior only marks
-            // input and does not stop this call, and the enumeration ends at the first exception.
+            // float.Parse throws on empty or non-numeric text, which IsValid rules out first.
             var damping = GetFloatTextBoxValue(_dampingEntry);
             _command55 = new Command55(device, _deviceVariableCode, damping);
             yield return _command55;
 
-            var userAlarm = _alarmEnabledSwitch.IsToggled ? UserAlarmFlags.LimitsEnabled : UserAlarmFlags.LimitsDisabled;
+            var userAlarm = _alarmEnabledSwitch.IsToggled ? UserAlarmFlags.On : UserAlarmFlags.Off;
             var userUpperLimit = GetFloatTextBoxValue(_alarmUpperLimitEntry);
             var userLowerLimit = GetFloatTextBoxValue(_alarmLowerLimitEntry);
             var hysteresis = GetFloatTextBoxValue(_alarmHysteresisEntry);
@@ -177,7 +178,7 @@ namespace SmartDeviceCommunicator.Pages.Functions.Msp1Specific
         {
             Xamarin.Forms.Device.BeginInvokeOnMainThread(() =>
             {
-                if (_deviceVariableCode == DeviceVariableCodes.PrimaryVariable && _command140 != null)
+                if (_deviceVariableCode == DeviceVariableCodes.CisnienieRoznicowe && _command140 != null)
                 {
                     // Treats the Dv0Sub value as the picker index, so the picker items must stay
                     // in the enum's order.
@@ -197,7 +198,7 @@ namespace SmartDeviceCommunicator.Pages.Functions.Msp1Specific
                 {
                     // Setting IsToggled raises Toggled, which shows or hides the alarm rows to
                     // match the device.
-                    _alarmEnabledSwitch.IsToggled = _command129.UserAlarm == UserAlarmFlags.LimitsEnabled;
+                    _alarmEnabledSwitch.IsToggled = _command129.UserAlarm == UserAlarmFlags.On;
                     _alarmLowerLimitEntry.Text = _command129.UserLowerLimit.ToString(CultureInfo.InvariantCulture);
                     _alarmUpperLimitEntry.Text = _command129.UserUpperLimit.ToString(CultureInfo.InvariantCulture);
                     _alarmHysteresisEntry.Text = _command129.Hysteresis.ToString(CultureInfo.InvariantCulture);
@@ -213,7 +214,7 @@ namespace SmartDeviceCommunicator.Pages.Functions.Msp1Specific
         {
             Xamarin.Forms.Device.BeginInvokeOnMainThread(() =>
             {
-                if (_deviceVariableCode == DeviceVariableCodes.PrimaryVariable && _command139 != null)
+                if (_deviceVariableCode == DeviceVariableCodes.CisnienieRoznicowe && _command139 != null)
                 {
                     _operationPicker.SelectedIndex = (int) _command139.Dv0Sub;
                 }
@@ -230,7 +231,7 @@ namespace SmartDeviceCommunicator.Pages.Functions.Msp1Specific
 
                 if (_command128 != null)
                 {
-                    _alarmEnabledSwitch.IsToggled = _command128.UserAlarm == UserAlarmFlags.LimitsEnabled;
+                    _alarmEnabledSwitch.IsToggled = _command128.UserAlarm == UserAlarmFlags.On;
                     _alarmLowerLimitEntry.Text = _command128.UserLowerLimit.ToString(CultureInfo.InvariantCulture);
                     _alarmUpperLimitEntry.Text = _command128.UserUpperLimit.ToString(CultureInfo.InvariantCulture);
                     _alarmHysteresisEntry.Text = _command128.Hysteresis.ToString(CultureInfo.InvariantCulture);

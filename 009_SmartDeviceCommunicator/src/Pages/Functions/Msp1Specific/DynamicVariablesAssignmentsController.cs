@@ -29,12 +29,12 @@ namespace SmartDeviceCommunicator.Pages.Functions.Msp1Specific
             }, false);
 		}
         /// <summary>
-        /// No choice is rejected here, so any combination, including the same quantity on several
+        /// Every picker needs a choice; any combination, including the same quantity on several
         /// outputs, is sent.
         /// </summary>
         public bool IsValid()
         {
-            return true;
+            return _pvPicker.SelectedIndex >= 0 && _svPicker.SelectedIndex >= 0 && _tvPicker.SelectedIndex >= 0 && _qvPicker.SelectedIndex >= 0;
         }
         public IEnumerable<ICommand> GetReadCommands(IModem modem, Hart.Universal.Device device)
         {
@@ -47,8 +47,7 @@ namespace SmartDeviceCommunicator.Pages.Functions.Msp1Specific
         {
             // The picker index is cast straight to the device variable code, so item order in each
             // picker must match the code values; reordering the Items list in the constructor
-            // would write the wrong quantity. An unselected picker gives -1, which the byte cast
-            // turns into 255.
+            // would write the wrong quantity. IsValid rules out an unselected picker (-1).
             var pv = (Hart.Msp1Specific.DeviceVariableCodes) (byte) _pvPicker.SelectedIndex;
             var sv = (Hart.Msp1Specific.DeviceVariableCodes) (byte) _svPicker.SelectedIndex;
             var tv = (Hart.Msp1Specific.DeviceVariableCodes) (byte) _tvPicker.SelectedIndex;

@@ -20,31 +20,31 @@ namespace SmartDeviceCommunicator.Pages.Functions.Msp1Specific
 
         /// <summary>
         /// Each controller owns the form and the commands for a single device variable code; the
-        /// isPressure flag picks the pressure or the temperature form.
+        /// usePressureUnits flag picks the pressure or the temperature form.
         /// </summary>
         private readonly DeviceVariableConfigurationController _diffPressConfigurationController
-            = new DeviceVariableConfigurationController(DeviceVariableCodes.Pd, isPressure: true);
+            = new DeviceVariableConfigurationController(DeviceVariableCodes.CisnienieRoznicowe, usePressureUnits: true);
 
         private readonly DeviceVariableConfigurationController _pt1PressConfigurationController
-            = new DeviceVariableConfigurationController(DeviceVariableCodes.Pt1, isPressure: true);
+            = new DeviceVariableConfigurationController(DeviceVariableCodes.CisnieniePt1, usePressureUnits: true);
 
         private readonly DeviceVariableConfigurationController _pt2PressConfigurationController
-            = new DeviceVariableConfigurationController(DeviceVariableCodes.Pt2, isPressure: true);
+            = new DeviceVariableConfigurationController(DeviceVariableCodes.CisnieniePt2, usePressureUnits: true);
 
         private readonly DeviceVariableConfigurationController _pt1SensorTempConfigurationController
-            = new DeviceVariableConfigurationController(DeviceVariableCodes.Tt1, isPressure: false);
+            = new DeviceVariableConfigurationController(DeviceVariableCodes.TemperaturaCzujnikaPt1, usePressureUnits: false);
 
         private readonly DeviceVariableConfigurationController _pt2SensorTempConfigurationController
-            = new DeviceVariableConfigurationController(DeviceVariableCodes.Tt2, isPressure: false);
+            = new DeviceVariableConfigurationController(DeviceVariableCodes.TemperaturaCzujnikaPt2, usePressureUnits: false);
 
         private readonly DeviceVariableConfigurationController _pt1CpuTempConfigurationController
-            = new DeviceVariableConfigurationController(DeviceVariableCodes.Tc1, isPressure: false);
+            = new DeviceVariableConfigurationController(DeviceVariableCodes.TemperaturaCpuPt1, usePressureUnits: false);
 
         private readonly DeviceVariableConfigurationController _pt2CpuTempConfigurationController
-            = new DeviceVariableConfigurationController(DeviceVariableCodes.Tc2, isPressure: false);
+            = new DeviceVariableConfigurationController(DeviceVariableCodes.TemperaturaCpuPt2, usePressureUnits: false);
 
         private readonly DeviceVariableConfigurationController _hubTempConfigurationController
-            = new DeviceVariableConfigurationController(DeviceVariableCodes.THub, isPressure: false);
+            = new DeviceVariableConfigurationController(DeviceVariableCodes.TemperaturaHuba, usePressureUnits: false);
 
         public MspDeviceVariablesConfigPage(IModem modem, Hart.Universal.Device device, INavigation navigation)
         {

@@ -43,8 +43,8 @@ namespace SmartDeviceCommunicator.Pages.Functions.Msp1Specific
             _commandsRunner = commandsRunner(singleCommandRunner(this));
 
             var device = new Hart.Msp1Specific.Device(uniDevice);
-            _command137pt1 = new Command137(device, TransducerIndex.PrimaryTransducer);
-            _command137pt2 = new Command137(device, TransducerIndex.SecondaryTransducer);
+            _command137pt1 = new Command137(device, TransducerIndex.Pt1);
+            _command137pt2 = new Command137(device, TransducerIndex.Pt2);
 
             // Each Command137 is wrapped in its own transaction so the executed-event handler can
             // tell the two transducers apart by reference.

@@ -157,7 +157,8 @@ namespace SmartDeviceCommunicator.Pages.Functions.TalbeRa
 
         public bool IsValid()
         {
-            return true;
+            return new[] { _PressA, _PressB, _PvLo, _PvHi, _LimitSwitchLo, _LimitSwitchHi }.All(
+                e => e.Behaviors.OfType<IValidatorBehavior>().All(b => b.IsValid));
         }
 
         /// <summary>

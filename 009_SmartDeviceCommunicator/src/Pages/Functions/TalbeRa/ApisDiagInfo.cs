@@ -608,73 +608,73 @@ namespace SmartDeviceCommunicator.Pages.Functions.TalbeRa
 
             switch (ForcedDiagnosticStatus)
             {
-                case ApisCommand216.ForcedDiagnosticStatusEnum.DiagnosticSuccessfulCompleted:
+                case ApisCommand216.ForcedDiagnosticStatusEnum.ManualDiagResult_OK:
                     apisDiagInfo.TestName = AppResources.ForcedDiagFunction;
                     apisDiagInfo.result = DiagnosticStatusEnum.Ok;
                     apisDiagInfo.Tips = AppResources.NoTips;
                     break;
 
-                case ApisCommand216.ForcedDiagnosticStatusEnum.HardwareError:
+                case ApisCommand216.ForcedDiagnosticStatusEnum.ManualDiagResult_HardwareError:
                     apisDiagInfo.TestName = AppResources.HardwareError;
                     apisDiagInfo.result = DiagnosticStatusEnum.Error;
                     apisDiagInfo.Tips = AppResources.HardwareError_Tips;
                     break;
 
-                case ApisCommand216.ForcedDiagnosticStatusEnum.CalibrationError:
+                case ApisCommand216.ForcedDiagnosticStatusEnum.ManualDiagResult_CalibrationError:
                     apisDiagInfo.TestName = AppResources.CalibrationError;
                     apisDiagInfo.result = DiagnosticStatusEnum.Error;
                     apisDiagInfo.Tips = AppResources.CalibrationError_Tips;
                     break;
 
-                case ApisCommand216.ForcedDiagnosticStatusEnum.ConditionsError:
+                case ApisCommand216.ForcedDiagnosticStatusEnum.ManualDiagResult_ConditionsError:
                     apisDiagInfo.TestName = AppResources.ConditionsError;
                     apisDiagInfo.result = DiagnosticStatusEnum.Error;
                     apisDiagInfo.Tips = AppResources.ConditionsError_Tips;
                     break;
 
-                case ApisCommand216.ForcedDiagnosticStatusEnum.ProcA_EpTransducerMinSignalError:
+                case ApisCommand216.ForcedDiagnosticStatusEnum.ManualDiagResult_EpLoPressError:
                     apisDiagInfo.TestName = AppResources.EP_TransducerMinSignal;
                     apisDiagInfo.result = DiagnosticStatusEnum.Error;
                     apisDiagInfo.Tips = AppResources.EP_ErrorA_Tips;
                     break;
 
-                case ApisCommand216.ForcedDiagnosticStatusEnum.ProcA_EpTransducerMaxSignalError:
+                case ApisCommand216.ForcedDiagnosticStatusEnum.ManualDiagResult_EpHiPressError:
                     apisDiagInfo.TestName = AppResources.EP_TransducerMaxSignal;
                     apisDiagInfo.result = DiagnosticStatusEnum.Error;
                     apisDiagInfo.Tips = AppResources.EP_ErrorA_Tips;
                     break;
 
-                case ApisCommand216.ForcedDiagnosticStatusEnum.ProcA_SupplyPressureError:
+                case ApisCommand216.ForcedDiagnosticStatusEnum.ManualDiagResult_SupplyPressError:
                     apisDiagInfo.TestName = AppResources.SupplyPressureStatus;
                     apisDiagInfo.result = DiagnosticStatusEnum.Error;
                     apisDiagInfo.Tips = AppResources.SupplyPressure_Tips;
                     break;
 
-                case ApisCommand216.ForcedDiagnosticStatusEnum.ProcA_PvCalibrationError:
+                case ApisCommand216.ForcedDiagnosticStatusEnum.ManualDiagResult_PVSensorRangeError:
                     apisDiagInfo.TestName = AppResources.PV_CalibRange;
                     apisDiagInfo.result = DiagnosticStatusEnum.Error;
                     apisDiagInfo.Tips = AppResources.PV_Calib_Tips;
                     break;
 
-                case ApisCommand216.ForcedDiagnosticStatusEnum.ProcA_PvSensorMoveError:
+                case ApisCommand216.ForcedDiagnosticStatusEnum.ManualDiagResult_PVSensorMoveError:
                     apisDiagInfo.TestName = AppResources.PVSensorMoveError;
                     apisDiagInfo.result = DiagnosticStatusEnum.Error;
                     apisDiagInfo.Tips = AppResources.PVSensorMoveError_Tips;
                     break;
 
-                case ApisCommand216.ForcedDiagnosticStatusEnum.ProcA_AirLeakError:
+                case ApisCommand216.ForcedDiagnosticStatusEnum.ManualDiagResult_AirLeakError:
                     apisDiagInfo.TestName = AppResources.AirLeakError;
                     apisDiagInfo.result = DiagnosticStatusEnum.Error;
                     apisDiagInfo.Tips = AppResources.AirLeakError_Tips;
                     break;
 
-                case ApisCommand216.ForcedDiagnosticStatusEnum.MeasureCurrentPVadcStatusError:
+                case ApisCommand216.ForcedDiagnosticStatusEnum.ManualDiagResult_PVError:
                     apisDiagInfo.TestName = AppResources.PV_SAMPLE_status;
                     apisDiagInfo.result = DiagnosticStatusEnum.Error;
                     apisDiagInfo.Tips = AppResources.PV_Sample_Tips;
                     break;
 
-                case ApisCommand216.ForcedDiagnosticStatusEnum.MeasureCurrentSPadcStatusError:
+                case ApisCommand216.ForcedDiagnosticStatusEnum.ManualDiagResult_SPError:
                     apisDiagInfo.TestName = AppResources.SP_SAMPLE_status;
                     apisDiagInfo.result = DiagnosticStatusEnum.Error;
                     apisDiagInfo.Tips = AppResources.SP_Sample_Tips;

@@ -175,9 +175,9 @@ namespace SmartDeviceCommunicator.Pages.Functions.TalbeRa
 
         private void _staticTestButton_Clicked(object sender, EventArgs e)
         {
-            // Only the ProtectedOn code blocks; any other value lets the page open, and the same
+            // Only the Yes code blocks; any other value lets the page open, and the same
             // guard repeats in the dynamic, manual, autotuning and built-in functions handlers.
-            if (_apisCommonData.IsWriteProtected == WriteProtectCodes.ProtectedOn)
+            if (_apisCommonData.IsWriteProtected == WriteProtectCodes.Yes)
             {
                 GraphicLib.MessageShow(AppResources.Error, AppResources.DeviceIsWriteProtected);
                 return;
@@ -187,7 +187,7 @@ namespace SmartDeviceCommunicator.Pages.Functions.TalbeRa
 
         private void _dynamicTestButton_Clicked(object sender, EventArgs e)
         {
-            if (_apisCommonData.IsWriteProtected == WriteProtectCodes.ProtectedOn)
+            if (_apisCommonData.IsWriteProtected == WriteProtectCodes.Yes)
             {
                 GraphicLib.MessageShow(AppResources.Error, AppResources.DeviceIsWriteProtected);
                 return;
@@ -197,7 +197,7 @@ namespace SmartDeviceCommunicator.Pages.Functions.TalbeRa
 
         private void _manualDiagButton_Clicked(object sender, EventArgs e)
         {
-            if (_apisCommonData.IsWriteProtected == WriteProtectCodes.ProtectedOn)
+            if (_apisCommonData.IsWriteProtected == WriteProtectCodes.Yes)
             {
                 GraphicLib.MessageShow(AppResources.Error, AppResources.DeviceIsWriteProtected);
                 return;
@@ -221,7 +221,7 @@ namespace SmartDeviceCommunicator.Pages.Functions.TalbeRa
         /// </summary>
         private void _precisionAutotuningButton_Clicked(object sender, EventArgs e)
         {
-            if (_apisCommonData.IsWriteProtected == WriteProtectCodes.ProtectedOn)
+            if (_apisCommonData.IsWriteProtected == WriteProtectCodes.Yes)
             {
                 GraphicLib.MessageShow(AppResources.Error, AppResources.DeviceIsWriteProtected);
                 return;
@@ -231,7 +231,7 @@ namespace SmartDeviceCommunicator.Pages.Functions.TalbeRa
 
         private void _builtInFunctionsButton_Clicked(object sender, EventArgs e)
         {
-            if (_apisCommonData.IsWriteProtected == WriteProtectCodes.ProtectedOn)
+            if (_apisCommonData.IsWriteProtected == WriteProtectCodes.Yes)
             {
                 GraphicLib.MessageShow(AppResources.Error, AppResources.DeviceIsWriteProtected);
                 return;

@@ -656,19 +656,19 @@ namespace SmartDeviceCommunicator.Pages.Functions.TalbeRa
             // three leaves black text and no icon.
             switch (DIAG_data.result)
             {
-                case Hart.TalbeRa.DiagnosticStatusEnum.Error:
+                case DiagnosticStatusEnum.Error:
                     DiagInfoCell1.ForeColor = Color.Red;
                     // Embedded resource names are case-sensitive and must match the assembly's
                     // default namespace plus the folder path, or no image is shown.
                     DiagInfoCell1.StatusImage = ImageSource.FromResource
                         ("SmartDeviceCommunicator.Pages.Functions.TalbeRa.Resources.Error.png");
                     break;
-                case Hart.TalbeRa.DiagnosticStatusEnum.Warning:
+                case DiagnosticStatusEnum.Warning:
                     DiagInfoCell1.ForeColor = Color.Orange;
                     DiagInfoCell1.StatusImage = ImageSource.FromResource
                         ("SmartDeviceCommunicator.Pages.Functions.TalbeRa.Resources.Warning.png");
                     break;
-                case Hart.TalbeRa.DiagnosticStatusEnum.Ok:
+                case DiagnosticStatusEnum.Ok:
                     DiagInfoCell1.ForeColor = Color.Green;
                     DiagInfoCell1.StatusImage = ImageSource.FromResource
                         ("SmartDeviceCommunicator.Pages.Functions.TalbeRa.Resources.Ok.png");

@@ -183,7 +183,7 @@ namespace SmartDeviceCommunicator.Pages.Functions.TalbeRa
 
                                                 }),
 
-                }, isEditable: false);
+                }, autoSize: false);
             }
             else
             {
@@ -213,7 +213,7 @@ namespace SmartDeviceCommunicator.Pages.Functions.TalbeRa
                                                         }
                                                 }),
 
-                }, isEditable: false);
+                }, autoSize: false);
 
             }
 

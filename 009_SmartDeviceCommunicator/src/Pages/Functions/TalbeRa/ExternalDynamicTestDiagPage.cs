@@ -332,8 +332,8 @@ namespace SmartDeviceCommunicator.Pages.Functions.TalbeRa {
         }
 
         private void FunctionExit() {
-
-
+            abortEvent.Set();
+            DynamicTestExit();
         }
 
         /// <summary>

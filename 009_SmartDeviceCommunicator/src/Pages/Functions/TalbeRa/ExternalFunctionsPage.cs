@@ -47,13 +47,12 @@ namespace SmartDeviceCommunicator.Pages.Functions.TalbeRa
 
         /// <summary>
         /// Runs on a separate Java thread from the constructor, so the first device status query
-        /// does not block the UI thread while the page is built. The busy flag is refreshed only
-        /// after that query returns.
+        /// does not block the UI thread while the page is built. The busy flag is set from that
+        /// query's answer.
         /// </summary>
         void th1Run()
         {
-            APIS.CheckIfDeviceIsFree();
-            FunctionBusyUpdate();
+            _functionsController.FunctionBusy = !APIS.CheckIfDeviceIsFree();
         }
 
         void _functionsController_OnResetClick(object sender, EventArgs e)

@@ -10,7 +10,6 @@ using Plugin.Toast;
 using SmartDeviceCommunicator.Controls;
 using SmartDeviceCommunicator.Domain;
 using SmartDeviceCommunicator.Pages.Functions.TalbeRa.Common;
-using SmartDeviceCommunicator.Helpers;
 using SmartDeviceCommunicator.Runner;
 using Xamarin.Forms;
 using static Java.Lang.Thread;
@@ -85,9 +84,9 @@ namespace SmartDeviceCommunicator.Pages.Functions.TalbeRa
 
         private async void _variablesMatchController_DriveModeTryChanged(object sender, bool ManualMode)
         {
-            // Any write-protect state other than Enabled allows the change; Enabled reverts the
+            // Any write-protect state other than Yes allows the change; Yes reverts the
             // switch and shows an error.
-            if (_apisCommonData.IsWriteProtected != Hart.Universal.Tables.WriteProtectCodes.Enabled)
+            if (_apisCommonData.IsWriteProtected != Hart.Universal.Tables.WriteProtectCodes.Yes)
             {
                 if (ManualMode == true)
                 {

@@ -6,13 +6,9 @@ using Hart.Universal;
 using SmartDeviceCommunicator.Controls;
 using SmartDeviceCommunicator.Pages.Functions.Identification;
 using SmartDeviceCommunicator.Annotations;
-using SmartDeviceCommunicator.Pages.Functions.ConfigurationAndService;
 using SmartDeviceCommunicator.Runner;
-using Hart.CommandTransaction.Exceptions;
 using SmartDeviceCommunicator.Domain;
 using SmartDeviceCommunicator.Pages.Functions.TalbeRa.Common;
-using SmartDeviceCommunicator.Utils;
-using Hart.Universal.Services;
 
 namespace SmartDeviceCommunicator.Pages.Functions.TalbeRa {
     public class ExternalStaticTestDiagPage : ContentPage {
@@ -316,7 +312,8 @@ namespace SmartDeviceCommunicator.Pages.Functions.TalbeRa {
         #region Functions
 
         private void FunctionExit() {
-
+            abortEvent.Set();
+            StaticTestExit();
         }
 
 

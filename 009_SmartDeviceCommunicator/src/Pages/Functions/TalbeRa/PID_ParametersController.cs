@@ -1,6 +1,5 @@
 using Hart.TalbeRa.Commands;
 using Xamarin.Forms;
-using SmartDeviceCommunicator.Pages.Functions.FunctionList;
 using Hart.CommandTransaction;
 using Hart.Universal.CommandTransactions;
 using Hart.Universal;

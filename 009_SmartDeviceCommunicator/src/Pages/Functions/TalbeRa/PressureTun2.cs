@@ -3,7 +3,6 @@ using System.Linq;
 using System.Threading;
 using Hart;
 using Hart.TalbeRa;
-using Hart.TalbeRa.Enum;
 using Plugin.Toast;
 using Xamarin.Forms;
 
@@ -24,7 +23,7 @@ namespace SmartDeviceCommunicator.Pages.Functions.TalbeRa
     /// Steps the supply pressures through a fixed table, reads the position after each step, then
     /// writes the pressure pair derived from where the position starts to drop.
     /// </summary>
-    public class PressureTun2 : Common.IPressureTune
+    public class PressureTun2 : IPressureTune
     {
         public delegate bool MonitoringStartDel(ushort DRNoRecords, ushort DRSamplingTime, bool ProgressView);
         private MonitoringStartDel MonitoringStart;

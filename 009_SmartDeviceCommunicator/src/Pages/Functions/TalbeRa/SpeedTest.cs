@@ -1,7 +1,6 @@
 using System;
 using System.Threading;
 
-using Hart.TalbeRa.Common;
 
 using Java.Lang;
 namespace SmartDeviceCommunicator.Pages.Functions.TalbeRa

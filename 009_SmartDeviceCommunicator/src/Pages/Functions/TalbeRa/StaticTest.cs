@@ -461,7 +461,7 @@ namespace SmartDeviceCommunicator.Pages.Functions.TalbeRa
                 // values stay in raw pressure units.
                 if ((ActuatorPressMax - ActuatorPressMin) > 0)
                 {
-                    if (ActuatorType == ApisDevice.ActuatorActingType.DoubleActing)
+                    if (ActuatorType == ApisDevice.ActuatorActingType.Double)
                     {
                         MaxActuatorHyst = 100f * MaxActuatorHyst / (ActuatorPressMax - ActuatorPressMin);
                         AvgActuatorHyst = 100f * AvgActuatorHyst / (ActuatorPressMax - ActuatorPressMin);                    

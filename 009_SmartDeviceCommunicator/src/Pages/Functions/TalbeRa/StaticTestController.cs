@@ -656,7 +656,7 @@ namespace SmartDeviceCommunicator.Pages.Functions.TalbeRa
         /// The result fields are set on the UI thread. Each group shows "---" until its Ready flag
         /// is set, so a partial test never shows stale figures.
         /// </summary>
-        public void ResultsUpdate(SmartDeviceCommunicator.StaticTest _staticTest)
+        public void ResultsUpdate(StaticTest _staticTest)
         {
             Device.BeginInvokeOnMainThread(() =>
             {

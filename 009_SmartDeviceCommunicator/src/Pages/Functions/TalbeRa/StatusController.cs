@@ -2,20 +2,10 @@ using Xamarin.Forms;
 using System;
 
 using SmartDeviceCommunicator.Pages.Functions.TalbeRa;
-using SmartDeviceCommunicator.Pages.Functions.TalbeRa.Apis5;
 using SmartDeviceCommunicator.Pages.Functions.TalbeRa.Common;
 using SmartDeviceCommunicator.Pages.Functions.Identification;
 using Switch = Xamarin.Forms.Switch;
 
-using HART.Profiles;
-using SmartDeviceCommunicator.Pages.Functions.Hart7Tp.NameplateTemplateSpecifics;
-using SmartDeviceCommunicator.Pages.Functions.Hart7Tp.NameplateTemplates;
-using SmartDeviceCommunicator.Pages.Functions.Hart7Tp.ParserCommon;
-using SmartDeviceCommunicator.Pages.Functions.Hart7Tp.ParserCommon.TemplateRenderers;
-using SmartDeviceCommunicator.Pages.Functions.Hart7Tp.Templates;
-using HART.Utils;
-using Okienko;
-using SmartDeviceCommunicator.Pages.Functions.Hart7Tp.ChangeMode;
 
 namespace SmartDeviceCommunicator.Pages.Functions.TalbeRa
 {

@@ -3,12 +3,10 @@ using Android.Content;
 using Android.OS;
 using Android.Runtime;
 using Android.Views;
-using Android.Widget;
 using Java.Lang;
 using Xamarin.Forms;
 using Hart;
 using Hart.TalbeRa;
-using Hart.TalbeRa.Enum;
 using Hart.Qualification;
 
 namespace SmartDeviceCommunicator.Pages.Functions.TalbeRa

@@ -7,13 +7,10 @@ using Hart.Universal;
 using Hart.CommandTransaction;
 using Hart.Universal.Commands;
 using Hart.Universal.CommandTransactions;
-using Hart.Universal.CommandTransactions.ExtendedCommands.Apisens;
-using Hart.Universal.CommandTransactions.ExtendedCommands;
 using SmartDeviceCommunicator.Pages.Functions.TalbeRa.Common;
 using SmartDeviceCommunicator.Pages.Functions.Identification;
 using Android.Content;
 using ChartV01Namespace;
-using SmartDeviceCommunicator.Pages.Functions.TalbeRa.HistoryFunction;
 
 
 namespace SmartDeviceCommunicator.Pages.Functions.TalbeRa

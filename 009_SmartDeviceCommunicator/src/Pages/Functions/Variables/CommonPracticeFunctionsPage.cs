@@ -9,7 +9,7 @@ using Hart.MptSpecific;
 using Hart.MptSpecific.Commands;
 using Hart.Universal;
 using Hart.Universal.Commands;
-using Hart.Universal.Commands.StatusesAndInfo;
+using Hart.Universal.Statuses;
 using Hart.Universal.CommandTransactions;
 using SmartDeviceCommunicator.Pages.CommandsRunning;
 using SmartDeviceCommunicator.Pages.Functions.Identification;
@@ -228,8 +228,8 @@ namespace SmartDeviceCommunicator.Pages.Functions.Variables
         private bool IsOutputFixedFlagSet(Device device)
         {
             // The parameter is ignored: the check always reads _device. The result is true if the
-            // OutputIsFixed bit is set in the last stored field-device status.
-            return (_device.FieldDeviceStatus.Value & HartStatuses.OutputIsFixed) != 0;
+            // PrimaryVariableAnalogOutputFixed bit is set in the last stored field-device status.
+            return (_device.FieldDeviceStatus.Value & FieldDeviceStatusFlags.PrimaryVariableAnalogOutputFixed) != 0;
         }
 
         private void CommandsRunnerOnCanceled(object sender, CommandEventArgs commandEventArgs)
@@ -282,7 +282,7 @@ namespace SmartDeviceCommunicator.Pages.Functions.Variables
             });
 
            // The label for the full-undo row depends on device type, but both variants send
-           // Command138 with UndoType.All.
+           // Command138 with UndoType.UndoAll.
            var titel = _device.IsMpt() ? AppResources.AllSettings : AppResources.ZeroCalibration;
            var grid4 = FormsHelper.CreateGrid(new[]
             {
@@ -328,17 +328,17 @@ namespace SmartDeviceCommunicator.Pages.Functions.Variables
 
         private async void RevertInputCalibrationOnClicked(object sender, EventArgs e)
         {
-            await DoUndoCommand(UndoType.Input);
+            await DoUndoCommand(UndoType.UndoSensorTrim);
         }
 
         private async void RevertOutputCalibrationOnClicked(object sender, EventArgs e)
         {
-            await DoUndoCommand(UndoType.Output);
+            await DoUndoCommand(UndoType.UndoAnalogOutputTrim);
         }
 
         private async void ReturnToFactorySettingsOnClicked(object sender, EventArgs e)
         {
-            await DoUndoCommand(UndoType.All);
+            await DoUndoCommand(UndoType.UndoAll);
         }
 
         /// <summary>

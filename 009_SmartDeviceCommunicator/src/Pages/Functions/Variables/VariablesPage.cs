@@ -62,33 +62,31 @@ namespace SmartDeviceCommunicator.Pages.Functions.Variables
         {
             Items =
             {
-                UnitCodes.Hectopascal.GetDescription(),
-                UnitCodes.Pascal.GetDescription(),
-                UnitCodes.Kilopascal.GetDescription(),
-                UnitCodes.Megapascal.GetDescription(),
-                UnitCodes.InchOfWaterAt68F.GetDescription(),
-                UnitCodes.InchOfMercuryAt0C.GetDescription(),
-                UnitCodes.FootOfWaterAt68F.GetDescription(),
-                UnitCodes.FootOfWaterAt4C.GetDescription(),
-                UnitCodes.MillimeterOfWaterAt4C.GetDescription(),
-                UnitCodes.InchOfWaterAt4C.GetDescription(),
-                UnitCodes.MillimeterOfWaterAt68F.GetDescription(),
-                UnitCodes.MillimeterOfMercuryAt0C.GetDescription(),
-                UnitCodes.PoundPerSquareInch.GetDescription(),
-                UnitCodes.Bar.GetDescription(),
-                UnitCodes.Millibar.GetDescription(),
-                UnitCodes.GramPerSquareCentimeter.GetDescription(),
-                UnitCodes.KilogramPerSquareCentimeter.GetDescription(),
-                UnitCodes.Atmosphere.GetDescription(),
-                UnitCodes.Torr.GetDescription(),
-                UnitCodes.DegreeCelsius.GetDescription(),
-                UnitCodes.DegreeFahrenheit.GetDescription(),
+                UnitCodes.Pa.GetDescription(),
+                UnitCodes.kPa.GetDescription(),
+                UnitCodes.MPa.GetDescription(),
+                UnitCodes.InH2O.GetDescription(),
+                UnitCodes.InHg.GetDescription(),
+                UnitCodes.FtH2O.GetDescription(),
+                UnitCodes.mm_H2O_4_degrees_C.GetDescription(),
+                UnitCodes.in_H2O_4_degrees_C.GetDescription(),
+                UnitCodes.mmH2O.GetDescription(),
+                UnitCodes.mmHg.GetDescription(),
+                UnitCodes.psi.GetDescription(),
+                UnitCodes.bar.GetDescription(),
+                UnitCodes.mbar.GetDescription(),
+                UnitCodes.g_SqCm.GetDescription(),
+                UnitCodes.kg_SqCm.GetDescription(),
+                UnitCodes.ATM.GetDescription(),
+                UnitCodes.torr.GetDescription(),
+                UnitCodes.Celsius.GetDescription(),
+                UnitCodes.Fahrenheit.GetDescription(),
                 UnitCodes.Kelvin.GetDescription(),
-                UnitCodes.DegreeRankine.GetDescription(),
-                UnitCodes.Millivolt.GetDescription(),
+                UnitCodes.Rankine.GetDescription(),
+                UnitCodes.mV.GetDescription(),
                 UnitCodes.Volt.GetDescription(),
                 UnitCodes.Ohm.GetDescription(),
-                UnitCodes.Kiloohm.GetDescription(),
+                UnitCodes.kOhm.GetDescription(),
             },
             VerticalOptions = LayoutOptions.Center,
             HorizontalOptions = LayoutOptions.FillAndExpand
@@ -160,7 +158,7 @@ namespace SmartDeviceCommunicator.Pages.Functions.Variables
         {
             // Used until command 14 reports the device unit. Before that, validators and
             // conversions treat values as kilopascal.
-            _currentUnitsCode = UnitCodes.Kilopascal;
+            _currentUnitsCode = UnitCodes.kPa;
 
             Modem = modem;
             HartDevice = device;

@@ -227,19 +227,15 @@ namespace SmartDeviceCommunicator.Pages.Functions.WriteProtect
         {
             _okButton.Clicked += async (sender, args) =>
             {
-                // PageResult is assigned in a main-thread callback queued before the pop. A caller
-                // awaiting the modal may read it only after that callback has run.
-                Xamarin.Forms.Device.BeginInvokeOnMainThread(() =>
-                {
-                    // Both fields must pass validation and match exactly, dashes included.
-                    // Otherwise the result is null and no code is built.
-                    PageResult =
-                        _passwordEntry.Behaviors.OfType<IValidatorBehavior>().All(b => b.IsValid) &&
-                        _passwordConfirmationEntry.Behaviors.OfType<IValidatorBehavior>().All(b => b.IsValid) &&
-                        _passwordConfirmationEntry.Text == _passwordEntry.Text
-                        ? new CustomerSecurityCode(_passwordEntry.Text)
-                        : null;
-                });
+                // PageResult is assigned before the pop, so the caller awaiting the modal reads it.
+                // Both fields must pass validation and match exactly, dashes included.
+                // Otherwise the result is null and no code is built.
+                PageResult =
+                    _passwordEntry.Behaviors.OfType<IValidatorBehavior>().All(b => b.IsValid) &&
+                    _passwordConfirmationEntry.Behaviors.OfType<IValidatorBehavior>().All(b => b.IsValid) &&
+                    _passwordConfirmationEntry.Text == _passwordEntry.Text
+                    ? new CustomerSecurityCode(_passwordEntry.Text)
+                    : null;
 
                 await Navigation.PopModalAsync();
             };
@@ -331,14 +327,11 @@ namespace SmartDeviceCommunicator.Pages.Functions.WriteProtect
         {
             _okButton.Clicked += async (sender, args) =>
             {
-                Xamarin.Forms.Device.BeginInvokeOnMainThread(() =>
-                {
-                    // Invalid text gives a null result rather than an exception from the
-                    // CustomerSecurityCode constructor.
-                    PageResult = _passwordEntry.Behaviors.OfType<IValidatorBehavior>().All(b => b.IsValid)
-                        ? new CustomerSecurityCode(_passwordEntry.Text)
-                        : null;
-                });
+                // Invalid text gives a null result rather than an exception from the
+                // CustomerSecurityCode constructor. It is set before the pop that hands it on.
+                PageResult = _passwordEntry.Behaviors.OfType<IValidatorBehavior>().All(b => b.IsValid)
+                    ? new CustomerSecurityCode(_passwordEntry.Text)
+                    : null;
 
                 await Navigation.PopModalAsync();
             };
@@ -464,7 +457,7 @@ namespace SmartDeviceCommunicator.Pages.Functions.WriteProtect
             Xamarin.Forms.Device.BeginInvokeOnMainThread(() =>
             {
                 _writeProtectSwitch.Toggled -= WriteProtectSwitchOnToggled;
-                _writeProtectSwitch.IsToggled = _cmd15.WriteProtecCode == WriteProtectCodes.On;
+                _writeProtectSwitch.IsToggled = _cmd15.WriteProtecCode == WriteProtectCodes.Yes;
                 _writeProtectSwitch.Toggled += WriteProtectSwitchOnToggled;
                 if (_apisCommonData != null)
                 {
@@ -517,8 +510,7 @@ namespace SmartDeviceCommunicator.Pages.Functions.WriteProtect
 
         /// <summary>
         /// The switch has already moved when this runs, so IsToggled is the state being requested.
-        /// If the prompt is cancelled (null), the method returns at once and the switch keeps its
-        /// new position.
+        /// If the prompt is cancelled (null), the switch goes back and nothing is sent.
         /// </summary>
         private async void WriteProtectSwitchOnToggled(object sender, ToggledEventArgs e)
         {
@@ -526,11 +518,12 @@ namespace SmartDeviceCommunicator.Pages.Functions.WriteProtect
 
             if (result == null)
             {
+                BackSwitchToPreviousState();
                 return;
             }
 
             _cmd247 = new Command247(_device, result,
-                _writeProtectSwitch.IsToggled ? WriteProtectCodes.On : WriteProtectCodes.Off);
+                _writeProtectSwitch.IsToggled ? WriteProtectCodes.Yes : WriteProtectCodes.No);
 
             var cmdtr = new HartLongCommandTransaction(Modem, _cmd247, AppSettings.PrimaryMaster);
 
@@ -550,8 +543,8 @@ namespace SmartDeviceCommunicator.Pages.Functions.WriteProtect
                 if (_apisCommonData != null)
                 {
                     _apisCommonData.IsWriteProtected = _writeProtectSwitch.IsToggled
-                        ? WriteProtectCodes.On
-                        : WriteProtectCodes.Off;
+                        ? WriteProtectCodes.Yes
+                        : WriteProtectCodes.No;
                 }
             }
             else
@@ -604,7 +597,7 @@ namespace SmartDeviceCommunicator.Pages.Functions.WriteProtect
             var _oldCode = result;
 
             _cmd247 = new Command247(_device, result,
-                _writeProtectSwitch.IsToggled ? WriteProtectCodes.On : WriteProtectCodes.Off);
+                _writeProtectSwitch.IsToggled ? WriteProtectCodes.Yes : WriteProtectCodes.No);
 
             var cmdtr = new HartLongCommandTransaction(Modem, _cmd247, AppSettings.PrimaryMaster);
 

@@ -3,7 +3,6 @@ using Hart.TalbeRa.Commands;
 using Hart.CommandTransaction;
 using SmartDeviceCommunicator.Runner;
 using System.Collections.Generic;
-using SmartDeviceCommunicator.Measurements;
 using System.Threading;
 
 namespace SmartDeviceCommunicator.Pages.Functions.TalbeRa.Common
@@ -63,7 +62,8 @@ namespace SmartDeviceCommunicator.Pages.Functions.TalbeRa.Common
 		public enum ActuatorActingType : byte
 		{
 			Single = 0x00,
-			Double = 0x01
+			Double = 0x01,
+			On_Off = 0x02
 		}
 
 		public enum EventSourceEnum
@@ -330,7 +330,7 @@ namespace SmartDeviceCommunicator.Pages.Functions.TalbeRa.Common
 
 			ExecuteCommand(new Hart.Universal.CommandTransactions.HartLongCommandTransaction(_modem, Command184, AppSettings.PrimaryMaster));
 
-			if ((Command184.DeviceStatus == ApisCommand184.DeviceStatusEnum.DeviceFree))
+			if (CommandStatus && (Command184.DeviceStatus == ApisCommand184.DeviceStatusEnum.DeviceFree))
 			{
 				DeviceFuntionStatus = FuntionEnum.DeviceFree;
 				return true;
@@ -635,16 +635,16 @@ namespace SmartDeviceCommunicator.Pages.Functions.TalbeRa.Common
 		}
 
 		public bool DiagHartErrorRateClear()
-		{ return DiagnosticDataClear(ApisCommand213.DiagnosticDataType.DiagHartErrorRate_Clear); }
+		{ return DiagnosticDataClear(ApisCommand213.DiagnosticDataType.HartErrorRate); }
 
 		public bool DiagHartAnswareDelayAndByteGapClear()
-		{ return DiagnosticDataClear(ApisCommand213.DiagnosticDataType.DiagHartAnswareDelayAndByteGap_Clear); }
+		{ return DiagnosticDataClear(ApisCommand213.DiagnosticDataType.HartAnswareDelayAndByteGap); }
 
 		public bool DiagManualResetSignalsClear()
-		{ return DiagnosticDataClear(ApisCommand213.DiagnosticDataType.DiagManualResetSignals_Clear); }
+		{ return DiagnosticDataClear(ApisCommand213.DiagnosticDataType.ManualResetSignals); }
 
 		public bool DiagMainSpeedResultsClear()
-		{ return DiagnosticDataClear(ApisCommand213.DiagnosticDataType.DiagMainSpeedResults_Clear); }
+		{ return DiagnosticDataClear(ApisCommand213.DiagnosticDataType.MainSpeedResult); }
 
 		/// <summary>
 		/// The flag is set before sending. StopAutoFunction clears it.
@@ -662,7 +662,8 @@ namespace SmartDeviceCommunicator.Pages.Functions.TalbeRa.Common
 		public ApisCommand216.ForcedDiagnosticStatusEnum ManualDiagnosticsRead()
 		{
 			ApisCommand216 Command216 = new ApisCommand216(_device);
-			ExecuteCommand(new Hart.Universal.CommandTransactions.HartLongCommandTransaction(_modem, Command216, AppSettings.PrimaryMaster));
+			if (!ExecuteCommand(new Hart.Universal.CommandTransactions.HartLongCommandTransaction(_modem, Command216, AppSettings.PrimaryMaster)))
+				return (ApisCommand216.ForcedDiagnosticStatusEnum)byte.MaxValue;
 			return Command216.ForcedDiagnosticStatus;
 		}
 		#endregion

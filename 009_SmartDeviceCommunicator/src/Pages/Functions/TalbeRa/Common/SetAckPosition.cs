@@ -1,7 +1,5 @@
 using Android.Views;
-using Android.Widget;
 using System;
-using Hart.TalbeRa.Data;
 using Android.Graphics;
 using Android.Content;
 using System.Threading;
