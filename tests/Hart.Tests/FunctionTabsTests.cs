@@ -409,5 +409,114 @@ namespace Hart.Tests
             Assert.True(Field<Switch>(output, "_outputModePicker").IsToggled);
             Assert.False(Field<Switch>(output, "_alarmTempHubSwitch").IsToggled);
         }
+
+        /// <summary>
+        /// The write protect tab of the loop's MPC over the started app (its console screen shows
+        /// the password and progress pages).
+        /// </summary>
+        private static ConsoleScreen StartApp()
+        {
+            PropertiesStore.File = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "amc-tabs-" + Guid.NewGuid() + ".txt");
+            ConsoleScreen.Output = System.IO.TextWriter.Null;
+            new SmartDeviceCommunicator.Droid.MainActivity().PerformCreate(null);
+            ConsoleScreen.Current.Execute("tap 1");
+            return ConsoleScreen.Current;
+        }
+
+        private static CommandsRunningPage RunningPage(IEnumerable<ICommand> commands)
+        {
+            return new CommandsRunningPage(p => new NoErrorSingleCommandRunner(p), r => new CommandsRunner(r), commands);
+        }
+
+        private (ConsoleScreen, WriteProtectPage, Switch) StartWriteProtect(Device device)
+        {
+            var screen = StartApp();
+            WriteProtectPage page = null;
+            UiThread.Current.Invoke(() =>
+            {
+                page = new WriteProtectPage(_modem, device, RunningPage);
+                page.GetView();
+            });
+            Run(page.GetReadCommands());
+            Ui(page.ReadCommandsDone);
+            return (screen, page, Field<Switch>(page, "_writeProtectSwitch"));
+        }
+
+        private static void Tap(ConsoleScreen screen, string text)
+        {
+            UiThread.Current.WaitIdle();
+            var line = screen.Render().Split('\n').First(l => l.StartsWith("[") && l.Contains(text));
+            screen.Execute("tap " + line.Substring(1, line.IndexOf(']') - 1));
+            UiThread.Current.WaitIdle();
+        }
+
+        [Fact]
+        public void WriteProtectSwitchedOnWithTheCodeIsReadBack()
+        {
+            var device = Scan(1);
+            var (screen, page, protect) = StartWriteProtect(device);
+
+            Ui(() => protect.IsToggled = true);
+            screen.Execute("text 1 00000000");
+            Tap(screen, "OK");
+            System.Threading.Thread.Sleep(500);
+            UiThread.Current.WaitIdle();
+
+            Run(page.GetReadCommands());
+            Ui(page.ReadCommandsDone);
+            Assert.True(protect.IsToggled);
+            var command15 = new Command15(device);
+            Run(new[] { new HartLongCommandTransaction(_modem, command15) });
+            Assert.Equal(WriteProtectCodes.Yes, command15.WriteProtecCode);
+        }
+
+        [Fact]
+        public void WriteProtectPasswordCancelledPutsTheSwitchBack()
+        {
+            var (screen, page, protect) = StartWriteProtect(Scan(1));
+
+            Ui(() => protect.IsToggled = true);
+            Tap(screen, AppResources.Cancel);
+
+            Assert.False(protect.IsToggled);
+        }
+
+        [Fact]
+        public void SelectedTransducerRegistersShowBothTransducers()
+        {
+            var device = Scan(2);
+            SelectedTransducerRegistersPage page = null;
+            UiThread.Current.Invoke(() =>
+            {
+                page = new SelectedTransducerRegistersPage(_modem, device, p => new NoErrorSingleCommandRunner(p), r => new CommandsRunner(r));
+                page.SendAppearing();
+            });
+            System.Threading.Thread.Sleep(500);
+            UiThread.Current.WaitIdle();
+
+            var addresses = new[] { "_labels1", "_labels2" }
+                .Select(name => ((Label)Field<object>(page, name).GetType().GetField("Address").GetValue(Field<object>(page, name))).Text);
+            Assert.Equal(new[] { "1", "2" }, addresses);
+        }
+
+        [Fact]
+        public void FixedCurrentSetOnTheFunctionsPageIsWhatTheDeviceOutputs()
+        {
+            var device = Scan(1);
+            StartApp();
+            UiThread.Current.Invoke(() =>
+            {
+                var page = new CommonPracticeFunctionsPage(_modem, device, p => new NoErrorSingleCommandRunner(p), r => new CommandsLoopRunner(r), RunningPage);
+                Field<Entry>(page, "_enterCurrentValue").Text = "12.5";
+                Field<Button>(page, "_setFixedCurrent").SendClicked();
+            });
+            System.Threading.Thread.Sleep(500);
+            UiThread.Current.WaitIdle();
+
+            var command3 = new Command3(device);
+            Run(new[] { new HartLongCommandTransaction(_modem, command3) });
+            Assert.Equal(12.5f, command3.Current);
+            Assert.True(device.FieldDeviceStatus.Value.HasFlag(Hart.Universal.Statuses.FieldDeviceStatusFlags.PrimaryVariableAnalogOutputFixed));
+        }
     }
 }
