@@ -155,26 +155,32 @@ namespace StandIn.HartLoop
 		{
 			var random = new Random();
 
-			// An MPC pressure transmitter (type 123) with the LCD meter, as demo mode's DEMO1.
-			var mpc = new DeviceStub
+			// A universal mock with readings drawn as demo mode draws them.
+			DeviceStub Transmitter(byte deviceType, uint deviceId, byte pollAddress, string tag, string descriptor, UnitCodes pvUnit)
 			{
-				ManufacturerId = 188,
-				DeviceType = 123,
-				DeviceId = 200123,
-				PollAddress = 1,
-				Tag = "PT-101",
-				Descriptor = "MPC LOOP",
-				Pv = () => (float)random.Next(0, 10000) / 100, PvUnit = UnitCodes.kPa,
-				Sv = () => (float)random.Next(1500, 3500) / 100, SvUnit = UnitCodes.Celsius,
-				Tv = () => (float)random.Next(1500, 3500) / 100, TvUnit = UnitCodes.Celsius,
-				Fv = () => (float)random.Next(1500, 3500) / 100, FvUnit = UnitCodes.Celsius,
-				Current = () => (float)random.Next(390, 2100) / 100,
-				Por = () => (float)random.Next(0, 10000) / 100,
-				LowerSensorLimit = -1.0f,
-				UpperSensorLimit = 101.0f,
-				UpperRangeValue = 100.0f,
-				Damping = 0.3f
-			};
+				return new DeviceStub
+				{
+					ManufacturerId = 188,
+					DeviceType = deviceType,
+					DeviceId = deviceId,
+					PollAddress = pollAddress,
+					Tag = tag,
+					Descriptor = descriptor,
+					Pv = () => (float)random.Next(0, 10000) / 100, PvUnit = pvUnit,
+					Sv = () => (float)random.Next(1500, 3500) / 100, SvUnit = UnitCodes.Celsius,
+					Tv = () => (float)random.Next(1500, 3500) / 100, TvUnit = UnitCodes.Celsius,
+					Fv = () => (float)random.Next(1500, 3500) / 100, FvUnit = UnitCodes.Celsius,
+					Current = () => (float)random.Next(390, 2100) / 100,
+					Por = () => (float)random.Next(0, 10000) / 100,
+					LowerSensorLimit = -1.0f,
+					UpperSensorLimit = 101.0f,
+					UpperRangeValue = 100.0f,
+					Damping = 0.3f
+				};
+			}
+
+			// An MPC pressure transmitter (type 123) with the LCD meter, as demo mode's DEMO1.
+			var mpc = Transmitter(123, 200123, 1, "PT-101", "MPC LOOP", UnitCodes.kPa);
 			AddTransmitter(
 				mpc,
 				new Hart.DalnoRix.Mocks.DeviceStub(mpc.Device)
@@ -187,29 +193,11 @@ namespace StandIn.HartLoop
 				});
 
 			// An MSP1 differential pressure transmitter (type 115), as demo mode's DEMO2.
-			var msp = new DeviceStub
-			{
-				ManufacturerId = 188,
-				DeviceType = 115,
-				DeviceId = 200115,
-				PollAddress = 2,
-				Tag = "PDT-102",
-				Descriptor = "MSP1 LOOP",
-				Pv = () => (float)random.Next(0, 10000) / 100, PvUnit = UnitCodes.kPa,
-				Sv = () => (float)random.Next(1500, 3500) / 100, SvUnit = UnitCodes.Celsius,
-				Tv = () => (float)random.Next(1500, 3500) / 100, TvUnit = UnitCodes.Celsius,
-				Fv = () => (float)random.Next(1500, 3500) / 100, FvUnit = UnitCodes.Celsius,
-				Current = () => (float)random.Next(390, 2100) / 100,
-				Por = () => (float)random.Next(0, 10000) / 100,
-				LowerSensorLimit = -1.0f,
-				UpperSensorLimit = 101.0f,
-				UpperRangeValue = 100.0f,
-				Damping = 0.3f,
-				PrimaryVariableAssignments = Hart.Msp1Specific.DeviceVariableCodes.CisnienieRoznicowe,
-				SecondaryVariableAssignments = Hart.Msp1Specific.DeviceVariableCodes.TemperaturaCzujnikaPt1,
-				TertiaryVariableAssignments = Hart.Msp1Specific.DeviceVariableCodes.CisnieniePt1,
-				QuaternaryVariableAssignments = Hart.Msp1Specific.DeviceVariableCodes.CisnieniePt2
-			};
+			var msp = Transmitter(115, 200115, 2, "PDT-102", "MSP1 LOOP", UnitCodes.kPa);
+			msp.PrimaryVariableAssignments = Hart.Msp1Specific.DeviceVariableCodes.CisnienieRoznicowe;
+			msp.SecondaryVariableAssignments = Hart.Msp1Specific.DeviceVariableCodes.TemperaturaCzujnikaPt1;
+			msp.TertiaryVariableAssignments = Hart.Msp1Specific.DeviceVariableCodes.CisnieniePt1;
+			msp.QuaternaryVariableAssignments = Hart.Msp1Specific.DeviceVariableCodes.CisnieniePt2;
 			AddTransmitter(
 				msp,
 				new Hart.Msp1Specific.Mocks.DeviceStub(msp.Device)
@@ -223,25 +211,7 @@ namespace StandIn.HartLoop
 				new Hart.MpcSpecific.Mocks.DeviceStub(msp.Device));
 
 			// An MPT temperature transmitter (type 122), as demo mode's DEMO3.
-			var mpt = new DeviceStub
-			{
-				ManufacturerId = 188,
-				DeviceType = 122,
-				DeviceId = 200122,
-				PollAddress = 3,
-				Tag = "TT-103",
-				Descriptor = "MPT LOOP",
-				Pv = () => (float)random.Next(0, 10000) / 100, PvUnit = UnitCodes.Celsius,
-				Sv = () => (float)random.Next(1500, 3500) / 100, SvUnit = UnitCodes.Celsius,
-				Tv = () => (float)random.Next(1500, 3500) / 100, TvUnit = UnitCodes.Celsius,
-				Fv = () => (float)random.Next(1500, 3500) / 100, FvUnit = UnitCodes.Celsius,
-				Current = () => (float)random.Next(390, 2100) / 100,
-				Por = () => (float)random.Next(0, 10000) / 100,
-				LowerSensorLimit = -1.0f,
-				UpperSensorLimit = 101.0f,
-				UpperRangeValue = 100.0f,
-				Damping = 0.3f
-			};
+			var mpt = Transmitter(122, 200122, 3, "TT-103", "MPT LOOP", UnitCodes.Celsius);
 			AddTransmitter(
 				mpt,
 				new Hart.DalnoRix.Mocks.DeviceStub(mpt.Device)
