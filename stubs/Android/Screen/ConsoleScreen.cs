@@ -26,7 +26,7 @@ namespace StandIn.Screen
 {
 	public class ConsoleScreen : INavigation
 	{
-		public const string Help = "commands: tap N | text N VALUE | pick N I | toggle N | row N | tab N | tool N | back | answer TEXT | show | wait SECONDS | wait TEXT | quit";
+		public const string Help = "commands: tap N | text N VALUE | pick N I | toggle N | row N | tab N | tool N | touch N X Y | back | answer TEXT | show | wait SECONDS | wait TEXT | quit";
 
 		public static TextReader Input { get; set; }
 		public static TextWriter Output { get; set; }
@@ -551,8 +551,7 @@ namespace StandIn.Screen
 				case NativeViewWrapper wrapper:
 					if (wrapper.NativeView.DrawCount == 0)
 						wrapper.LayoutNativeView();
-					if (!onlyControls)
-						sb.Append(indent).AppendLine("[" + wrapper.NativeView.GetType().Name + " " + wrapper.NativeView.Width + "x" + wrapper.NativeView.Height + " px, drawn " + wrapper.NativeView.DrawCount + "x]");
+					Number(wrapper, sb, indent, wrapper.NativeView.GetType().Name + " " + wrapper.NativeView.Width + "x" + wrapper.NativeView.Height + " px, drawn " + wrapper.NativeView.DrawCount + "x");
 					return;
 				case ListView list:
 					RenderList(list, sb, indent);
@@ -851,6 +850,19 @@ namespace StandIn.Screen
 							return null;
 					}
 					return "item " + args[0] + " cannot be toggled";
+				case "touch":
+					item = Item(args[0], out error);
+					if (item == null)
+						return error;
+					var point = args.Length > 1 ? args[1].Split(' ') : new string[0];
+					if (!(item is NativeViewWrapper touched) || point.Length != 2
+						|| !float.TryParse(point[0], NumberStyles.Float, CultureInfo.InvariantCulture, out float x)
+						|| !float.TryParse(point[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float y))
+						return "touch takes a chart and a point: touch N X Y";
+					// A finger put down and lifted at one point, in the view's pixels.
+					touched.NativeView.DispatchTouchEvent(new global::Android.Views.MotionEvent(global::Android.Views.MotionEventActions.Down, new[] { x }, new[] { y }));
+					touched.NativeView.DispatchTouchEvent(new global::Android.Views.MotionEvent(global::Android.Views.MotionEventActions.Up, new[] { x }, new[] { y }));
+					return null;
 				case "row":
 					item = Item(args[0], out error);
 					if (item == null)

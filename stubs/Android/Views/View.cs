@@ -75,6 +75,14 @@ namespace Android.Views
 		{
 		}
 
+		// Hands a motion event to the Touch handlers, as the window does on a touch.
+		public bool DispatchTouchEvent(MotionEvent e)
+		{
+			var args = new TouchEventArgs(true, e);
+			Touch?.Invoke(this, args);
+			return Touch != null && args.Handled;
+		}
+
 		public class TouchEventArgs : EventArgs
 		{
 			public TouchEventArgs(bool handled, MotionEvent e)
