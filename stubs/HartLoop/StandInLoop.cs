@@ -192,6 +192,16 @@ namespace StandIn.HartLoop
 					LongTag = "Loop APC Transducer"
 				});
 
+			// An older MPC pressure transmitter (type 125), whose alarms follow the MPC3 layout.
+			var mpc3 = Transmitter(125, 200125, 7, "PT-107", "MPC3 LOOP", UnitCodes.kPa);
+			AddTransmitter(
+				mpc3,
+				new Hart.DalnoRix.Mocks.DeviceStub(mpc3.Device)
+				{
+					MeterDispDecPoint = Hart.DalnoRix.DataTypes.LcdMeterDisplayDecimalPoint.XXX_XX
+				},
+				new Hart.MpcSpecific.Mocks.DeviceStub(mpc3.Device));
+
 			// An MSP1 differential pressure transmitter (type 115), as demo mode's DEMO2.
 			var msp = Transmitter(115, 200115, 2, "PDT-102", "MSP1 LOOP", UnitCodes.kPa);
 			msp.PrimaryVariableAssignments = Hart.Msp1Specific.DeviceVariableCodes.CisnienieRoznicowe;
