@@ -1,8 +1,6 @@
 using System;
 using System.IO;
-using SmartDeviceCommunicator;
 using StandIn.Screen;
-using Xamarin.Forms;
 using Xunit;
 
 namespace Hart.Tests
@@ -12,27 +10,35 @@ namespace Hart.Tests
     [Collection("ConsoleScreen")]
     public class ConsolePlatformTests
     {
-        [Fact]
-        public void ScanRangeSettingsKeepTheirByteTypeAcrossARestart()
+        private static ConsoleScreen Start(string store)
         {
-            PropertiesStore.File = Path.Combine(Path.GetTempPath(), "amc-" + Guid.NewGuid() + ".txt");
-            Forms.Init(Android.App.Application.Context, null);
-            UiThread.Current.Invoke(() =>
-            {
-                new Application();
-                AppSettings.ScanFrom = 3;
-                AppSettings.ScanTo = 9;
-                AppSettings.SaveAsync();
-            });
-            UiThread.Current.WaitIdle();
+            PropertiesStore.File = store;
+            ConsoleScreen.Output = TextWriter.Null;
+            new SmartDeviceCommunicator.Droid.MainActivity().PerformCreate(null);
+            return ConsoleScreen.Current;
+        }
 
-            // The getters read only a stored byte; any other type falls back to 0 and 15.
-            var range = UiThread.Current.Invoke(() =>
-            {
-                new Application();
-                return (AppSettings.ScanFrom, AppSettings.ScanTo);
-            });
-            Assert.Equal(((byte)3, (byte)9), range);
+        private static void Run(ConsoleScreen screen, params string[] commands)
+        {
+            foreach (var command in commands)
+                screen.Execute(command);
+            UiThread.Current.WaitIdle();
+        }
+
+        [Fact]
+        public void ScanRangeOfALastScanIsThereAfterARestart()
+        {
+            var store = Path.Combine(Path.GetTempPath(), "amc-" + Guid.NewGuid() + ".txt");
+            // Accept the licence, demo mode, open the options, type a range and scan it.
+            Run(Start(store), "tap 1", "tap 2", "tap 1", "text 4 3", "text 5 9", "tap 8", "wait 1", "quit");
+
+            var screen = Start(store);
+            Run(screen, "tap 2", "tap 1");
+
+            // The store keeps the range as bytes, which the settings' getters require.
+            var page = screen.Render();
+            Assert.Contains("[4] entry: 3", page.Replace("  ", " ").Replace("  ", " "));
+            Assert.Contains("[5] entry: 9", page.Replace("  ", " ").Replace("  ", " "));
         }
     }
 }
