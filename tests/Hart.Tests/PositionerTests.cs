@@ -24,6 +24,7 @@ namespace Hart.Tests
     /// The valve positioner part: part 008's commands and 009's ApisDevice against the stand-in
     /// positioner on the stand-in loop, the status loop, the fuzzy tuner and the mended slips.
     /// </summary>
+    [Collection("ConsoleScreen")]
     public class PositionerTests
     {
         /// <summary>
