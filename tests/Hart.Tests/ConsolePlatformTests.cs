@@ -10,6 +10,17 @@ namespace Hart.Tests
     [Collection("ConsoleScreen")]
     public class ConsolePlatformTests
     {
+        /// <summary>
+        /// Tests of the app begin behind the licence: the app is started as the start example
+        /// starts it, on a fresh store, and the licence is accepted on its page.
+        /// </summary>
+        internal static ConsoleScreen StartAccepted()
+        {
+            var screen = Start(Path.Combine(Path.GetTempPath(), "amc-" + Guid.NewGuid() + ".txt"));
+            Run(screen, "tap 1");
+            return screen;
+        }
+
         private static ConsoleScreen Start(string store)
         {
             PropertiesStore.File = store;

@@ -42,10 +42,7 @@ namespace Hart.Tests
 
         public FunctionTabsTests()
         {
-            if (!Forms.IsInitialized)
-                Forms.Init(Android.App.Application.Context, null);
-            if (Application.Current == null)
-                UiThread.Current.Invoke(() => Application.Current = new Application());
+            ConsolePlatformTests.StartAccepted();
             _modem = new Modem(StandInLoop.Create().Devices.ToArray());
         }
 

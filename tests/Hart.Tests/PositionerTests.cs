@@ -43,10 +43,7 @@ namespace Hart.Tests
         public PositionerTests()
         {
             // ApisDevice reads AppSettings.PrimaryMaster from the application's properties.
-            if (!Forms.IsInitialized)
-                Forms.Init(Android.App.Application.Context, null);
-            if (Application.Current == null)
-                Application.Current = new Application();
+            ConsolePlatformTests.StartAccepted();
 
             var loop = StandInLoop.Create();
             _modem = new Modem(loop.Devices.ToArray());
