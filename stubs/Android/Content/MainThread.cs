@@ -1,5 +1,6 @@
-// Stands in for Android's main looper: work posted here runs on the UI thread of the console
-// platform (Xamarin.Forms.Platform.Console) once Forms.Init has started it; before that, at once.
+// Stand-in for Android's main looper, part of the host stand-ins: work posted here (broadcasts,
+// View.PostInvalidate) runs on the console platform's UI thread (StandIn.Screen.UiThread) once
+// Forms.Init has set Context; before that, at once.
 using System;
 using System.Threading;
 

@@ -63,13 +63,9 @@ namespace Hart.Universal.Mocks.CommandStubs
 
         private void StoreCurrentProvider()
         {
-            if (_device.UserData.ContainsKey(Key))
-            {
-                // A second fixed request overwrites the saved entry with the current delegate,
-                // which by then is the fixed-current lambda.
-                _device.UserData[Key] = _device.Current;
-            }
-            else
+            // Only the first fixed request saves the live delegate; a later one would save the
+            // fixed-current lambda over it.
+            if (!_device.UserData.ContainsKey(Key))
             {
                 _device.UserData.Add(Key, _device.Current);
             }
@@ -79,6 +75,7 @@ namespace Hart.Universal.Mocks.CommandStubs
             if (_device.UserData.ContainsKey(Key))
             {
                 _device.Current = (Func<float>)_device.UserData[Key];
+                _device.UserData.Remove(Key);
             }
         }
     }

@@ -151,9 +151,9 @@ namespace SmartDeviceCommunicator.Pages.SelectDevice
                 AppSettings.PrimaryMaster = !_secondaryMasterCheckBox.IsChecked;
                 AppSettings.ScanByTag = _scanByTagRadioBtn.IsChecked;
                 AppSettings.ScanTag = _scanTagEntry.Text;
-                // The range is stored only if both boxes parse; otherwise the previous saved range
+                // The range is stored only if both boxes parse below 64; otherwise the previous saved range
                 // is kept and used below.
-                if (byte.TryParse(_startAddr.Text, out byte from) && byte.TryParse(_endAddr.Text, out byte to))
+                if (byte.TryParse(_startAddr.Text, out byte from) && byte.TryParse(_endAddr.Text, out byte to) && from < 64 && to < 64)
                 {
                     AppSettings.ScanFrom = from;
                     AppSettings.ScanTo = to;
@@ -248,13 +248,13 @@ namespace SmartDeviceCommunicator.Pages.SelectDevice
             _scanByTagRadioBtn.CheckedChanged += EvaluateSearchBtnEnabled;
 
             // Search is allowed for a non-empty tag, or for an address range where both ends parse
-            // and from does not exceed to. Example: 5 to 3 disables the button, 3 to 5 enables it.
+            // below 64 and from does not exceed to. Example: 5 to 3 disables the button, 3 to 5 enables it.
             void EvaluateSearchBtnEnabled(object sender, EventArgs e)
             {
                 _scanHartDevicesButton.IsEnabled = (_scanByTagRadioBtn.IsChecked && !string.IsNullOrEmpty(_scanTagEntry.Text)) ||
                                                    (_scanByAddrRadioBtn.IsChecked &&
                                                    byte.TryParse(_startAddr.Text, out byte from) && byte.TryParse(_endAddr.Text, out byte to) &&
-                                                   !(from > to));
+                                                   !(from > to) && to < 64);
             }
 
             _scanTagEntry.TextChanged += EvaluateSearchBtnEnabled;
@@ -443,13 +443,13 @@ namespace SmartDeviceCommunicator.Pages.SelectDevice
 
         private IEnumerable<ICommand> CreateSearchCommands(byte from, byte to)
         {
-            // Loop bounds come from the address boxes, whose validation only marks values of 64
-            // and above, so to may be 255; an int counter ends there where a byte would wrap to 0.
-            // Example: from 2, to 4 yields three transactions, for addresses 2, 3 and 4, each
-            // sending Command0 then Command13.
-            for (int addr = from; addr <= to; addr++)
+            // Loop bounds come from the address boxes, whose validation allows only values below
+            // 64, so addr never nears byte.MaxValue; with to at 255 the byte counter would wrap to
+            // 0 and the loop would never end. Example: from 2, to 4 yields three transactions, for
+            // addresses 2, 3 and 4, each sending Command0 then Command13.
+            for (byte addr = from; addr <= to; addr++)
             {
-                var device = new Device((byte)addr);
+                var device = new Device(addr);
                 var command0 = new Command0(device);
                 var command13 = new Command13(device);
                 yield return new MultipleCommandTransaction(_modem, device, command0, command13);

@@ -12,8 +12,8 @@ namespace SmartDeviceCommunicator.Pages.Functions.Identification
         private readonly Func<String, bool> _validationFunc;
 
         /// <summary>
-        /// IsValid starts false. It is only updated on a text change, so a text set before the
-        /// behavior was attached is never validated.
+        /// IsValid starts false. The text an entry holds when the behavior is attached is validated
+        /// then, and IsValid is updated on each text change after that.
         /// </summary>
         private static readonly BindablePropertyKey IsValidPropertyKey = BindableProperty.CreateReadOnly("IsValid",
             typeof(bool), typeof(CustomValidationBehavior), default(bool));
@@ -28,6 +28,10 @@ namespace SmartDeviceCommunicator.Pages.Functions.Identification
         protected override void OnAttachedTo(Entry entry)
         {
             entry.TextChanged += OnEntryTextChanged;
+            if (entry.Text != null)
+            {
+                IsValid = _validationFunc.Invoke(entry.Text);
+            }
             base.OnAttachedTo(entry);
         }
 

@@ -364,7 +364,7 @@ namespace SmartDeviceCommunicator.Pages.Functions.Identification
             UniversalCommandRevision = _device.UniversalCommandRevision.ToString();
             TransmitterSpecRevision = _device.TransmitterSpecificCmdRevision.ToString();
             Address = _device.PollAddress.ToString(CultureInfo.InvariantCulture);
-            NumberOfPreambles = _device.ResponsePreambles.ToString();
+            NumberOfPreambles = (_device.ResponsePreambles != 0 ? _device.ResponsePreambles : _device.Preambles).ToString();
         }
 
         #endregion

@@ -1,5 +1,6 @@
 using System;
 using System.Globalization;
+using System.Linq;
 using ChartV01Namespace;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
@@ -64,8 +65,8 @@ namespace SmartDeviceCommunicator.Pages.Functions.TalbeRa
         #region Public Property
 
         /// <summary>
-        /// Reads the raw entry text on every access, so the range checks set up in the constructor
-        /// do not guard this value. float.Parse throws on text that does not parse as a number.
+        /// Reads the entry text on every access. Start does nothing while an entry fails the range
+        /// checks set up in the constructor, so a started test reads only text they accepted.
         /// </summary>
         public float TestBeginValue
         {
@@ -671,6 +672,10 @@ namespace SmartDeviceCommunicator.Pages.Functions.TalbeRa
         /// </summary>
         private void StartBtn_Clicked(object sender, EventArgs e)
         {
+            if (!new[] { BeginValue, EndValue, StepValue, TimeStep }.All(entry => entry.Behaviors.OfType<IValidatorBehavior>().All(b => b.IsValid)))
+            {
+                return;
+            }
             OnStartClick(sender, e);
         }
         #endregion

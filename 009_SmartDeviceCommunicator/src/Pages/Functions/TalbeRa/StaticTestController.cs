@@ -6,6 +6,7 @@ using SmartDeviceCommunicator.Controls;
 using SmartDeviceCommunicator.Pages.Functions.Identification;
 using System;
 using System.Globalization;
+using System.Linq;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
@@ -55,8 +56,8 @@ namespace SmartDeviceCommunicator.Pages.Functions.TalbeRa
             get
             {
 
-                // float.Parse throws on text it cannot read. The validation behaviour on the entry
-                // does not by itself stop the getter from being called on invalid text.
+                // Start does nothing while an entry is invalid, so this parses only text that the
+                // validation behaviour accepted.
                 return float.Parse(StepValue.Text.ToInvariant());
             }
         }
@@ -228,6 +229,10 @@ namespace SmartDeviceCommunicator.Pages.Functions.TalbeRa
 
         private void StartBtn_Clicked(object sender, EventArgs e)
         {
+            if (!new[] { StepValue, TimeStep }.All(entry => entry.Behaviors.OfType<IValidatorBehavior>().All(b => b.IsValid)))
+            {
+                return;
+            }
             OnStartClick.Invoke(sender, e);
         }
 
