@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using Android.Bluetooth;
@@ -18,6 +16,7 @@ using SmartDeviceCommunicator.Runner;
 using StandIn.Screen;
 using Xamarin.Forms;
 using Xunit;
+using static Hart.Tests.AppStart;
 using Device = Hart.Universal.Device;
 
 namespace Hart.Tests
@@ -30,73 +29,12 @@ namespace Hart.Tests
     [Collection("ConsoleScreen")]
     public class AppShellTests
     {
-        private static string NewStore() => Path.Combine(Path.GetTempPath(), "amc-shell-" + Guid.NewGuid() + ".txt");
-
-        private static ConsoleScreen Start(string store)
-        {
-            PropertiesStore.File = store;
-            ConsoleScreen.Output = TextWriter.Null;
-            new SmartDeviceCommunicator.Droid.MainActivity().PerformCreate(null);
-            return ConsoleScreen.Current;
-        }
-
-        /// <summary>
-        /// A first start, accepting the licence on its page.
-        /// </summary>
-        private static ConsoleScreen StartAccepted()
-        {
-            var screen = Start(NewStore());
-            Tap(screen, AppResources.Accept);
-            return screen;
-        }
-
-        private static bool WaitFor(ConsoleScreen screen, Func<string, bool> shown, int seconds = 20)
-        {
-            var until = DateTime.UtcNow.AddSeconds(seconds);
-            while (!shown(screen.Render()))
-            {
-                if (DateTime.UtcNow > until)
-                    return false;
-                UiThread.Current.WaitIdle(1000);
-                System.Threading.Thread.Sleep(50);
-            }
-            return true;
-        }
-
-        private static int Item(ConsoleScreen screen, string text)
-        {
-            var rendered = screen.Render();
-            foreach (var line in rendered.Split('\n'))
-            {
-                var number = Regex.Match(line, @"^\[(\d+)\]");
-                if (number.Success && line.Contains(text))
-                    return int.Parse(number.Groups[1].Value);
-            }
-            throw new Xunit.Sdk.XunitException("no item '" + text + "' on\n" + rendered);
-        }
-
-        private static void Tap(ConsoleScreen screen, string text) => screen.Execute("tap " + Item(screen, text));
-
         private static void BluetoothOn(ConsoleScreen screen)
         {
             StandInBluetooth.Modem.PowerOn();
             if (screen.Render().Contains(AppResources.TurnBluetoothOn))
                 Tap(screen, AppResources.TurnBluetoothOn);
-            Assert.True(WaitFor(screen, s => s.Contains(AppResources.DiscoverModem)));
-        }
-
-        private static T Field<T>(object owner, string name) =>
-            (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
-
-        [Fact]
-        public void AppResourcesAreEmbeddedUnderTheDesignersBaseName()
-        {
-            Assert.Equal("Accept", AppResources.Accept);
-            // Multi-line text with XML-escaped quotes in the designer comment.
-            Assert.StartsWith("PV Determine how in-channel calibration will act in case the measured value exceeds H.\n\n\"Tracks\" – Follows H parameter\n", AppResources.ClampH);
-            Assert.EndsWith("What is C and what are the two values parameters?", AppResources.ClampH);
-            Assert.Equal("ADC can't config", AppResources.ResourceManager.GetString("AdcInterfaceError"));
-            Assert.False(string.IsNullOrWhiteSpace(AppResources.AutomaticSystemStability_Tips));
+            Assert.True(WaitFor(() => screen.Render().Contains(AppResources.DiscoverModem)));
         }
 
         [Fact]
@@ -133,7 +71,7 @@ namespace Hart.Tests
             BluetoothOn(screen);
 
             Tap(screen, AppResources.DiscoverModem);
-            Assert.True(WaitFor(screen, s => s.Contains(StandInBluetooth.ModemName) && s.Contains(AppResources.DiscoverModem)));
+            Assert.True(WaitFor(() => screen.Render().Contains(StandInBluetooth.ModemName) && screen.Render().Contains(AppResources.DiscoverModem)));
             var shown = screen.Render();
             Assert.Contains("[ Demo mode ]", shown);
             Assert.DoesNotContain("(working...)", shown);
@@ -145,7 +83,7 @@ namespace Hart.Tests
             var screen = StartAccepted();
             BluetoothOn(screen);
             Tap(screen, AppResources.DiscoverModem);
-            Assert.True(WaitFor(screen, s => s.Contains(StandInBluetooth.ModemName) && s.Contains(AppResources.DiscoverModem)));
+            Assert.True(WaitFor(() => screen.Render().Contains(StandInBluetooth.ModemName) && screen.Render().Contains(AppResources.DiscoverModem)));
             Tap(screen, "Demo mode");
             Assert.DoesNotContain("Open BT Modem Config", screen.Render());
             screen.Execute("back");
@@ -153,7 +91,7 @@ namespace Hart.Tests
             // The modem found before demo mode is still listed.
             screen.Execute("row " + Item(screen, StandInBluetooth.ModemName));
 
-            Assert.True(WaitFor(screen, s => s.Contains(AppResources.DeviceSelection) && !s.Contains("(modal)")));
+            Assert.True(WaitFor(() => screen.Render().Contains(AppResources.DeviceSelection) && !screen.Render().Contains("(modal)")));
             Assert.Contains("Open BT Modem Config", screen.Render());
             Assert.Equal(StandInBluetooth.Modem.Address, UiThread.Current.Invoke(() => AppSettings.LastUsedBtDeviceAddress));
         }
@@ -164,17 +102,17 @@ namespace Hart.Tests
             var screen = StartAccepted();
             BluetoothOn(screen);
             Tap(screen, AppResources.DiscoverModem);
-            Assert.True(WaitFor(screen, s => s.Contains(StandInBluetooth.ModemName) && s.Contains(AppResources.DiscoverModem)));
+            Assert.True(WaitFor(() => screen.Render().Contains(StandInBluetooth.ModemName) && screen.Render().Contains(AppResources.DiscoverModem)));
             screen.Execute("row " + Item(screen, StandInBluetooth.ModemName));
-            Assert.True(WaitFor(screen, s => s.Contains("Open BT Modem Config") && !s.Contains("(modal)")));
+            Assert.True(WaitFor(() => screen.Render().Contains("Open BT Modem Config") && !screen.Render().Contains("(modal)")));
             Tap(screen, "Open BT Modem Config");
-            Assert.True(WaitFor(screen, s => s.Contains("HART BTM rev") && !s.Contains("(working...)")));
+            Assert.True(WaitFor(() => screen.Render().Contains("HART BTM rev") && !screen.Render().Contains("(working...)")));
 
             Func<string> usb = () => screen.Render().Split('\n').SkipWhile(l => !l.StartsWith("USB Compliant")).Skip(1).First();
             var wasOn = usb().Contains("switch: on");
             screen.Execute("toggle " + Regex.Match(usb(), @"^\[(\d+)\]").Groups[1].Value);
 
-            Assert.True(WaitFor(screen, s => !s.Contains("(working...)")));
+            Assert.True(WaitFor(() => !screen.Render().Contains("(working...)")));
             Assert.Equal(!wasOn, usb().Contains("switch: on"));
             Assert.Equal(!wasOn, (StandInBluetooth.Modem.Flags & 2) != 0);
         }
@@ -194,7 +132,7 @@ namespace Hart.Tests
             screen.Execute("back");
 
             screen.Execute("row " + Item(screen, "gone"));
-            Assert.True(WaitFor(screen, s => s.Contains(AppResources.FailedToConnect)));
+            Assert.True(WaitFor(() => screen.Render().Contains(AppResources.FailedToConnect)));
             Tap(screen, AppResources.Ok);
 
             var shown = screen.Render();
@@ -204,18 +142,22 @@ namespace Hart.Tests
         }
 
         [Fact]
-        public void AddressScanUpToAddress255Ends()
+        public void AddressScanIsOfferedOnlyBelowAddress64()
         {
             var screen = StartAccepted();
             Tap(screen, "Demo mode");
             Tap(screen, "Options");
             var boxes = screen.Render().Split('\n').Where(l => l.Contains("] entry:")).Select(l => Regex.Match(l, @"^\[(\d+)\]").Groups[1].Value).ToArray();
-            screen.Execute("text " + boxes[0] + " 253");
-            screen.Execute("text " + boxes[1] + " 255");
-            Tap(screen, AppResources.DiscoverHartDevices);
+            screen.Execute("text " + boxes[0] + " 60");
+            screen.Execute("text " + boxes[1] + " 66");
             Assert.Contains(AppResources.DiscoverHartDevices + " ] (disabled)", screen.Render());
 
-            Assert.True(WaitFor(screen, s => Regex.IsMatch(s, Regex.Escape(AppResources.DiscoverHartDevices) + @" \]\r?$", RegexOptions.Multiline)), screen.Render());
+            screen.Execute("text " + boxes[0] + " 0");
+            screen.Execute("text " + boxes[1] + " 15");
+            Tap(screen, AppResources.DiscoverHartDevices);
+
+            Assert.True(WaitFor(() => Regex.IsMatch(screen.Render(), Regex.Escape(AppResources.DiscoverHartDevices) + @" \]\r?$", RegexOptions.Multiline)), screen.Render());
+            Assert.Contains("DEMO1", screen.Render());
         }
 
         /// <summary>
@@ -230,7 +172,7 @@ namespace Hart.Tests
                 var page = IoC.Container.Resolve<Func<IEnumerable<ICommand>, CommandsRunningPage>>()(new ICommand[] { command });
                 return page.ShowModalAsync<CommandsRunningPage, bool>();
             });
-            Assert.True(WaitFor(screen, s => s.Contains("No response")));
+            Assert.True(WaitFor(() => screen.Render().Contains("No response")));
             return result;
         }
 

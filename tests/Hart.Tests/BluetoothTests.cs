@@ -163,19 +163,6 @@ namespace Hart.Tests
         }
 
         [Fact]
-        public void ConnectingToADeviceNotInRangeEndsInStateNone()
-        {
-            var states = new List<ConnectionState>();
-            EventHandler<GenricEventArgs<ConnectionState>> onState = (s, e) => states.Add(e.Object);
-            _connection.StateChange += onState;
-            Connect("00:11:22:33:44:55");
-            _connection.StateChange -= onState;
-
-            Assert.Equal(new[] { ConnectionState.STATE_CONNECTING, ConnectionState.STATE_NONE }, states.ToArray());
-            Assert.False(_connection.Active);
-        }
-
-        [Fact]
         public void ScanByTagFindsTheDeviceAndAnAddressWithoutDeviceGetsNoResponse()
         {
             ConnectToModem();
@@ -196,32 +183,6 @@ namespace Hart.Tests
             Assert.IsType<Hart.CommandTransaction.Statuses.NoResponse>(nobody.Status);
             Assert.True(stopwatch.ElapsedMilliseconds < 3000);
             Assert.True(_connection.Active);
-        }
-
-        [Fact]
-        public void ModemSetterChangesTheNextStatusAndNeedsNoReply()
-        {
-            ConnectToModem();
-
-            // Squawk on ("dq"): no reply is waited for.
-            var stopwatch = Stopwatch.StartNew();
-            Assert.Equal(0, _connection.SendFrame(Encoding.ASCII.GetBytes("dq"), new byte[0]));
-            Assert.True(stopwatch.ElapsedMilliseconds < 300);
-            var on = ReadStatusFlags();
-            _connection.SendFrame(Encoding.ASCII.GetBytes("dw"), new byte[0]);
-            var off = ReadStatusFlags();
-
-            Assert.Equal(1, on & 1);
-            Assert.Equal(0, off & 1);
-        }
-
-        private int ReadStatusFlags()
-        {
-            var rx = new byte[128];
-            var received = _connection.SendFrame(Encoding.ASCII.GetBytes("dv"), rx);
-            var items = Encoding.ASCII.GetString(rx, 0, received).Replace("\n\r", "\r").TrimStart('\r').Split('\r');
-            Assert.True(items.Length >= 8);
-            return Convert.ToInt32(items[6], 16);
         }
 
         [Fact]

@@ -25,6 +25,7 @@ using StandIn.HartLoop;
 using StandIn.Screen;
 using Xamarin.Forms;
 using Xunit;
+using static Hart.Tests.AppStart;
 
 using Device = Hart.Universal.Device;
 
@@ -39,10 +40,11 @@ namespace Hart.Tests
     public class FunctionTabsTests
     {
         private readonly IModem _modem;
+        private readonly ConsoleScreen _screen;
 
         public FunctionTabsTests()
         {
-            ConsolePlatformTests.StartAccepted();
+            _screen = StartAccepted();
             _modem = new Modem(StandInLoop.Create().Devices.ToArray());
         }
 
@@ -67,11 +69,6 @@ namespace Hart.Tests
             }
         }
 
-        private static T Field<T>(object owner, string name)
-        {
-            return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
-        }
-
         private static void Ui(Action action)
         {
             UiThread.Current.Invoke(action);
@@ -91,6 +88,8 @@ namespace Hart.Tests
         {
             var device = Scan(1);
             var model = ReadIdentification(device);
+            // A revision 5 device reports no response preambles in command 0: command 0's count is shown.
+            Assert.Equal(device.Preambles.ToString(), model.NumberOfPreambles);
             model.Tag = "PT-7";
             model.Descriptor = "NEW DESCRIPTOR";
             model.Message = "CHECKED";
@@ -103,7 +102,7 @@ namespace Hart.Tests
             IdentificationView view = null;
             UiThread.Current.Invoke(() => view = new IdentificationView(new IdentificationViewModel(read)));
 
-            Assert.Equal(("PT-7", "NEW DESCRIPTOR", "CHECKED", "7"), (read.Tag, read.Descriptor, read.Message, read.Address));
+            Assert.Equal(("PT-7", "NEW DESCRIPTOR", "CHECKED", "7", model.NumberOfPreambles), (read.Tag, read.Descriptor, read.Message, read.Address, read.NumberOfPreambles));
             var entries = Field<TableSection>(view, "BasicSettingsTableSection")
                 .Select(c => ((StackLayout)((ViewCell)c).View).Children.OfType<Entry>().Single().Text).ToArray();
             Assert.Equal(new[] { "7", read.FinalAssemblyNumber, read.SensorSerialNumber, read.NumberOfPreambles, "PT-7", "NEW DESCRIPTOR", "CHECKED" }, entries);
@@ -407,19 +406,6 @@ namespace Hart.Tests
             Assert.False(Field<Switch>(output, "_alarmTempHubSwitch").IsToggled);
         }
 
-        /// <summary>
-        /// The write protect tab of the loop's MPC over the started app (its console screen shows
-        /// the password and progress pages).
-        /// </summary>
-        private static ConsoleScreen StartApp()
-        {
-            PropertiesStore.File = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "amc-tabs-" + Guid.NewGuid() + ".txt");
-            ConsoleScreen.Output = System.IO.TextWriter.Null;
-            new SmartDeviceCommunicator.Droid.MainActivity().PerformCreate(null);
-            ConsoleScreen.Current.Execute("tap 1");
-            return ConsoleScreen.Current;
-        }
-
         private static CommandsRunningPage RunningPage(IEnumerable<ICommand> commands)
         {
             return new CommandsRunningPage(p => new NoErrorSingleCommandRunner(p), r => new CommandsRunner(r), commands);
@@ -427,7 +413,6 @@ namespace Hart.Tests
 
         private (ConsoleScreen, WriteProtectPage, Switch) StartWriteProtect(Device device)
         {
-            var screen = StartApp();
             WriteProtectPage page = null;
             UiThread.Current.Invoke(() =>
             {
@@ -436,15 +421,7 @@ namespace Hart.Tests
             });
             Run(page.GetReadCommands());
             Ui(page.ReadCommandsDone);
-            return (screen, page, Field<Switch>(page, "_writeProtectSwitch"));
-        }
-
-        private static void Tap(ConsoleScreen screen, string text)
-        {
-            UiThread.Current.WaitIdle();
-            var line = screen.Render().Split('\n').First(l => l.StartsWith("[") && l.Contains(text));
-            screen.Execute("tap " + line.Substring(1, line.IndexOf(']') - 1));
-            UiThread.Current.WaitIdle();
+            return (_screen, page, Field<Switch>(page, "_writeProtectSwitch"));
         }
 
         [Fact]
@@ -497,23 +474,33 @@ namespace Hart.Tests
         }
 
         [Fact]
-        public void FixedCurrentSetOnTheFunctionsPageIsWhatTheDeviceOutputs()
+        public void FixedCurrentSetOnTheFunctionsPageIsWhatTheDeviceOutputsUntilExit()
         {
             var device = Scan(1);
-            StartApp();
-            UiThread.Current.Invoke(() =>
+            var page = UiThread.Current.Invoke(() => new CommonPracticeFunctionsPage(_modem, device, p => new NoErrorSingleCommandRunner(p), r => new CommandsLoopRunner(r), RunningPage));
+            UiThread.Current.Invoke(() => Application.Current.MainPage.Navigation.PushAsync(page));
+            string Current() => UiThread.Current.Invoke(() => Field<Label>(page, "_current").Text);
+            bool Fixed() => device.FieldDeviceStatus.Value.HasFlag(Hart.Universal.Statuses.FieldDeviceStatusFlags.PrimaryVariableAnalogOutputFixed);
+            void Press(string button, string current)
             {
-                var page = new CommonPracticeFunctionsPage(_modem, device, p => new NoErrorSingleCommandRunner(p), r => new CommandsLoopRunner(r), RunningPage);
-                Field<Entry>(page, "_enterCurrentValue").Text = "12.5";
-                Field<Button>(page, "_setFixedCurrent").SendClicked();
-            });
-            System.Threading.Thread.Sleep(500);
-            UiThread.Current.WaitIdle();
+                Assert.True(WaitFor(() => UiThread.Current.Invoke(() => Field<Button>(page, button).IsEnabled)));
+                UiThread.Current.Invoke(() =>
+                {
+                    Field<Entry>(page, "_enterCurrentValue").Text = current;
+                    Field<Button>(page, button).SendClicked();
+                });
+            }
 
-            var command3 = new Command3(device);
-            Run(new[] { new HartLongCommandTransaction(_modem, command3) });
-            Assert.Equal(12.5f, command3.Current);
-            Assert.True(device.FieldDeviceStatus.Value.HasFlag(Hart.Universal.Statuses.FieldDeviceStatusFlags.PrimaryVariableAnalogOutputFixed));
+            Press("_setFixedCurrent", "12.5");
+            Assert.True(WaitFor(() => Current() == "12.500 [mA]" && Fixed()));
+            Press("_setFixedCurrent", "4.25");
+            Assert.True(WaitFor(() => Current() == "4.250 [mA]"));
+
+            // Exit after two fixed values gives the live current back.
+            Press("_exitFixedCurrentMode", "4.25");
+            Assert.True(WaitFor(() => !Fixed() && Current() != "4.250 [mA]"));
+            Assert.NotEqual("0.000 [mA]", Current());
+            UiThread.Current.Invoke(() => Application.Current.MainPage.Navigation.PopAsync());
         }
     }
 }

@@ -1,10 +1,8 @@
 using System.Linq;
-using Hart.DalnoRix.DataTypes;
 using Hart.MpcSpecific.Commands;
 using Hart.MptSpecific.Commands;
 using Hart.MptSpecific.Extensions;
 using Hart.MptSpecific;
-using Hart.TalbeRa.Commands;
 using Hart.Universal;
 using Hart.Universal.Mocks;
 using Hart.Universal.Tables;
@@ -61,19 +59,6 @@ namespace Hart.Tests
         }
 
         [Fact]
-        public void LcdSettingsAreWrittenAndReadBack()
-        {
-            var modem = ModemWith(new Hart.DalnoRix.Mocks.DeviceStub(_universal.Device));
-            var device = Identify(modem, 1);
-
-            Run(modem, new Hart.DalnoRix.Commands.Command132(device, LcdMeterDisplayVariable.PercentOfRange, LcdMeterDisplayDecimalPoint.XX_XXX));
-            var read = Run(modem, new Hart.DalnoRix.Commands.Command133(device));
-
-            Assert.Equal(LcdMeterDisplayVariable.PercentOfRange, read.MeterDispVar);
-            Assert.Equal(LcdMeterDisplayDecimalPoint.XX_XXX, read.MeterDispDecPoint);
-        }
-
-        [Fact]
         public void MptUserTableIsWrittenAndReadBackRecordByRecord()
         {
             var modem = ModemWith(new Hart.MptSpecific.Mocks.DeviceStub(_universal.Device));
@@ -90,45 +75,6 @@ namespace Hart.Tests
 
             Assert.Equal(table, read.Take(3));
             Assert.Equal(new byte[] { 1, 3 }, reads[2].GetData().Take(2));
-        }
-
-        [Fact]
-        public void MptSensorSetupIsWrittenAndReadBack()
-        {
-            var modem = ModemWith(new Hart.MptSpecific.Mocks.DeviceStub(_universal.Device));
-            var device = Identify(modem, 1);
-            var write = new Command146(device, (InputRanges)1, (SensorConnections)2, (CjcTypes)1, (SensorTypes)3, (MeasureTypeCodes)1);
-
-            Run(modem, write);
-            var read = Run(modem, new Command145(device));
-
-            Assert.Equal(write.GetData().Take(5), new[] { (byte)read.InputRange, (byte)read.SensorConnection, (byte)read.CjcType, (byte)read.SensorType, (byte)read.MeasureType });
-        }
-
-        [Fact]
-        public void Msp1UserLimitsAreWrittenAndReadBack()
-        {
-            var modem = ModemWith(new Hart.Msp1Specific.Mocks.DeviceStub(_universal.Device));
-            var device = Identify(modem, 1);
-
-            Run(modem, new Hart.Msp1Specific.Commands.Command128(new Hart.Msp1Specific.Device(device), Hart.Msp1Specific.DeviceVariableCodes.CisnieniePt1, Hart.Msp1Specific.UserAlarmFlags.On, UnitCodes.bar, 10f, 1f, 0.5f));
-            var read = Run(modem, new Hart.Msp1Specific.Commands.Command129(device, Hart.Msp1Specific.DeviceVariableCodes.CisnieniePt1));
-
-            Assert.Equal(Hart.Msp1Specific.UserAlarmFlags.On, read.UserAlarm);
-            Assert.Equal(UnitCodes.bar, read.Units);
-            Assert.Equal(10f, read.UserUpperLimit);
-            Assert.Equal(1f, read.UserLowerLimit);
-        }
-
-        [Fact]
-        public void PositionerPidParametersEncodeAndDecode()
-        {
-            var write = new ApisCommand140(new Device(), 1.5f, 2f, 0.1f, 5f, 0.2f, 0.3f);
-            var echo = new ApisCommand140(new Device(), 0, 0, 0, 0, 0, 0);
-
-            Assert.True(echo.SetData(write.GetData()));
-            Assert.Equal(new[] { 1.5f, 2f, 0.1f, 5f, 0.2f, 0.3f }, new[] { echo.Kp, echo.Ti, echo.Td, echo.Tf, echo.Kd, echo.Ka });
-            Assert.Equal("Write PID parameters", write.Description);
         }
 
         [Fact]

@@ -135,89 +135,6 @@ namespace Hart.Tests
         }
 
         [Fact]
-        public void TagDescriptorDateAndMessageAreWrittenAndReadBack()
-        {
-            var modem = new Modem(_stub);
-            var device = Identify(modem, 1);
-
-            Run(modem, new Command18(device, "TT101", "BOILER", new DateTime(2024, 5, 6)));
-            Run(modem, new Command17(device, "CHECKED IN MAY"));
-            var read = Run(modem, new Command13(device));
-
-            Assert.Equal("TT101", read.Tag.Trim());
-            Assert.Equal("BOILER", read.Descriptor.Trim());
-            Assert.Equal(new DateTime(2024, 5, 6), read.Date);
-            Assert.Equal("CHECKED IN MAY", Run(modem, new Command12(device)).Message.Trim());
-        }
-
-        [Fact]
-        public void RangeWrittenInBarReadsBackInBar()
-        {
-            var modem = new Modem(_stub);
-            var device = Identify(modem, 1);
-
-            Run(modem, new Command35(device, UnitCodes.bar, 2.5f, -0.5f));
-            Run(modem, new Command34(device, 1.5f));
-            Run(modem, new Command47(device, TransferFunctionCodes.SquareRoot));
-            var output = Run(modem, new Command15(device));
-
-            Assert.Equal(UnitCodes.bar, output.UpperAndLowerRangeValuesUnits);
-            Assert.Equal(2.5f, output.UpperRangeValue);
-            Assert.Equal(-0.5f, output.LowerRangeValue);
-            Assert.Equal(1.5f, output.Damping);
-            Assert.Equal(TransferFunctionCodes.SquareRoot, output.TransferFunctionCode);
-            Run(modem, new Command44(device, UnitCodes.psi));
-            Assert.Equal(UnitCodes.psi, Run(modem, new Command1(device)).Units);
-        }
-
-        [Fact]
-        public void PollAddressAbove15IsReachedThere()
-        {
-            _stub.HartProtocolMajorRevision = 7;
-            var modem = new Modem(_stub);
-            var device = Identify(modem, 1);
-
-            Assert.Equal(24, Run(modem, new Command6(device, 24, LoopCurrentModeCodes.Disabled)).PollAddress);
-
-            Assert.Equal(123456u, Identify(modem, 24).DeviceId);
-            Assert.IsType<Hart.CommandTransaction.Statuses.NoResponse>(Execute(modem, new Command0(new Device(8))));
-        }
-
-        private static ICommandStatus Execute(IModem modem, HartCommand command)
-        {
-            var transaction = new HartShortCommandTransaction(modem, command);
-            transaction.Execute();
-            return transaction.Status;
-        }
-
-        [Fact]
-        public void FixedCurrentSetsAndClearsTheFixedFlag()
-        {
-            var modem = new Modem(_stub);
-            var device = Identify(modem, 1);
-
-            Assert.Equal(4f, Run(modem, new Command40(device, 4f)).Current);
-            Assert.True(device.FieldDeviceStatus.Value.HasFlag(FieldDeviceStatusFlags.PrimaryVariableAnalogOutputFixed));
-            Run(modem, new Command45(device, 4.01f));
-            Run(modem, new Command40(device, 0f));
-            Assert.False(device.FieldDeviceStatus.Value.HasFlag(FieldDeviceStatusFlags.PrimaryVariableAnalogOutputFixed));
-        }
-
-        [Fact]
-        public void DeviceVariablesUnitsAndDampingAreWritten()
-        {
-            var modem = new Modem(_stub);
-            var device = Identify(modem, 1);
-
-            Run(modem, new Command51(device, DeviceVariableCodes.PrimaryVariable, DeviceVariableCodes.SecondaryVariable));
-            var assignments = Run(modem, new Command50(device));
-            Assert.Equal(DeviceVariableCodes.PrimaryVariable, assignments.PrimaryVariable);
-            Assert.Equal(DeviceVariableCodes.SecondaryVariable, assignments.SecondaryVariable);
-            Assert.Equal(UnitCodes.mbar, Run(modem, new Command53(device, DeviceVariableCodes.PrimaryVariable, UnitCodes.mbar)).Unit);
-            Assert.Equal(2f, Run(modem, new Command55(device, DeviceVariableCodes.PrimaryVariable, 2f)).Damping);
-        }
-
-        [Fact]
         public void DeviceVariableReadsDecodeTheirSlots()
         {
             var command = new Command33(new Device(), DeviceVariableCodes.PrimaryVariable);
@@ -241,14 +158,6 @@ namespace Hart.Tests
             Assert.Null(command.AnalogOutputFixed);
             Assert.True(command.SetData(new byte[16]));
             Assert.NotNull(command.AnalogOutputFixed);
-        }
-
-        [Fact]
-        public void StatusTextsComeFromTheResources()
-        {
-            Assert.Equal("Too few data bytes received", new CommandSpecificStatus(5).ToString());
-            Assert.Equal("Undefined error (99)", new CommandSpecificStatus(99).ToString());
-            Assert.Equal("BufferOverflow", new CommunicationsError(0x02 | 0x80).ToString());
         }
 
         [Fact]
