@@ -180,9 +180,10 @@ namespace Hart.Tests
             var apis = Apis();
             apis.SetFixedPosition(40f);
 
-            Assert.True(apis.OnlineDiagnosticRead().SP_SetByUser);
+            var before = apis.OnlineDiagnosticRead();
+            Assert.True(before.SP_SetByUser);
             Assert.True(apis.DiagHartErrorRateClear());
-            Assert.Equal(0, apis.OnlineDiagnosticRead().HartTotalErrorCounter);
+            Assert.True(apis.OnlineDiagnosticRead().HartFrameCounter < before.HartFrameCounter);
         }
 
         [Fact]

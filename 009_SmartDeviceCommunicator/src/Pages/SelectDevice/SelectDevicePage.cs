@@ -151,8 +151,8 @@ namespace SmartDeviceCommunicator.Pages.SelectDevice
                 AppSettings.PrimaryMaster = !_secondaryMasterCheckBox.IsChecked;
                 AppSettings.ScanByTag = _scanByTagRadioBtn.IsChecked;
                 AppSettings.ScanTag = _scanTagEntry.Text;
-                // The range is stored only if both boxes parse below 64; otherwise the previous saved range
-                // is kept and used below.
+                // The range is stored only if both boxes parse below 64; otherwise the previous
+                // saved range is kept and used below.
                 if (byte.TryParse(_startAddr.Text, out byte from) && byte.TryParse(_endAddr.Text, out byte to) && from < 64 && to < 64)
                 {
                     AppSettings.ScanFrom = from;
@@ -248,7 +248,8 @@ namespace SmartDeviceCommunicator.Pages.SelectDevice
             _scanByTagRadioBtn.CheckedChanged += EvaluateSearchBtnEnabled;
 
             // Search is allowed for a non-empty tag, or for an address range where both ends parse
-            // below 64 and from does not exceed to. Example: 5 to 3 disables the button, 3 to 5 enables it.
+            // below 64 and from does not exceed to. Example: 5 to 3 disables the button, 3 to 5
+            // enables it.
             void EvaluateSearchBtnEnabled(object sender, EventArgs e)
             {
                 _scanHartDevicesButton.IsEnabled = (_scanByTagRadioBtn.IsChecked && !string.IsNullOrEmpty(_scanTagEntry.Text)) ||
