@@ -108,6 +108,7 @@ namespace Hart.Frames
 			result = null;
 			var index = 0;
 			var isStartFound = false;
+			var preambleStart = 0;
 			// Scans the whole buffer, not only the first length bytes. The preamble count ends at
 			// the first non-0xFF byte after a 0xFF.
 			foreach (var b in buffer)
@@ -116,12 +117,14 @@ namespace Hart.Frames
 					isStartFound = true;
 				else if (isStartFound)
 					break;
+				else
+					preambleStart++;
 				index++;
 			}
-			var preambles = index;
+			var preambles = index - preambleStart;
 			// The delimiter must follow inside length, so a buffer of nothing but preambles is
 			// rejected.
-			if ((preambles < 2) || (preambles > 20) || (preambles >= length))
+			if ((preambles < 2) || (preambles > 20) || (index >= length))
 				return false;
 
 			var delimiter = buffer[index++];
@@ -177,7 +180,7 @@ namespace Hart.Frames
 			Array.Copy(buffer, index, data, 0, dataByteCount);
 			index += dataByteCount;
 			//crc:
-			if (CalcCrc(buffer, preambles, index) != buffer[index])
+			if (CalcCrc(buffer, preambleStart + preambles, index) != buffer[index])
 				return false;
 			result = new HartFrame(preambles, delimiter, address, command, responseStatus, data);
 			return true;
