@@ -40,7 +40,7 @@ namespace Hart.DalnoRix.Commands
 		{
 			var data = new byte[15];
 			// Bytes 0-6 hold the name, 7-10 the shift and 11-14 the amplitude.
-			new UTF8Encoding().GetBytes(_userUnit, 0, 7, data, 0);
+			SetUnitName(_userUnit, data, 7);
 			SetFloatValue(_shift, data, 7);
 			SetFloatValue(_ampl, data, 11);
 			return data;
@@ -51,10 +51,28 @@ namespace Hart.DalnoRix.Commands
 			var data = new byte[24];
 			// Bytes 0-14 hold the name, byte 15 stays zero, 16-19 the shift and 20-23 the
 			// amplitude.
-			new UTF8Encoding().GetBytes(_userUnit, 0, 15, data, 0);
+			SetUnitName(_userUnit, data, 15);
 			SetFloatValue(_shift, data, 16);
 			SetFloatValue(_ampl, data, 20);
 			return data;
+		}
+
+		static void SetUnitName(string name, byte[] data, int length)
+		{
+			var enc = new UTF8Encoding();
+			int chars = 0, bytes = 0;
+			while (chars < name.Length)
+			{
+				int step = char.IsSurrogatePair(name, chars) ? 2 : 1;
+				int n = enc.GetByteCount(name.Substring(chars, step));
+				if (bytes + n > length)
+					break;
+				bytes += n;
+				chars += step;
+			}
+			enc.GetBytes(name, 0, chars, data, 0);
+			for (int i = bytes; i < length; i++)
+				data[i] = (byte)' ';
 		}
 	}
 }
