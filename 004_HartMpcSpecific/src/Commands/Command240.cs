@@ -25,8 +25,7 @@ namespace Hart.MpcSpecific.Commands
         /// <param name="longTag">New long tag</param>
         public Command240(Device device, String longTag) : base(240, device, "Write long tag")
         {
-            // The tag is padded or cut to exactly 24 characters, so GetData can always encode 24
-            // characters.
+            // The tag is padded or cut to exactly 24 characters before GetData encodes it.
             _longTag = SetStringLength(longTag, DataLength);
         }
 
@@ -59,9 +58,19 @@ namespace Hart.MpcSpecific.Commands
         public override Byte[] GetData()
         {
             var data = new Byte[DataLength];
-            // This writes one byte per character only for single-byte characters. A multi-byte
-            // character makes the output longer than 24 bytes and throws.
-            new UTF8Encoding().GetBytes(_longTag, 0, DataLength, data, 0);
+            // Trailing characters are dropped until the UTF-8 output fits in 24 bytes; the rest
+            // is padded with spaces.
+            var encoding = new UTF8Encoding();
+            var tag = _longTag;
+            while (encoding.GetByteCount(tag) > DataLength)
+            {
+                tag = tag.Substring(0, tag.Length - 1);
+            }
+            var count = encoding.GetBytes(tag, 0, tag.Length, data, 0);
+            for (var i = count; i < DataLength; i++)
+            {
+                data[i] = (Byte) ' ';
+            }
             return data;
         }
 
