@@ -57,9 +57,10 @@ namespace Hart.Universal.Commands
             // A value of 250 in any date byte means no date is given, and the result falls back to
             // 1900-01-01.
             var isDate = data[18] != 250 && data[19] != 250 && data[20] != 250;
-            var isDateValid = data[18] > 0 && data[18] <= 31 && data[19] > 0 && data[19] <= 12;
+            var isDateValid = data[18] > 0 && data[18] <= 31 && data[19] > 0 && data[19] <= 12
+                && data[18] <= DateTime.DaysInMonth(data[20] + 1900, data[19]);
             // The year byte counts from 1900, so 120 gives 2020. A day that is in range but does
-            // not exist in that month, such as 31 in month 2, makes DateTime throw.
+            // not exist in that month, such as 31 in month 2, also falls back to 1900-01-01.
             this._date = isDate && isDateValid ? new DateTime(data[20] + 1900, data[19], data[18]) : new DateTime(1900, 01, 01);
 
             return true;
