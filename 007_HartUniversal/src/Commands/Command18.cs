@@ -86,9 +86,9 @@ namespace Hart.Universal.Commands
             // The echoed date is checked the same way as in command 13: 250 in any byte or a day
             // or month out of range gives 1900-01-01.
             var isDate = data[18] != 250 && data[19] != 250 && data[20] != 250;
-            var isDateValid = data[18] > 0 && data[18] <= 31 && data[19] > 0 && data[19] <= 12;
-            // The year byte counts from 1900. A day that does not exist in that month makes
-            // DateTime throw.
+            var isDateValid = data[19] > 0 && data[19] <= 12 && data[18] > 0 && data[18] <= DateTime.DaysInMonth(data[20] + 1900, data[19]);
+            // The year byte counts from 1900. A day that does not exist in that month also
+            // gives 1900-01-01.
             this._date = isDate && isDateValid ? new DateTime(data[20] + 1900, data[19], data[18]) : new DateTime(1900, 01, 01);
 
             return true;
