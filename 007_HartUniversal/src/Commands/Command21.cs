@@ -17,11 +17,15 @@ namespace Hart.Universal.Commands
         public Command21(Device device, string longTag)
             : base(21, device, "Read unique identifier associated with Long Tag")
         {
-            // The cut counts characters, not bytes, so a tag of 32 characters that includes
-            // multi-byte characters can still exceed the 32-byte buffer.
+            // The tag is cut until its encoded form fits the 32-byte buffer.
             if (longTag.Length > DataSize)
             {
                 longTag = longTag.Substring(0, DataSize);
+            }
+
+            while (Encoding.UTF8.GetByteCount(longTag) > DataSize)
+            {
+                longTag = longTag.Substring(0, longTag.Length - 1);
             }
 
             this.LongTag = longTag;
@@ -37,8 +41,7 @@ namespace Hart.Universal.Commands
         {
             var result = new byte[DataSize];
             var encoding = new UTF8Encoding();
-            // Shorter tags leave the rest of the buffer as zeros. If the encoded tag is longer
-            // than 32 bytes, GetBytes throws.
+            // Shorter tags leave the rest of the buffer as zeros.
             encoding.GetBytes(this.LongTag, 0, this.LongTag.Length, result, 0);
 
             return result;
