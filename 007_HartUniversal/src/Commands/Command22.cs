@@ -37,9 +37,11 @@ namespace Hart.Universal.Commands
         {
             var result = new byte[DataSize];
             var encoding = new UTF8Encoding();
-            // The tag is not cut to 32 bytes here, so a longer encoded tag makes GetBytes throw.
+            // The tag is cut to 32 bytes here, at a character boundary.
             // Shorter tags are padded with zeros.
-            encoding.GetBytes(RequestedLongTag, 0, RequestedLongTag.Length, result, 0);
+            int charsUsed, bytesUsed;
+            bool completed;
+            encoding.GetEncoder().Convert(RequestedLongTag.ToCharArray(), 0, RequestedLongTag.Length, result, 0, DataSize, true, out charsUsed, out bytesUsed, out completed);
 
             return result;
         }
