@@ -14,10 +14,8 @@ namespace Hart.Universal.Commands
         /// </summary>
         /// <param name="device">Current device.</param>
         /// <param name="trimDacGain">Trim DAC Gain value.</param>
-        public Command46(Device device, float trimDacGain) : base(46, device, "Write PV units")
+        public Command46(Device device, float trimDacGain) : base(46, device, "Trim DAC gain")
         {
-            // The description passed to the base above is "Write PV units", not a trim
-            // description.
             _trimDacGain = trimDacGain;
         }
 
