@@ -50,9 +50,8 @@ namespace Hart.Universal.DataTypes
         {
             get
             {
-                // Index 24 passes the check and reads bit 24, which is zero for values built from
-                // three bytes.
-                if (index < 0 || index > 24)
+                // Only bit indices 0 to 23 are accepted.
+                if (index < 0 || index > 23)
                 {
                     throw new IndexOutOfRangeException();
                 }
@@ -66,8 +65,9 @@ namespace Hart.Universal.DataTypes
 
         public override bool Equals(object obj)
         {
-            // Throws NullReferenceException when obj is null or not a _24BitUInt.
-            return value.Equals((obj as _24BitUInt).value);
+            // Returns false when obj is null or not a _24BitUInt.
+            _24BitUInt other = obj as _24BitUInt;
+            return other != null && value.Equals(other.value);
         }
 
         public override int GetHashCode()
