@@ -15,9 +15,9 @@ namespace Hart.Universal.Mocks.CommandStubs
         }
         public override bool SetData(byte[] data)
         {
-            // Only revisions below 7 check length here; for 7 and above the length test comes
-            // after data[0] has already been read.
-            if (_device.HartProtocolMajorRevision < 7 && data.Length < 1)
+            // Every revision needs at least the address byte; revision 7 and above check the
+            // second byte further down.
+            if (data.Length < 1)
             {
                 return false; //too short request
             }
@@ -31,13 +31,12 @@ namespace Hart.Universal.Mocks.CommandStubs
                 return false;
             }
 
-            // The address is stored before the revision 7 checks, so a later failure still leaves
-            // it changed.
-            _device.Device.PollAddress = data[0];
+            // The address is stored only once every check for the revision has passed.
 
             //exit if less then HART7
             if (_device.HartProtocolMajorRevision < 7)
             {
+                _device.Device.PollAddress = data[0];
                 return true;
             }
 
@@ -53,6 +52,7 @@ namespace Hart.Universal.Mocks.CommandStubs
                 return false;
             }
 
+            _device.Device.PollAddress = data[0];
             _device.LoopCurrentMode = (LoopCurrentModeCodes)data[1];
             return true;
         }
