@@ -340,7 +340,7 @@ namespace StandIn.HartLoop
 					if (data.Length < 1) return Status(TooFewBytes);
 					var bins = command == 201 ? _pvSeconds : _tpSeconds;
 					if (data[0] * 10 >= bins.Length) return Status(TooLarge);
-					return bins.Skip(data[0] * 10).Take(10).SelectMany(s => BitConverter.GetBytes((int)s)).ToArray();
+					return bins.Skip(data[0] * 10).Take(10).SelectMany(s => BitConverter.GetBytes((int)s).Reverse()).ToArray();
 				case 203:
 					return Floats(_minTemperature, _maxTemperature).Concat(BitConverter.GetBytes(_cycles).Reverse()).ToArray();
 				case 204:
