@@ -35,10 +35,10 @@ namespace Hart.TalbeRa.Commands
             {
                 for (int i = 0; i < 10; i++)
                 {
-                    buf[3] = data[3 + i * 4];
-                    buf[2] = data[2 + i * 4];
-                    buf[1] = data[1 + i * 4];
-                    buf[0] = data[0 + i * 4];
+                    buf[3] = data[0 + i * 4];
+                    buf[2] = data[1 + i * 4];
+                    buf[1] = data[2 + i * 4];
+                    buf[0] = data[3 + i * 4];
                     HistogramData[i] = BitConverter.ToInt32(buf, 0);
                 }
                 return true;
