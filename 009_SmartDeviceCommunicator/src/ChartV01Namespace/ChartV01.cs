@@ -58,6 +58,7 @@ namespace ChartV01Namespace
 		private int TimeCounter;
 		private bool FirstClick = false;
 		private int DownX,DownY;
+		private bool FingerDown;
 		private Java.Lang.Thread WaitForNextDownEvent;
 		public bool ZoomEnabled = false;
 		public bool RightAxisScale = false;
@@ -290,7 +291,7 @@ namespace ChartV01Namespace
 
 			public void CursorRefresh()
 			{
-				if (PointCursorEnabled)
+				if (PointCursorEnabled && SeriesData != null)
 				{
 					float XInterwal = Chart.DataRangeChart.XMax - Chart.DataRangeChart.XMin;
 					float YInterwal = Chart.DataRangeChart.YMax - Chart.DataRangeChart.YMin;
@@ -641,9 +642,12 @@ namespace ChartV01Namespace
 				Java.Lang.Thread.Sleep(10);
 			}
 
-			if (TimeCounter > 20)
+			bool longPress = TimeCounter > 20;
+			Post(() =>
 			{
-				if (ZoomEnabled && !Zoom.ZoomEdit && !Zoom.ZoomBusy)
+			if (longPress)
+			{
+				if (ZoomEnabled && FingerDown && !Zoom.ZoomEdit && !Zoom.ZoomBusy)
 				{
 					Zoom.ZoomEdit = true;
 					Zoom.Rectangle.Left = DownX;
@@ -662,10 +666,10 @@ namespace ChartV01Namespace
 				Zoom.Rectangle.Right = Zoom.Rectangle.Left + 1;
 				Zoom.Rectangle.Bottom = Zoom.Rectangle.Top + 1;
 				ZoomReset();
-				// PostInvalidate is used because this runs off the UI thread, where Invalidate is
-				// not allowed.
+				// PostInvalidate queues a redraw of the chart.
 				PostInvalidate();
 			}
+			});
 		}
 
 		private void ChartV01_Touch(object sender, TouchEventArgs e)
@@ -680,6 +684,7 @@ namespace ChartV01Namespace
 					if (!FirstClick)
 					{
 						FirstClick = true;
+						FingerDown = true;
 						DownX = Px2Dip(e.Event.GetX());
 						DownY = Px2Dip(e.Event.GetY());
 						WaitForNextDownEvent = new Java.Lang.Thread(WaitForNextDownEventRun); 	//Start a thread that determines whether it should start drawing rectangle of zoom
@@ -744,6 +749,7 @@ namespace ChartV01Namespace
 			}
 			if (e.Event.Action == MotionEventActions.Up)
 			{
+				FingerDown = false;
 				// While a zoom is shown, releases are ignored; only a double tap (ZoomReset)
 				// clears ZoomBusy.
 				if (!Zoom.ZoomBusy)
@@ -943,6 +949,7 @@ namespace ChartV01Namespace
 			DataRange.YScaleLabelInterval = 1;
 			DataRange.XScaleLinesInterval = 1;
 			DataRange.YScaleLinesInterval = 1;
+			DataRange.RightYScaleLabelInterval = 1;
 
 			GrayPaint.Color = Android.Graphics.Color.LightGray;
 			GrayPaint.SetStyle(Paint.Style.Fill);

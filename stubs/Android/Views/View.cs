@@ -1,7 +1,7 @@
 // Stands in for Android.Views.View: a native view of a given size in pixels. Invalidate runs
 // OnDraw on a canvas that draws nothing (again after the pass when OnDraw itself asks for
-// another); PostInvalidate does that on the main thread. Touch is the event for motion events
-// (the console sends none).
+// another); PostInvalidate does that on the main thread, and Post runs any action there.
+// Touch is the event for motion events (the console sends none).
 using System;
 using Android.Content;
 using Android.Graphics;
@@ -69,6 +69,12 @@ namespace Android.Views
 		public void PostInvalidate()
 		{
 			MainThread.Post(Invalidate);
+		}
+
+		public bool Post(Action action)
+		{
+			MainThread.Post(action);
+			return true;
 		}
 
 		protected virtual void OnDraw(Canvas canvas)
