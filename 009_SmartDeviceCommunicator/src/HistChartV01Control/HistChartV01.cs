@@ -775,11 +775,11 @@ namespace HistChartV01Control
                 Paint BarPaint = new Paint() { Color = (Android.Graphics.Color)(ssd.color) };
                 BarPaint.SetStyle(Paint.Style.Fill);
                 canvas.DrawRect(x0, y0,
-                    x0 + xr, y0 + (YmariginHi + (int)Math.Round((double)(ChartHeight * (DataRangeChart.YMax / dYRange))) - y0), BarPaint);
+                    x0 + xr, y0 + (YmariginHi + (int)Math.Round((double)(ChartHeight * ((DataRangeChart.YMax - Math.Max(DataRangeChart.YMin, 0f)) / dYRange))) - y0), BarPaint);
 
                 canvas.DrawRect(x0, y0,
                     x0 + xr, y0 + (YmariginHi
-                    + (int)Math.Round((double)(ChartHeight * (DataRangeChart.YMax / dYRange))) - y0), GrayPaint3);
+                    + (int)Math.Round((double)(ChartHeight * ((DataRangeChart.YMax - Math.Max(DataRangeChart.YMin, 0f)) / dYRange))) - y0), GrayPaint3);
 
 
                 // MouseX is in dip, the same units as x0, so the hit test works without any
