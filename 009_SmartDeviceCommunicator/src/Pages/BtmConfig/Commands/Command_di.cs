@@ -29,17 +29,20 @@ namespace SmartDeviceCommunicator.Pages.BtmConfig.Commands
 
         protected override bool ProcessRxFrame()
         {
-            // Decodes the whole 128-byte buffer, so unused trailing bytes end up in the last split
-            // item; only the first two items are parsed.
-            var s = Encoding.UTF8.GetString(rxFrame, 0, rxFrame.Length).TrimStart('\r');
+            // Decodes only the received bytes; only the first two split items are parsed.
+            var s = Encoding.UTF8.GetString(rxFrame, 0, received).TrimStart('\r');
             var items = s.Split('\r');
             if (items.Length < 2)
                 return false;
 
             // Both values are hex; a field that is not valid hex, or is too large for a ushort,
-            // throws instead of returning false.
-            StatPreambles = UInt16.Parse(items[0], NumberStyles.HexNumber);
-            StatLostFrames = UInt16.Parse(items[1], NumberStyles.HexNumber);
+            // returns false.
+            ushort preambles, lostFrames;
+            if (!UInt16.TryParse(items[0], NumberStyles.HexNumber, CultureInfo.CurrentCulture, out preambles) ||
+                !UInt16.TryParse(items[1], NumberStyles.HexNumber, CultureInfo.CurrentCulture, out lostFrames))
+                return false;
+            StatPreambles = preambles;
+            StatLostFrames = lostFrames;
 
             return true;
         }
