@@ -108,7 +108,8 @@ namespace SmartDeviceCommunicator.Pages.Functions.Identification
                 _finalAssemblyNumber = value;
                 uint result;
 
-                FinalAssemblyNumberValid = uint.TryParse(value, out result);
+                // The value must fit in 3 bytes, so 16777215 is the largest value accepted.
+                FinalAssemblyNumberValid = uint.TryParse(value, out result) && result < 16777216;
                 OnModelChanged();
             }
         }
