@@ -63,9 +63,10 @@ namespace SmartDeviceCommunicator.Pages.Functions.MpcSpecific
 
         public bool IsValid()
         {
-            // Only validator behaviors count. With no validator attached, All returns true, so the
-            // entry is treated as valid.
-            return _startPointRad.Behaviors.OfType<IValidatorBehavior>().All(b => b.IsValid);
+            // A transfer function must be selected, and the validator behaviors must pass. With no
+            // validator attached, All returns true, so the entry is treated as valid.
+            return _characteristicPicker.SelectedIndex >= 0 &&
+                   _startPointRad.Behaviors.OfType<IValidatorBehavior>().All(b => b.IsValid);
         }
 
         public ICommand[] GetReadCommands(IModem modem, Hart.Universal.Device device)
