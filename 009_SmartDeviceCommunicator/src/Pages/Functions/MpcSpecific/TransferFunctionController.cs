@@ -109,32 +109,36 @@ namespace SmartDeviceCommunicator.Pages.Functions.MpcSpecific
         }
 
         /// <summary>
-        /// Fresh commands are built but not stored, so WriteEnds shows the values held by the last
-        /// read commands. A selected index of -1 throws when used as a dictionary key.
+        /// Fresh commands are built and stored, so WriteEnds shows the values held by the write
+        /// commands. A selected index of -1 keeps the value last read from the device.
         /// </summary>
         public ICommand[] GetWriteCommands(IModem modem, Device device)
         {
+            var unit = _tagPicker.SelectedIndex == -1 ? _command130.Units : _tagIndexToEnum[_tagPicker.SelectedIndex];
+            var transfer = _transferUnitsPicker.SelectedIndex == -1 ? _command129.Prog : _transferFunctionsIndex[_transferUnitsPicker.SelectedIndex];
+            _command129 = new Command129(
+                            device,
+                            unit,
+                            float.Parse(_lowerRangeEntry.Text.ToInvariant(), NumberStyles.Number, CultureInfo.InvariantCulture),
+                            float.Parse(_upperRangeEntry.Text.ToInvariant(), NumberStyles.Number, CultureInfo.InvariantCulture),
+                            transfer,
+                            float.Parse(_pvtLowerRangeEntry.Text.ToInvariant(), NumberStyles.Number, CultureInfo.InvariantCulture),
+                            float.Parse(_pvtUpperRangeEntry.Text.ToInvariant(), NumberStyles.Number, CultureInfo.InvariantCulture));
+            _command130 = new Command130(
+                            device,
+                            float.Parse(_lowerRangeEntry.Text.ToInvariant(), NumberStyles.Number, CultureInfo.InvariantCulture),
+                            float.Parse(_upperRangeEntry.Text.ToInvariant(), NumberStyles.Number, CultureInfo.InvariantCulture),
+                            unit);
             return
                 new ICommand[]
                 {
                     new HartLongCommandTransaction(
                         modem,
-                        new Command129(
-                            device,
-                            _tagIndexToEnum[_tagPicker.SelectedIndex],
-                            float.Parse(_lowerRangeEntry.Text.ToInvariant(), NumberStyles.Number, CultureInfo.InvariantCulture),
-                            float.Parse(_upperRangeEntry.Text.ToInvariant(), NumberStyles.Number, CultureInfo.InvariantCulture),
-                            _transferFunctionsIndex[_transferUnitsPicker.SelectedIndex],
-                            float.Parse(_pvtLowerRangeEntry.Text.ToInvariant(), NumberStyles.Number, CultureInfo.InvariantCulture),
-                            float.Parse(_pvtUpperRangeEntry.Text.ToInvariant(), NumberStyles.Number, CultureInfo.InvariantCulture)),
+                        _command129,
                         AppSettings.PrimaryMaster),
                     new HartLongCommandTransaction(
                         modem,
-                        new Command130(
-                            device,
-                            float.Parse(_lowerRangeEntry.Text.ToInvariant(), NumberStyles.Number, CultureInfo.InvariantCulture),
-                            float.Parse(_upperRangeEntry.Text.ToInvariant(), NumberStyles.Number, CultureInfo.InvariantCulture),
-                            _tagIndexToEnum[_tagPicker.SelectedIndex]),
+                        _command130,
                         AppSettings.PrimaryMaster)
                 };
         }
@@ -158,8 +162,7 @@ namespace SmartDeviceCommunicator.Pages.Functions.MpcSpecific
         }
 
         /// <summary>
-        /// The fields still hold the read commands, so this shows the values read, not the values
-        /// just written.
+        /// The fields hold the write commands, so this shows the values just written.
         /// </summary>
         public void WriteEnds()
         {
