@@ -190,8 +190,8 @@ namespace SmartDeviceCommunicator.Pages.Functions.Msp1Specific
                     // Matches by description text; a unit missing from the active picker's list
                     // leaves the selection unchanged.
                     _unitsPicker.SelectedItem = _command54.DeviceVariableLimitsMinimumSpanUnitsCode.GetDescription();
-                    // Damping is shown with one decimal, e.g. 2.25 becomes "2.3".
-                    _dampingEntry.Text = _command54.DeviceVariableDampingValue.ToString("F1", CultureInfo.InvariantCulture);
+                    // Damping is shown in full, so a later write sends the same value back.
+                    _dampingEntry.Text = _command54.DeviceVariableDampingValue.ToString("R", CultureInfo.InvariantCulture);
                 }
 
                 if (_command129 != null)
@@ -226,7 +226,7 @@ namespace SmartDeviceCommunicator.Pages.Functions.Msp1Specific
 
                 if (_command55 != null)
                 {
-                    _dampingEntry.Text = _command55.Damping.ToString("F1", CultureInfo.InvariantCulture);
+                    _dampingEntry.Text = _command55.Damping.ToString("R", CultureInfo.InvariantCulture);
                 }
 
                 if (_command128 != null)
