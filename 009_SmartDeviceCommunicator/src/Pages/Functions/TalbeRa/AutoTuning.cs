@@ -331,17 +331,17 @@ namespace SmartDeviceCommunicator.Pages.Functions.TalbeRa
                                 // The record count covers the whole test time at the sampling
                                 // period. For example, 20 s at 40 ms gives 500 records.
                                 MonitoringDRNoRecords = (int)(1000f * TimeLib.TimeFunctions.DeltaTimeSeconds(EndTime, StartTime)) / MonitoringSamplingTime;
-                                MonitoringRead(((UInt16)(MonitoringDRNoRecords)), MonitoringSamplingTime, false);
                             Stop();
                             ThreadResult = 1;
+                                // The handler is attached before the read is requested. It detaches
+                                // itself once the full record arrives.
+                                APIS.OnDataRecordFullReady += APIS_OnDataRecordFullReady;
+                                MonitoringRead(((UInt16)(MonitoringDRNoRecords)), MonitoringSamplingTime, false);
                         }
                         else
                         { 
                             ThreadResult = 0;
                         }
-                          // The handler is attached after the read is requested. It detaches
-                          // itself once the full record arrives.
-                          APIS.OnDataRecordFullReady += APIS_OnDataRecordFullReady;
                         break;
                 }
                 // The text is set before the RevIN mirroring, so the shown percentages are always
@@ -508,6 +508,7 @@ namespace SmartDeviceCommunicator.Pages.Functions.TalbeRa
             MaxOvershootFall = 0f; MaxOvershootRise = 0f; SMaxOvershootFall = 0f; SMaxOvershootRise = 0f; MaxError = 0f;
             AvgStepGainError = 0f;
             MinStepGainError = 0f;
+            MaxLocalAvgOvershoot = 0f; MaxDelayTime = 0f;
             // find setpoint steps
             for (int i = 1; i < MonitoringDRNoRecords-1; i++)
             {
