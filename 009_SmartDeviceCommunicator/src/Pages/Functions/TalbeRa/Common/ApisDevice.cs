@@ -883,13 +883,14 @@ namespace SmartDeviceCommunicator.Pages.Functions.TalbeRa.Common
 
 		/// <summary>
 		/// Reports cancellation only when the runner ended before the last block was processed,
-		/// i.e. the counter never reached CommandsNo - 1.
+		/// i.e. the counter never reached CommandsNo.
 		/// </summary>
 		void _commandsRunner_End(object sender, ExecuteEventArgs e)
 		{
 			_commandsRunner.End -= _commandsRunner_End;
+			_commandsRunner.CommandExecuted -= _MonitoringReadFastCommandExecuted;
 			
-			if (CurrentCommandCounter < CommandsNo - 1)
+			if (CurrentCommandCounter < CommandsNo)
 				if (OnDataRecordReadCanceled != null) OnDataRecordReadCanceled(this, new EventArgs());
 		}
 
@@ -929,10 +930,11 @@ namespace SmartDeviceCommunicator.Pages.Functions.TalbeRa.Common
 				j++;
 			}
 
-			// On the last block the counter is not advanced. The token is cancelled and the
+			// On the last block the counter is advanced as well. The token is cancelled and the
 			// handler detached before the full-ready event fires.
 			if (CurrentCommandCounter == CommandsNo - 1)
 			{
+				CurrentCommandCounter++;
 				_tokenSource.Cancel();
 
 				_commandsRunner.CommandExecuted -= _MonitoringReadFastCommandExecuted;
