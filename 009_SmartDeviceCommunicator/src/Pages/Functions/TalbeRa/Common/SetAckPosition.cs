@@ -157,7 +157,7 @@ namespace SmartDeviceCommunicator.Pages.Functions.TalbeRa.Common
                 Java.Lang.Thread.Sleep(100);
 
                 // Increase the loop time counter by one tick
-                if (++LpTimeCount > LpTimes)
+                if (++LpTimeCount >= LpTimes)
                 {
                     LpTimeCount = 0;
 
