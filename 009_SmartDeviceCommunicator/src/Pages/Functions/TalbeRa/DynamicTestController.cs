@@ -72,7 +72,7 @@ namespace SmartDeviceCommunicator.Pages.Functions.TalbeRa
         {
             get
             {
-                return float.Parse(BeginValue.Text.ToInvariant());
+                return float.Parse(BeginValue.Text.ToInvariant(), NumberStyles.Number, CultureInfo.InvariantCulture);
             }
         }
 
@@ -80,7 +80,7 @@ namespace SmartDeviceCommunicator.Pages.Functions.TalbeRa
         {
             get
             {
-                return float.Parse(EndValue.Text.ToInvariant());
+                return float.Parse(EndValue.Text.ToInvariant(), NumberStyles.Number, CultureInfo.InvariantCulture);
             }
         }
 
@@ -88,7 +88,7 @@ namespace SmartDeviceCommunicator.Pages.Functions.TalbeRa
         {
             get
             {
-                return float.Parse(StepValue.Text.ToInvariant());
+                return float.Parse(StepValue.Text.ToInvariant(), NumberStyles.Number, CultureInfo.InvariantCulture);
             }
         }
 
@@ -96,7 +96,7 @@ namespace SmartDeviceCommunicator.Pages.Functions.TalbeRa
         {
             get
             {
-                return float.Parse(TimeStep.Text.ToInvariant());
+                return float.Parse(TimeStep.Text.ToInvariant(), NumberStyles.Number, CultureInfo.InvariantCulture);
             }
         }
 
