@@ -206,6 +206,7 @@ namespace SmartDeviceCommunicator.Pages.Functions.TalbeRa
 
                     if (permission)
                     {
+                        abortEvent.Reset();
                         if (!_autotuningController.DynamicTestOnly)
                         {
                             SpanBeforeTuningFunction();
@@ -232,6 +233,7 @@ namespace SmartDeviceCommunicator.Pages.Functions.TalbeRa
             if (_setAckPosition != null) _setAckPosition.Stop();
             if (_autoTuning != null) _autoTuning.Stop();
             if (_pressureTune != null) _pressureTune.Stop();
+            abortEvent.Set();
 
             APIS.MonitoringReadCancel();
             // Both the Down and Up chamber states are left through the same exit command. If both
@@ -331,7 +333,15 @@ namespace SmartDeviceCommunicator.Pages.Functions.TalbeRa
                 {
                     TuningStartPosition = 70;
                 }
-                _speedTest = new SpeedTest(APIS, TuningStartPosition, ApproxTravelTime, _autotuningController, abortEvent);
+                if (!_autotuningController.DynamicTestOnly)
+                {
+                    _speedTest = new SpeedTest(APIS, TuningStartPosition, ApproxTravelTime, _autotuningController, abortEvent);
+                }
+                else
+                {
+                    // A dynamic test runs no stroke, so there is no travel time to pass.
+                    _speedTest = new SpeedTest(APIS, TuningStartPosition, _autotuningController, abortEvent);
+                }
                 _speedTest.TestOK += AutoTuningSpeedTestOK;
                 _speedTest.TestFailure += AutoTuningSpeedTestFailure;
                 _speedTest.FunctionStopped += AutoTuningPositionFunctionStopped;
@@ -432,6 +442,11 @@ namespace SmartDeviceCommunicator.Pages.Functions.TalbeRa
                     {
                         _autotuningController.OptimalPIDParamsUpdate(AutoTuningStartParameters);
                         TuningSetStartPosition();
+                    }
+                    else
+                    {
+                        APIS.AnalogDriving();
+                        _autotuningController.FunctionBusy = false;
                     }
                 }
                 else
@@ -653,7 +668,7 @@ namespace SmartDeviceCommunicator.Pages.Functions.TalbeRa
 
         /// <summary>
         /// Tuning is iterative. Each step writes its parameters and starts a new AutoTuning from
-        /// them. The chain ends on the end events, on a stop, or silently when a write is refused.
+        /// them. The chain ends on the end events, on a stop, or when a write is refused.
         /// </summary>
         void OnTuningStepEnd(object sender, EventArgs e)
         {
@@ -664,6 +679,11 @@ namespace SmartDeviceCommunicator.Pages.Functions.TalbeRa
                 {
                     _autotuningController.OptimalPIDParamsUpdate(_autoTuning.PIDParam);
                     AutoTuningStart(_autoTuning.PIDParam);
+                }
+                else
+                {
+                    _autotuningController.FunctionBusy = false;
+                    APIS.AnalogDriving();
                 }
             }
         }
