@@ -337,11 +337,12 @@ namespace SmartDeviceCommunicator.Pages.Functions.TalbeRa {
         }
 
         /// <summary>
-        /// Runs on a background thread started from OnDisappearing. It relies on OnAppearing having
+        /// Runs on the UI thread from OnDisappearing; the function is stopped on a background
+        /// thread, since that may wait on a device command. It relies on OnAppearing having
         /// attached the handlers and created _tokenSource.
         /// </summary>
         private void PageExit() {
-            FunctionExit();
+            new Java.Lang.Thread(FunctionExit).Start();
             
             _sleepController.ActivateAutoSleepBrightModeOn();
             _commandsRunner.CommandExecuted -= CommandsRunnerOnCommandExecuted;
@@ -366,7 +367,7 @@ namespace SmartDeviceCommunicator.Pages.Functions.TalbeRa {
         }
 
         protected override void OnDisappearing() {
-            new Java.Lang.Thread(new Action(PageExit)).Start();
+            PageExit();
             base.OnDisappearing();
         }
 
