@@ -48,10 +48,10 @@ namespace SmartDeviceCommunicator.Pages.Functions.TalbeRa
 
             if (result == true)
             {
-                // FunctionBusy is checked on the UI thread but set inside the new thread, so two
-                // fast taps can both get past this check.
+                // FunctionBusy is checked and set on the UI thread before the new thread starts.
                 if (!_statusController.FunctionBusy)
                 {
+                    _statusController.FunctionBusy = true;
                     new Java.Lang.Thread(() =>
                     {
                         //The flag is set and the text appears in the status bar
@@ -100,6 +100,7 @@ namespace SmartDeviceCommunicator.Pages.Functions.TalbeRa
         }
         private void Update()
         {
+            _statusController.FunctionBusy = true;
             new Java.Lang.Thread(UpdateThreadRun).Start();
         }
         /// <summary>
@@ -157,9 +158,8 @@ namespace SmartDeviceCommunicator.Pages.Functions.TalbeRa
 
         protected override void OnDisappearing()
         {
-            // Cleanup runs on a separate thread, so it may finish after base.OnDisappearing
-            // returns.
-            new Java.Lang.Thread(PageExit).Start();
+            // Cleanup runs before base.OnDisappearing returns.
+            PageExit();
 
             base.OnDisappearing();
         }
