@@ -338,10 +338,10 @@ namespace SmartDeviceCommunicator.Pages.Functions.TalbeRa
 
         private void PageExit()
         {
-            // Runs on a background thread started from OnDisappearing. The active function is
-            // stopped first, then screen sleep is restored, then the runner events are removed,
+            // Runs on the calling thread from OnDisappearing. The active function is stopped on a
+            // background thread, then screen sleep is restored, then the runner events are removed,
             // and last the token is cancelled.
-            FunctionExit();
+            (new Java.Lang.Thread(FunctionExit)).Start();
             _sleepController.ActivateAutoSleepBrightModeOn();
             _commandsRunner.CommandExecuted -= CommandsRunnerOnCommandExecuted;
             _commandsRunner.Canceled -= CommandsRunnerOnCanceled;
@@ -367,7 +367,7 @@ namespace SmartDeviceCommunicator.Pages.Functions.TalbeRa
 
         protected override void OnDisappearing()
         {
-            (new Java.Lang.Thread(PageExit)).Start();
+            PageExit();
 
             base.OnDisappearing();
         }
