@@ -324,11 +324,12 @@ namespace SmartDeviceCommunicator.Pages.Functions.TalbeRa {
         #region Helpers
 
         /// <summary>
-        /// Runs on a background thread from OnDisappearing; it undoes the subscriptions and
-        /// screen-wake change made in OnAppearing.
+        /// Runs from OnDisappearing; the test is stopped on a background thread, since that may
+        /// wait on a device command. It undoes the subscriptions and screen-wake change made in
+        /// OnAppearing.
         /// </summary>
         private void PageExit() {
-            this.FunctionExit();
+            new Java.Lang.Thread(this.FunctionExit).Start();
 
             this._sleepController.ActivateAutoSleepBrightModeOn();
             this._commandsRunner.CommandExecuted -= this.CommandsRunnerOnCommandExecuted;
@@ -358,7 +359,7 @@ namespace SmartDeviceCommunicator.Pages.Functions.TalbeRa {
 
         protected override void OnDisappearing() {
 
-            new Java.Lang.Thread(PageExit).Start();
+            this.PageExit();
 
             base.OnDisappearing();
         }
