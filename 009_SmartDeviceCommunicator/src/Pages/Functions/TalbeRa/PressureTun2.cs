@@ -382,18 +382,17 @@ namespace SmartDeviceCommunicator.Pages.Functions.TalbeRa
                             if (!abortEvent.WaitOne(0))
                             {
                                 if (progressWindow != null) progressWindow.SetText(AppResources.DataRead);
-                                MonitoringRead((ushort)MonitoringDRNoRecords, MonitoringSamplingTime, false);
                                 Stop();
                                 ThreadResult = 1;
+                                // Results are computed only when the full data record is
+                                // reported ready.
+                                APIS.OnDataRecordFullReady += APIS_OnDataRecordFullReady;
+                                MonitoringRead((ushort)MonitoringDRNoRecords, MonitoringSamplingTime, false);
                             }
                             else
                             {
                                 ThreadResult = 0;
                             }
-
-                            // Results are computed only when the full data record is reported
-                            // ready.
-                            APIS.OnDataRecordFullReady += APIS_OnDataRecordFullReady;
                             break;
                         default:
                             break;
@@ -403,6 +402,7 @@ namespace SmartDeviceCommunicator.Pages.Functions.TalbeRa
 
             }
 
+            TimerRecurring = false;
             if (progressWindow != null)  progressWindow.End();
 
             if (ThreadResult == 0) RaiseEvent(FunctionStopped);
@@ -421,6 +421,7 @@ namespace SmartDeviceCommunicator.Pages.Functions.TalbeRa
 
         private void APIS_OnDataRecordFullReady(object sender, EventArgs e)
         {
+            APIS.OnDataRecordFullReady -= APIS_OnDataRecordFullReady;
 
             ResultsCalculate();
 
