@@ -355,6 +355,7 @@ namespace SmartDeviceCommunicator.Pages.Functions.TalbeRa
                                                 {
                                                     Stop();
                                                     RaiseEvent(TestFailure);
+                                                    break;
                                                 }
                                             }
 
@@ -377,6 +378,7 @@ namespace SmartDeviceCommunicator.Pages.Functions.TalbeRa
                                                 {
                                                     Stop();
                                                     RaiseEvent(TestFailure);
+                                                    break;
                                                 }
                                             }
                                         }
@@ -418,6 +420,7 @@ namespace SmartDeviceCommunicator.Pages.Functions.TalbeRa
                                                 {
                                                     Stop();
                                                     RaiseEvent(TestFailure);
+                                                    break;
                                                 }
                                             }
                                         }
@@ -448,6 +451,7 @@ namespace SmartDeviceCommunicator.Pages.Functions.TalbeRa
                                                 {
                                                     Stop();
                                                     RaiseEvent(TestFailure);
+                                                    break;
                                                 }
                                             }
                                         }
