@@ -226,18 +226,18 @@ namespace SmartDeviceCommunicator.Pages.Functions.TalbeRa
                                 if (!abortEvent.WaitOne(0))
                                 {
                                     progressView.SetText(AppResources.DataRead);
-                                    MonitoringRead((ushort)MonitoringDRNoRecords, (ushort)(SamplingTime * 1000), false);
                                     Stop();
                                     ThreadResult = 1;
+                                    // The handler is attached before the read is requested, so
+                                    // the speed calculation runs when the device reports the
+                                    // record complete.
+                                    APIS.OnDataRecordFullReady += APIS_OnDataRecordFullReady;
+                                    MonitoringRead((ushort)MonitoringDRNoRecords, (ushort)(SamplingTime * 1000), false);
                                 }
                                 else
                                 {
                                     ThreadResult = 0;
                                 }
-                                // The handler is attached after the read is requested, so the
-                                // speed calculation runs when the device reports the record
-                                // complete.
-                                APIS.OnDataRecordFullReady += APIS_OnDataRecordFullReady;
                             }
                         }
                         else
@@ -255,15 +255,15 @@ namespace SmartDeviceCommunicator.Pages.Functions.TalbeRa
                                 if (!abortEvent.WaitOne(0))
                                 {
                                     progressView.SetText(AppResources.DataRead);
-                                    MonitoringRead((ushort)MonitoringDRNoRecords, (ushort)(SamplingTime * 1000), false);
                                     Stop();
                                     ThreadResult = 1;
+                                    APIS.OnDataRecordFullReady += APIS_OnDataRecordFullReady;
+                                    MonitoringRead((ushort)MonitoringDRNoRecords, (ushort)(SamplingTime * 1000), false);
                                 }
                                 else
                                 {
                                     ThreadResult = 0;
                                 }
-                                APIS.OnDataRecordFullReady += APIS_OnDataRecordFullReady;
                             }
                         }
                         break;
