@@ -123,8 +123,8 @@ namespace SmartDeviceCommunicator.Pages.Functions.TalbeRa
                 while (((pointstemplist.Last() + Step) < HiLimit) && (((pointstemplist.Last() + Step)) < 90f))
                     pointstemplist.Add(pointstemplist.Last() + Step);
 
-                // When HiLimit is below 90 it is added directly and then 100 follows.
-                if (HiLimit < 90.0)
+                // When HiLimit is at or below 90 it is added directly and then 100 follows.
+                if (HiLimit <= 90.0)
                 {
                     pointstemplist.Add(HiLimit);
                     pointstemplist.Add(100f);
@@ -260,7 +260,7 @@ namespace SmartDeviceCommunicator.Pages.Functions.TalbeRa
                     // The first point of each pass gets an extra full interval to settle after the
                     // large move.
                     if (((ActualPoint == 0) && (RevDir == false)) || ((ActualPoint == (PointsNo - 1)) && RevDir))
-                        Thread.Sleep(TimeInterval);
+                        Thread.Sleep(System.Math.Max(TimeInterval, 0));
 
                     if (TestEndure)
                     {
