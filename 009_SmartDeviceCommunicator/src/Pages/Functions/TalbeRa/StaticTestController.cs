@@ -58,7 +58,7 @@ namespace SmartDeviceCommunicator.Pages.Functions.TalbeRa
 
                 // Start does nothing while an entry is invalid, so this parses only text that the
                 // validation behaviour accepted.
-                return float.Parse(StepValue.Text.ToInvariant());
+                return float.Parse(StepValue.Text.ToInvariant(), NumberStyles.Number, CultureInfo.InvariantCulture);
             }
         }
 
@@ -66,7 +66,7 @@ namespace SmartDeviceCommunicator.Pages.Functions.TalbeRa
         {
             get
             {
-                return float.Parse(TimeStep.Text.ToInvariant());
+                return float.Parse(TimeStep.Text.ToInvariant(), NumberStyles.Number, CultureInfo.InvariantCulture);
 
             }
         }
