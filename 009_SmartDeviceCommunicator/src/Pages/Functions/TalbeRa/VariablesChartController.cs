@@ -561,11 +561,10 @@ namespace SmartDeviceCommunicator.Pages.Functions.TalbeRa
             {
                 if (ProcessValueHistoryList != null)
                 {
-                    if (ProcessValueHistoryList.Count > 1)
+                    if (ProcessValueHistoryList.Count > 0)
                     {
-                        // Span in seconds from the oldest to the newest recorded sample. It is
-                        // computed only when there are at least two samples, so a single sample
-                        // never enters this block.
+                        // Span in seconds from the oldest to the newest recorded sample. With a
+                        // single sample the span is 0, so the whole history fits in one window.
                         float TimeDelta = TimeLib.TimeFunctions.DeltaTimeSeconds((ProcessValueHistoryList[ProcessValueHistoryList.Count - 1]).DateTime, (ProcessValueHistoryList[0]).DateTime);
                         // IndexP marks the newest sample to be shown. Without scrolling it is the
                         // last list entry; the scroll search below may move it back.
@@ -603,7 +602,9 @@ namespace SmartDeviceCommunicator.Pages.Functions.TalbeRa
                             // Walks back from IndexP to the first sample at or after the left
                             // edge, which is one window earlier. The table spans from the sample
                             // before that boundary through IndexP, hence the +2. If no boundary is
-                            // found, the table keeps its previous size.
+                            // found, the table starts at the first sample.
+                            ProcessValueHistoryTable = new ApisCommonData.ProcessValueHistoryStruct[IndexP + 1];
+                            PvHistListOffset = 0;
                             for (int index1 = IndexP; index1 > 0; index1--)
                             {
                                 if (TimeLib.TimeFunctions.DeltaTimeSeconds(ProcessValueHistoryList[index1].DateTime, (ProcessValueHistoryList[0]).DateTime) >= TimePointer1 - PvSpChartBase &&
@@ -631,9 +632,8 @@ namespace SmartDeviceCommunicator.Pages.Functions.TalbeRa
                                 ProcessValueHistoryTable[ProcessValueHistoryTable.Length - index1 - 1] = ProcessValueHistoryTable[ProcessValueHistoryTable.Length - index1];
                             }
                         }
-                    }//  if (ProcessValueHistoryList.Count > 1) end
-                    // The chart is redrawn even with a single sample. In that case the table keeps
-                    // its previous contents.
+                    }//  if (ProcessValueHistoryList.Count > 0) end
+                    // The chart is redrawn from the table built above.
                     HistoryChartUpdate();
                 }
             }
