@@ -26,32 +26,49 @@ namespace SmartDeviceCommunicator.Pages.Functions.Variables
             _progress = 0;
             OnBegin(new ExecuteEventArgs(commands, null, _progress));
 
-            return Task.Factory.StartNew(() =>
+            var ended = false;
+            var task = Task.Factory.StartNew(() =>
             {
-                // An empty list with no cancellation makes this loop spin without end.
-                // Cancellation is checked between commands, so a running command is not
-                // interrupted.
-                while (!cancellationToken.IsCancellationRequested)
+                try
                 {
-                    foreach (var command in commands)
+                    // An empty list with no cancellation makes this loop spin without end.
+                    // Cancellation is checked between commands, so a running command is not
+                    // interrupted.
+                    while (!cancellationToken.IsCancellationRequested)
                     {
-                        if (cancellationToken.IsCancellationRequested)
+                        foreach (var command in commands)
                         {
-                            break;
+                            if (cancellationToken.IsCancellationRequested)
+                            {
+                                break;
+                            }
+
+                            OnPreExecute(new ExecuteEventArgs(commands, command, _progress));
+
+                            _commandRunner.Execute(command);
+
+                            _progress++;
                         }
-
-                        OnPreExecute(new ExecuteEventArgs(commands, command, _progress));
-
-                        _commandRunner.Execute(command);
-
-                        _progress++;
                     }
                 }
-
-                // OnEnd is raised only if the task body runs. If the token is already cancelled
-                // before the task starts, StartNew skips the body and OnEnd is never raised.
-                OnEnd(new ExecuteEventArgs(commands, null, _progress));
+                finally
+                {
+                    // OnEnd is raised whether the loop finishes or a command throws. If the token
+                    // is already cancelled before the task starts, the continuation below raises it.
+                    ended = true;
+                    OnEnd(new ExecuteEventArgs(commands, null, _progress));
+                }
             }, cancellationToken);
+
+            task.ContinueWith(t =>
+            {
+                if (!ended)
+                {
+                    OnEnd(new ExecuteEventArgs(commands, null, _progress));
+                }
+            }, CancellationToken.None, TaskContinuationOptions.OnlyOnCanceled, TaskScheduler.Default);
+
+            return task;
         }
     }
 }
