@@ -325,12 +325,12 @@ namespace SmartDeviceCommunicator.Pages.Functions.Variables
         #region Methods
 
         /// <summary>
-        /// All validators on damping, lower and upper range must pass. Any single failure blocks
-        /// the write.
+        /// A unit must be selected and all validators on damping, lower and upper range must pass.
+        /// Any single failure blocks the write.
         /// </summary>
         public override bool IsValid()
         {
-            if (_dampingValue
+            if (_unitsPicker.SelectedIndex >= 0 && _dampingValue
                 .Behaviors.OfType<IValidatorBehavior>()
                 .All(b => b.IsValid))
             {
@@ -404,14 +404,17 @@ namespace SmartDeviceCommunicator.Pages.Functions.Variables
             if (unit == _currentUnitsCode) return;
 
             // The limit labels hold text written with Format, so they parse back. If limits were
-            // never read the labels are empty and float.Parse throws.
-            var lowerSensorLimitValue = float.Parse(_lowerSensorLimitValue.Text.ToInvariant(), CultureInfo.InvariantCulture);
-            var upperSensorLimitValue = float.Parse(_upperSensorLimitValue.Text.ToInvariant(), CultureInfo.InvariantCulture);
-            var minimumSpanValue = float.Parse(_minimumSpanValue.Text.ToInvariant(), CultureInfo.InvariantCulture);
+            // never read the labels are empty and there is nothing to convert.
+            float lowerSensorLimitValue, upperSensorLimitValue, minimumSpanValue;
+            if (!float.TryParse(_lowerSensorLimitValue.Text.ToInvariant(), NumberStyles.Number, CultureInfo.InvariantCulture, out lowerSensorLimitValue)
+                || !float.TryParse(_upperSensorLimitValue.Text.ToInvariant(), NumberStyles.Number, CultureInfo.InvariantCulture, out upperSensorLimitValue)
+                || !float.TryParse(_minimumSpanValue.Text.ToInvariant(), NumberStyles.Number, CultureInfo.InvariantCulture, out minimumSpanValue)) return;
 
             var currentValueWithUnitOfLslLimit = ((double)lowerSensorLimitValue).CreateAbsoluteValueWithUnit(_currentUnitsCode);
             var currentValueWithUnitOfUslLimit = ((double)upperSensorLimitValue).CreateAbsoluteValueWithUnit(_currentUnitsCode);
-            var currentValueWithUnitOfMinimalSpan = ((double)minimumSpanValue).CreateAbsoluteValueWithUnit(_currentUnitsCode);
+            // The span is a difference, so it is converted as the end point lower limit + span
+            // and the converted lower limit is subtracted again below.
+            var currentValueWithUnitOfMinimalSpan = ((double)lowerSensorLimitValue + minimumSpanValue).CreateAbsoluteValueWithUnit(_currentUnitsCode);
 
             // Converts from the previous unit to the newly picked one. For example, 100 kPa as the
             // lower limit becomes 1.000 when bar is picked.
@@ -423,19 +426,24 @@ namespace SmartDeviceCommunicator.Pages.Functions.Variables
             // switches can drift slightly from the device values.
             _lowerSensorLimitValue.Text = ((float)newValueWithUnitOfLslLimit).ToString(Format, CultureInfo.InvariantCulture);
             _upperSensorLimitValue.Text = ((float)newValueWithUnitOfUslLimit).ToString(Format, CultureInfo.InvariantCulture);
-            _minimumSpanValue.Text = ((float)newValueWithUnitOfMinimalSpan).ToString(Format, CultureInfo.InvariantCulture);
+            _minimumSpanValue.Text = ((float)newValueWithUnitOfMinimalSpan - (float)newValueWithUnitOfLslLimit).ToString(Format, CultureInfo.InvariantCulture);
             _lslUnit.Text = _uslUnit.Text = _minSpanUnit.Text = _lrvUnit.Text = _urvUnit.Text = unit.GetDescription();
 
             // Range entries are converted too, so they stay comparable with the converted sensor
-            // limits in the validators.
-            var lowerRangeValueString = float.Parse(_lowerRangeValueEntry.Text.ToInvariant(), CultureInfo.InvariantCulture);
-            var upperRangeValueString = float.Parse(_upperRangeValueEntry.Text.ToInvariant(), CultureInfo.InvariantCulture);
-            var currentValueWithUnitOfLrValue = ((double)lowerRangeValueString).CreateAbsoluteValueWithUnit(_currentUnitsCode);
-            var currentValueWithUnitOfUrValue = ((double)upperRangeValueString).CreateAbsoluteValueWithUnit(_currentUnitsCode);
-            var newValueWithUnitOfLrValue = currentValueWithUnitOfLrValue.GetInUnit(unit);
-            var newValueWithUnitOfUrValue = currentValueWithUnitOfUrValue.GetInUnit(unit);
-            _lowerRangeValueEntry.Text = ((float)newValueWithUnitOfLrValue).ToString(Format, CultureInfo.InvariantCulture);
-            _upperRangeValueEntry.Text = ((float)newValueWithUnitOfUrValue).ToString(Format, CultureInfo.InvariantCulture);
+            // limits in the validators. An entry that does not parse is left as typed.
+            float lowerRangeValueString, upperRangeValueString;
+            if (float.TryParse(_lowerRangeValueEntry.Text.ToInvariant(), NumberStyles.Number, CultureInfo.InvariantCulture, out lowerRangeValueString))
+            {
+                var currentValueWithUnitOfLrValue = ((double)lowerRangeValueString).CreateAbsoluteValueWithUnit(_currentUnitsCode);
+                var newValueWithUnitOfLrValue = currentValueWithUnitOfLrValue.GetInUnit(unit);
+                _lowerRangeValueEntry.Text = ((float)newValueWithUnitOfLrValue).ToString(Format, CultureInfo.InvariantCulture);
+            }
+            if (float.TryParse(_upperRangeValueEntry.Text.ToInvariant(), NumberStyles.Number, CultureInfo.InvariantCulture, out upperRangeValueString))
+            {
+                var currentValueWithUnitOfUrValue = ((double)upperRangeValueString).CreateAbsoluteValueWithUnit(_currentUnitsCode);
+                var newValueWithUnitOfUrValue = currentValueWithUnitOfUrValue.GetInUnit(unit);
+                _upperRangeValueEntry.Text = ((float)newValueWithUnitOfUrValue).ToString(Format, CultureInfo.InvariantCulture);
+            }
 
             // Updated last because every conversion above reads _currentUnitsCode as the source
             // unit.
