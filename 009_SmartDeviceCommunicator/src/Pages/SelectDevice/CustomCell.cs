@@ -77,9 +77,6 @@ namespace SmartDeviceCommunicator.Pages.SelectDevice
             typeCell.TextColor = Color.FromHex("#f35e20");
             product.TextColor = Color.FromHex("503026");
 
-            textLayout.Children.Add(typeCell);
-            textLayout.Children.Add(product);
-
             layout.Children.Add(textLayout);
             layout.Children.Add(tagCell);
 
