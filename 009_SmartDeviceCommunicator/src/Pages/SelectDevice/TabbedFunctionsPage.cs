@@ -90,13 +90,14 @@ namespace SmartDeviceCommunicator.Pages.SelectDevice
                 // load.
                 var readCommands = _pluginDict.Select(p => p.Value).SelectMany(p => p.Model.GetReadCommands()).ToArray();
                 CommandsRunningPage page = _commandsRunningPageFact(readCommands);
-                await page.ShowModalAsync<CommandsRunningPage, bool>();
-
-                // Every plugin is told the read finished whatever the modal returned. OnRead does
-                // this only on success.
-                foreach (IPlugin plugin in _pluginDict.Values)
+                // Every plugin is told the read finished only when the modal reports success, as
+                // OnRead does.
+                if (await page.ShowModalAsync<CommandsRunningPage, bool>())
                 {
-                    plugin.Model.ReadCommandsDone();
+                    foreach (IPlugin plugin in _pluginDict.Values)
+                    {
+                        plugin.Model.ReadCommandsDone();
+                    }
                 }
             }
             base.OnAppearing();
