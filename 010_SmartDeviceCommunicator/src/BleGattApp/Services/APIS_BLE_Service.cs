@@ -38,9 +38,8 @@ namespace BleGattApp.Services
             _adapter.ScanMode = ScanMode.LowLatency;
             _device = null;
 
-            // The handler is added on every call and never removed, so repeated scans stack
-            // handlers on the same adapter.
-            _adapter.DeviceDiscovered += (s, a) =>
+            // The handler is added for this scan only and removed once the scan ends.
+            EventHandler<DeviceEventArgs> onDiscovered = (s, a) =>
             {
                 // Matches on a case-insensitive substring, so the first advertised name containing
                 // the text wins; devices with no name are skipped.
@@ -53,7 +52,15 @@ namespace BleGattApp.Services
                 }
             };
 
-            await _adapter.StartScanningForDevicesAsync();
+            _adapter.DeviceDiscovered += onDiscovered;
+            try
+            {
+                await _adapter.StartScanningForDevicesAsync();
+            }
+            finally
+            {
+                _adapter.DeviceDiscovered -= onDiscovered;
+            }
 
             // A null device here means the scan timed out without a name match.
             if (_device == null)
@@ -82,7 +89,7 @@ namespace BleGattApp.Services
             _adapter.ScanMode = ScanMode.LowLatency;
             _device = null;
 
-            _adapter.DeviceDiscovered += async (s, a) =>
+            EventHandler<DeviceEventArgs> onDiscovered = async (s, a) =>
             {
                 string fullId = a.Device.Id.ToString();
                 // Takes the last 12 characters of the device Id as the address; an Id shorter than
@@ -100,7 +107,15 @@ namespace BleGattApp.Services
                 }
             };
 
-            await _adapter.StartScanningForDevicesAsync();
+            _adapter.DeviceDiscovered += onDiscovered;
+            try
+            {
+                await _adapter.StartScanningForDevicesAsync();
+            }
+            finally
+            {
+                _adapter.DeviceDiscovered -= onDiscovered;
+            }
 
             if (_device == null)
                 throw new Exception($"Device with address '{deviceAddress}' not found.");
@@ -129,20 +144,25 @@ namespace BleGattApp.Services
 
             // The same characteristic serves both directions, so it must support write and notify
             // or indicate.
+            if (_notifyChar != null)
+                _notifyChar.ValueUpdated -= OnNotifyValueUpdated;
             _writeChar = characteristic;
             _notifyChar = characteristic;
 
             // The handler is attached before updates start so the first notification is not lost;
-            // calling this twice attaches it twice.
-            _notifyChar.ValueUpdated += (s, e) =>
-            {
-                DataReceived?.Invoke(this, e.Characteristic.Value);
-                Console.WriteLine("[Notify] " + BitConverter.ToString(e.Characteristic.Value));
-            };
+            // any earlier attachment is removed first, so it is attached only once.
+            _notifyChar.ValueUpdated -= OnNotifyValueUpdated;
+            _notifyChar.ValueUpdated += OnNotifyValueUpdated;
 
             await EnableNotificationsAsync(_notifyChar);
 
             Console.WriteLine($"Characteristic properties: {characteristic.Properties}");
+        }
+
+        private void OnNotifyValueUpdated(object s, CharacteristicUpdatedEventArgs e)
+        {
+            DataReceived?.Invoke(this, e.Characteristic.Value);
+            Console.WriteLine("[Notify] " + BitConverter.ToString(e.Characteristic.Value));
         }
 
         public async Task WriteAsync(string text)
