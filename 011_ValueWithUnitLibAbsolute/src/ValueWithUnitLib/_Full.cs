@@ -19,11 +19,15 @@ namespace ValueWithUnitLib
          
         public static Boolean operator==(AbsoluteValueWithUnit left, AbsoluteValueWithUnit right)
         {
+            if (object.ReferenceEquals(left, null) || object.ReferenceEquals(right, null))
+                return object.ReferenceEquals(left, right);
             return left.BaseValue == right.BaseValue;
         }
 
         public static Boolean operator!=(AbsoluteValueWithUnit left, AbsoluteValueWithUnit right)
         {
+            if (object.ReferenceEquals(left, null) || object.ReferenceEquals(right, null))
+                return !object.ReferenceEquals(left, right);
             return left.BaseValue != right.BaseValue;
         }
 
@@ -171,11 +175,15 @@ namespace ValueWithUnitLib
 
         public static Boolean operator==(RelativeValueWithUnit left, RelativeValueWithUnit right)
         {
+            if (object.ReferenceEquals(left, null) || object.ReferenceEquals(right, null))
+                return object.ReferenceEquals(left, right);
             return left.BaseValue == right.BaseValue;
         }
 
         public static Boolean operator!=(RelativeValueWithUnit left, RelativeValueWithUnit right)
         {
+            if (object.ReferenceEquals(left, null) || object.ReferenceEquals(right, null))
+                return !object.ReferenceEquals(left, right);
             return left.BaseValue != right.BaseValue;
         }
 
