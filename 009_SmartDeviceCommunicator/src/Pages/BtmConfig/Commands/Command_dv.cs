@@ -62,7 +62,7 @@ namespace SmartDeviceCommunicator.Pages.BtmConfig.Commands
         {
             // Turning each LF CR pair into a single CR lets the reply split on CR alone, like the
             // other read commands.
-            var str = Encoding.UTF8.GetString(rxFrame, 0, rxFrame.Length).Replace("\n\r", "\r");
+            var str = Encoding.UTF8.GetString(rxFrame, 0, received).Replace("\n\r", "\r");
             var s = str.TrimStart('\r');
             var items = s.Split('\r');
             // Eight fields are required in a fixed order: name, date, battery level, temperature,
