@@ -569,12 +569,18 @@ namespace SmartDeviceCommunicator.Pages.Functions.TalbeRa
         void OnPressTuningOK(object sender, EventArgs e)
         {
             // After pressure tuning, the double-acting theoretical parameters replace the
-            // temporary PID. Positioning only follows if the write succeeds.
+            // temporary PID. Positioning only follows if the write succeeds; a refused write
+            // hands the drive back.
             AutoTuningStartParameters = AutoTuning.TheoreticParam(_speedTest.MaxSpeed, _speedTest.MinSpeed, Common.ApisDevice.ActuatorActingType.Double, APIS.SoftwareRevision);
             if (APIS.ControllerSettingsWrite(AutoTuningStartParameters))
             {
                 _autotuningController.OptimalPIDParamsUpdate(AutoTuningStartParameters);
                 TuningSetStartPosition();
+            }
+            else
+            {
+                APIS.AnalogDriving();
+                _autotuningController.FunctionBusy = false;
             }
         }
 
