@@ -699,9 +699,9 @@ namespace SmartDeviceCommunicator.Pages.Functions.TalbeRa
         #region Page common methods
         private void PageExit()
         {
-            // Running functions and the drive are released before the screen and runner handlers
-            // are restored.
-            AutotuningExit();        //  Pridane 20.7.2020
+            // Running functions and the drive are released on a background thread, since that may
+            // wait on a device command; the screen and runner handlers are restored here.
+            new Java.Lang.Thread(AutotuningExit).Start();        //  Pridane 20.7.2020
             _sleepController.ActivateAutoSleepBrightModeOn();
             _commandsRunner.CommandExecuted -= CommandsRunnerOnCommandExecuted;
             _commandsRunner.Canceled -= CommandsRunnerOnCanceled;
@@ -724,7 +724,7 @@ namespace SmartDeviceCommunicator.Pages.Functions.TalbeRa
         }
         protected override void OnDisappearing()
         {
-            (new Java.Lang.Thread(PageExit)).Start();
+            PageExit();
             base.OnDisappearing();
         }
 

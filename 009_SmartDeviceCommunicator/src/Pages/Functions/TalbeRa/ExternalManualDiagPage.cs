@@ -168,7 +168,7 @@ namespace SmartDeviceCommunicator.Pages.Functions.TalbeRa
         }
 
         /// <summary>
-        /// Runs on a background thread started from OnDisappearing. It relies on OnAppearing having
+        /// Runs on the UI thread from OnDisappearing. It relies on OnAppearing having
         /// attached the handlers and created _tokenSource.
         /// </summary>
         private void PageExit() {
@@ -194,7 +194,7 @@ namespace SmartDeviceCommunicator.Pages.Functions.TalbeRa
         }
 
         protected override void OnDisappearing() {
-            new Java.Lang.Thread(new Action(PageExit)).Start();
+            PageExit();
             base.OnDisappearing();
         }
 

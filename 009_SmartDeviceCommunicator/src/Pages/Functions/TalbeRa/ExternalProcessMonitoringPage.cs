@@ -149,8 +149,8 @@ namespace SmartDeviceCommunicator.Pages.Functions.TalbeRa
         void PageExit()
         {
             // If digital driving is still active when the page closes, the device is put back into
-            // analog driving before polling stops.
-            if (APIS.DeviceFuntionStatus.HasFlag(FuntionEnum.DigitalDriving)) AnalogDriving();
+            // analog driving on a background thread, since that waits on a device command.
+            if (APIS.DeviceFuntionStatus.HasFlag(FuntionEnum.DigitalDriving)) new Java.Lang.Thread(AnalogDriving).Start();
             _sleepController.ActivateAutoSleepBrightModeOn();
             // Handlers are detached before cancelling so no late reply updates the closed page's
             // controls.
@@ -229,9 +229,7 @@ namespace SmartDeviceCommunicator.Pages.Functions.TalbeRa
 
         protected override void OnDisappearing()
         {
-            // Exit work runs on a separate thread because it may wait on a device command.
-            Java.Lang.Thread thread = new Java.Lang.Thread(PageExit);
-            thread.Start();
+            PageExit();
             base.OnDisappearing();
         }
 
