@@ -34,7 +34,7 @@ namespace SmartDeviceCommunicator.Runner
 
             OnBegin(new ExecuteEventArgs(commands, null, _progress));
 
-            return Task.Factory.StartNew(() =>
+            var task = Task.Factory.StartNew(() =>
             {
                 foreach (var command in commands)
                 {
@@ -56,11 +56,15 @@ namespace SmartDeviceCommunicator.Runner
                     _progress++;
                 }
 
-                // If the single runner throws, the task faults before this line and End is not
-                // raised.
+                // If the single runner throws, the task faults before this line; that case and a
+                // token cancelled before the task starts raise End from the continuation below.
                 OnEnd(new ExecuteEventArgs(commands, null, _progress));
 
             }, cancellationToken);
+
+            task.ContinueWith(t => OnEnd(new ExecuteEventArgs(commands, null, _progress)),
+                CancellationToken.None, TaskContinuationOptions.NotOnRanToCompletion, TaskScheduler.Default);
+            return task;
         }
 
         public event EventHandler<ExecuteEventArgs> Begin;
