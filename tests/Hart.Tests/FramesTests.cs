@@ -1,3 +1,4 @@
+using System.Linq;
 using Hart.Frames;
 using Xunit;
 
@@ -26,6 +27,10 @@ namespace Hart.Tests
             Assert.Equal(2, parsed.Preambles);
             Assert.Equal(0x123456u, new LongAddress(parsed.Address).DeviceId);
             Assert.Equal(new byte[] { 0, 0x40 }, parsed.ResponseStatus);
+
+            // Line noise before the preambles is not counted as preambles.
+            Assert.True(HartFrame.TryParse(new byte[] { 0x00 }.Concat(reply.Buffer).ToArray(), out parsed));
+            Assert.Equal(2, parsed.Preambles);
         }
 
         [Fact]

@@ -119,6 +119,9 @@ namespace Hart.Tests
             model.Address = "1";
             model.NumberOfPreambles = "25";
             Assert.False(model.IsValid());
+            model.NumberOfPreambles = "5";
+            model.FinalAssemblyNumber = "16777216";
+            Assert.False(model.IsValid());
         }
 
         [Fact]
@@ -154,6 +157,16 @@ namespace Hart.Tests
             read.ReadCommandsDone();
             Assert.Equal(UnitCodes.bar.GetDescription(), Field<Label>(read, "_urvUnit").Text);
             Assert.Equal("1.000", Field<Entry>(read, "_upperRangeValueEntry").Text);
+
+            // The minimum span is a difference, so Fahrenheit gives 1.8 times the Celsius span.
+            var temperature = new VariablesPage(_modem, Scan(3), null, null, null);
+            Run(temperature.GetReadCommands());
+            temperature.ReadCommandsDone();
+            var span = Field<Label>(temperature, "_minimumSpanValue");
+            var celsiusSpan = float.Parse(span.Text, CultureInfo.InvariantCulture);
+            units = Field<Picker>(temperature, "_unitsPicker");
+            units.SelectedIndex = units.Items.IndexOf(UnitCodes.Fahrenheit.GetDescription());
+            Assert.Equal(celsiusSpan * 1.8f, float.Parse(span.Text, CultureInfo.InvariantCulture), 2);
         }
 
         [Fact]

@@ -145,6 +145,8 @@ namespace Hart.Tests
             Assert.True(done.WaitOne(5000));
             var total = history.TotalWorkTime;
             Assert.True(history.PV_HistWorkTime > 0);
+            // Both histograms count the same hours of work.
+            Assert.InRange(history.PV_HistWorkTime, total - 1, total + 1);
 
             Assert.True(apis.PvHistogramDataClear());
             done.Reset();

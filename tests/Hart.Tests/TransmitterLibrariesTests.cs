@@ -32,6 +32,8 @@ namespace Hart.Tests
             Assert.Equal(string.Empty, Run(modem, new Command241(device)).LongTag.Trim('\0', ' '));
             Run(modem, new Command240(device, "PUMP STATION 4"));
             Assert.Equal("PUMP STATION 4", Run(modem, new Command241(device)).LongTag.Trim('\0', ' '));
+            Run(modem, new Command240(device, "STACJA ŁÓDŹ"));
+            Assert.Equal("STACJA ŁÓDŹ", Run(modem, new Command241(device)).LongTag.Trim('\0', ' '));
         }
 
         [Fact]
