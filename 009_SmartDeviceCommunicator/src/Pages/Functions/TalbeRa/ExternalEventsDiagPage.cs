@@ -54,8 +54,7 @@ namespace SmartDeviceCommunicator.Pages.Functions.TalbeRa
                     _statusController.FunctionBusy = true;
                     new Java.Lang.Thread(() =>
                     {
-                        //The flag is set and the text appears in the status bar
-                        _statusController.FunctionBusy = true;
+                        //The text appears in the status bar
                         _statusController.SetText(AppResources.EventHistoryClear);
                         _statusController.StepTo(0);
 
@@ -109,9 +108,6 @@ namespace SmartDeviceCommunicator.Pages.Functions.TalbeRa
         /// </summary>
         private void UpdateThreadRun()
         {
-            //The flag is set 
-            _statusController.FunctionBusy = true;
-
             _statusController.SetText(AppResources.DataRead);
             _statusController.StepTo(0);
 
