@@ -645,30 +645,30 @@ namespace ChartV01Namespace
 			bool longPress = TimeCounter > 20;
 			Post(() =>
 			{
-			if (longPress)
-			{
-				if (ZoomEnabled && FingerDown && !Zoom.ZoomEdit && !Zoom.ZoomBusy)
+				if (longPress)
 				{
-					Zoom.ZoomEdit = true;
-					Zoom.Rectangle.Left = DownX;
-					Zoom.Rectangle.Top = DownY;
-					Zoom.ZoomLimit(new Rect(XmariginLeft, YmariginHi, XmariginLeft + ChartWidth, YmariginHi + ChartHeight));
-					// The rectangle starts 1 dip wide and high so it has a valid shape until the
-					// two-finger move sets real corners.
+					if (ZoomEnabled && FingerDown && !Zoom.ZoomEdit && !Zoom.ZoomBusy)
+					{
+						Zoom.ZoomEdit = true;
+						Zoom.Rectangle.Left = DownX;
+						Zoom.Rectangle.Top = DownY;
+						Zoom.ZoomLimit(new Rect(XmariginLeft, YmariginHi, XmariginLeft + ChartWidth, YmariginHi + ChartHeight));
+						// The rectangle starts 1 dip wide and high so it has a valid shape until the
+						// two-finger move sets real corners.
+						Zoom.Rectangle.Right = Zoom.Rectangle.Left + 1;
+						Zoom.Rectangle.Bottom = Zoom.Rectangle.Top + 1;
+					}
+				}
+				else
+				{
+					Zoom.Rectangle.Left = 0;
+					Zoom.Rectangle.Top = 0;
 					Zoom.Rectangle.Right = Zoom.Rectangle.Left + 1;
 					Zoom.Rectangle.Bottom = Zoom.Rectangle.Top + 1;
+					ZoomReset();
+					// PostInvalidate queues a redraw of the chart.
+					PostInvalidate();
 				}
-			}
-			else
-			{
-				Zoom.Rectangle.Left = 0;
-				Zoom.Rectangle.Top = 0;
-				Zoom.Rectangle.Right = Zoom.Rectangle.Left + 1;
-				Zoom.Rectangle.Bottom = Zoom.Rectangle.Top + 1;
-				ZoomReset();
-				// PostInvalidate queues a redraw of the chart.
-				PostInvalidate();
-			}
 			});
 		}
 
