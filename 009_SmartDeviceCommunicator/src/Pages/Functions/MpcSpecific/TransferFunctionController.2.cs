@@ -84,7 +84,8 @@ namespace SmartDeviceCommunicator.Pages.Functions.MpcSpecific
 
         public ICommand[] GetWriteCommands(IModem modem, Hart.Universal.Device device)
         {
-            // SelectedIndex is -1 until something is selected, and indexing Items with it throws.
+            // SelectedIndex is -1 until something is selected; IsValid keeps the write from being
+            // built then.
             // The picker text is parsed back to the enum through its description, so the item
             // strings must match GetDescription exactly.
             var characteristicCode =

@@ -377,8 +377,7 @@ namespace SmartDeviceCommunicator.Pages.Functions.Variables
 
         public override IEnumerable<ICommand> GetWriteCommands()
         {
-            // Requires a selected unit; SelectedIndex of -1 would throw here. The entries must
-            // parse as well, which IsValid checks through its validators.
+            // Requires a selected unit and entries that parse, which IsValid checks first.
             var unit = _unitsPicker.Items[_unitsPicker.SelectedIndex].Parse<UnitCodes>();
             var upperRangeValue = float.Parse(_upperRangeValueEntry.Text.ToInvariant(), CultureInfo.InvariantCulture);
             var lowerRangeValue = float.Parse(_lowerRangeValueEntry.Text.ToInvariant(), CultureInfo.InvariantCulture);
