@@ -164,7 +164,7 @@ namespace SmartDeviceCommunicator.Pages.Functions.TalbeRa
             {
                 set
                 {
-                    Label1.Text = (string)value;
+                    Label1.Text = value;
                 }
             }
 
@@ -172,7 +172,7 @@ namespace SmartDeviceCommunicator.Pages.Functions.TalbeRa
             {
                 set
                 {
-                    Label2.Text = (string)value;
+                    Label2.Text = value;
                 }
             }
 
@@ -188,7 +188,7 @@ namespace SmartDeviceCommunicator.Pages.Functions.TalbeRa
             {
                 set
                 {
-                    Label4.Text = (string)value;
+                    Label4.Text = value;
                 }
             }
 
@@ -196,7 +196,7 @@ namespace SmartDeviceCommunicator.Pages.Functions.TalbeRa
             {
                 set
                 {
-                    Label5.Text = (string)value;
+                    Label5.Text = value;
                 }
             }
 

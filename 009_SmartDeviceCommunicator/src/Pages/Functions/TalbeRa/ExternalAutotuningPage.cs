@@ -152,7 +152,7 @@ namespace SmartDeviceCommunicator.Pages.Functions.TalbeRa
                         }
                         // X value in seconds is the record index times the sampling time in ms,
                         // divided by 1000. For example, index 20 at 50 ms gives 1 s.
-                        cas = (float)i * (float)DRSamplingTime / 1000;
+                        cas = i * (float)DRSamplingTime / 1000;
                         _autotuningController.DataReadChartSeriesDataX(cas, i);
                         _autotuningController.DataPvChartSeriesDataY(device.DataRecord[i].PV, i);
                         _autotuningController.DataSpChartSeriesDataY(device.DataRecord[i].SP, i);

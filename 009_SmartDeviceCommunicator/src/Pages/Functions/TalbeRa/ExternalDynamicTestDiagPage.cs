@@ -282,7 +282,7 @@ namespace SmartDeviceCommunicator.Pages.Functions.TalbeRa {
                 _dynamicTestController.DiagnosticTestChartXDataMax = t1;
                 // Aims for about 16 grid lines. 40 / 16 = 2.5 rounds up to 3, so lines appear
                 // every 3 and labels every 6.
-                float xScaleVal = (int)Math.Ceiling(((float)(_dynamicTest.PointsNo * (float)_dynamicTest.TimeInterval / (float)16)));
+                float xScaleVal = (int)Math.Ceiling(((float)(_dynamicTest.PointsNo * _dynamicTest.TimeInterval / 16)));
                 _dynamicTestController.DiagnosticTestChartXScaleLinesInterval = xScaleVal;
                 _dynamicTestController.DiagnosticTestChartXScaleLabelInterval = xScaleVal *2;
                 _dynamicTestController.DynamicTestChartLength = (_dynamicTest.DynamicTestData.Count);
@@ -302,7 +302,7 @@ namespace SmartDeviceCommunicator.Pages.Functions.TalbeRa {
                     _dynamicTestController.DynamicTestPPSeriesDataY(_dynamicTest.DynamicTestData[i].PP, i);
                 };
                 _dynamicTestController.DynamicTestSeriesVisibleStart=0;
-				_dynamicTestController.DynamicTestSeriesVisibleLength = (int)_dynamicTest.DynamicTestData.Count;
+				_dynamicTestController.DynamicTestSeriesVisibleLength = _dynamicTest.DynamicTestData.Count;
             }
 
             _dynamicTestController.ResultsUpdate(_dynamicTest);

@@ -51,15 +51,15 @@ namespace SmartDeviceCommunicator.Pages.Functions.TalbeRa
         public bool IsValid()
         {
             if (_Kp.Behaviors.OfType<IValidatorBehavior>().All(
-            b => ((IValidatorBehavior)b).IsValid))
+            b => b.IsValid))
                 if (_Ti.Behaviors.OfType<IValidatorBehavior>().All(
-                b => ((IValidatorBehavior)b).IsValid))
+                b => b.IsValid))
                     if (_Td.Behaviors.OfType<IValidatorBehavior>().All(
-                    b => ((IValidatorBehavior)b).IsValid))
+                    b => b.IsValid))
                         if (_Tf.Behaviors.OfType<IValidatorBehavior>().All(
-                        b => ((IValidatorBehavior)b).IsValid))
+                        b => b.IsValid))
                             return _Kd.Behaviors.OfType<IValidatorBehavior>().All(
-                            b => ((IValidatorBehavior)b).IsValid);
+                            b => b.IsValid);
             return false;
         }
 

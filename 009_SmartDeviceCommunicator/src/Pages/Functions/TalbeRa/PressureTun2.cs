@@ -231,7 +231,7 @@ namespace SmartDeviceCommunicator.Pages.Functions.TalbeRa
 
             // Slower charge speeds give longer steps. Example: ChargeSpeed 20 gives 1600 + 1000 =
             // 2600 ms. A ChargeSpeed of 0 makes the float division infinite before the int cast.
-            StepTime = 1600 + (int)((float)20000 / ChargeSpeed);
+            StepTime = 1600 + (int)(20000 / ChargeSpeed);
 
 
             // Spaces 16 samples across one step, with a floor of 10.

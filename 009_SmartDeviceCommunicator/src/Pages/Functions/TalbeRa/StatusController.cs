@@ -48,14 +48,14 @@ namespace SmartDeviceCommunicator.Pages.Functions.TalbeRa
         /// </summary>
         public void StepTo(int value)
         {
-            Xamarin.Forms.Device.BeginInvokeOnMainThread(() => _progressBar.Progress = ((double)value - ProgressMin) / (ProgressMax - ProgressMin));
+            Xamarin.Forms.Device.BeginInvokeOnMainThread(() => _progressBar.Progress = (value - ProgressMin) / (ProgressMax - ProgressMin));
         }
 
         public void Increment(int value)
         {
             // Adds a step scaled to the range. Posted increments are applied in order, but they
             // race with StepTo and Begin.
-            Xamarin.Forms.Device.BeginInvokeOnMainThread(() => _progressBar.Progress += ((double)value) / (ProgressMax - ProgressMin));
+            Xamarin.Forms.Device.BeginInvokeOnMainThread(() => _progressBar.Progress += value / (ProgressMax - ProgressMin));
         }
 
         public void Begin()

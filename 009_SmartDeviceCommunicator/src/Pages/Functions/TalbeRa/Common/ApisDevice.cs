@@ -415,7 +415,7 @@ namespace SmartDeviceCommunicator.Pages.Functions.TalbeRa.Common
 		/// </summary>
 		public bool SetFixedPosition(Single position)
 		{
-			ApisCommand79 Command79 = new ApisCommand79(_device, (byte)1, (byte)1, (byte)57, position, (byte)192);
+			ApisCommand79 Command79 = new ApisCommand79(_device, 1, 1, 57, position, 192);
 
 			Hart.Universal.CommandTransactions.HartLongCommandTransaction cmd = new Hart.Universal.CommandTransactions.HartLongCommandTransaction(_modem, Command79, AppSettings.PrimaryMaster);
 
@@ -432,7 +432,7 @@ namespace SmartDeviceCommunicator.Pages.Functions.TalbeRa.Common
 		/// </summary>
 		public bool AnalogDriving()
 		{
-			ApisCommand79 Command79 = new ApisCommand79(_device, (byte)1, (byte)0, (byte)57, 0, (byte)192);
+			ApisCommand79 Command79 = new ApisCommand79(_device, 1, 0, 57, 0, 192);
 
 			Hart.Universal.CommandTransactions.HartLongCommandTransaction cmd = new Hart.Universal.CommandTransactions.HartLongCommandTransaction(_modem, Command79, AppSettings.PrimaryMaster);
 
@@ -1135,7 +1135,7 @@ namespace SmartDeviceCommunicator.Pages.Functions.TalbeRa.Common
 			if (Command205.EventData.Length == 16)
 			{
 				for (int i = 0; i < 16; i++)
-					this.EventHistory[i] = this.GetApisEventFromByte((byte)Command205.EventData[i]);
+					this.EventHistory[i] = this.GetApisEventFromByte(Command205.EventData[i]);
 
 				return CommunicationStatus;
 			}
