@@ -855,15 +855,15 @@ namespace HistChartV01Control
 
                 int lx0 = 0;
                 int ly0 = 0;
-                int lx1 = (int)3;
-                int ly1 = (int)3;
+                int lx1 = 3;
+                int ly1 = 3;
 
                 // The background box keeps a 3 dip padding around the text. Its edges mirror the
                 // alignment chosen above.
                 if (PointCursor.LabelFontPaint.TextAlign == Paint.Align.Left)
                 {
                     lx0 = x - 3;
-                    ly0 = label1y - (int)L1h - 3;
+                    ly0 = label1y - L1h - 3;
                     lx1 = x + Lw + 3;
                     ly1 = label2y + 3;
 
@@ -871,7 +871,7 @@ namespace HistChartV01Control
                 else
                 {
                     lx0 = x - Lw-3;
-                    ly0 = label1y - (int)L1h - 3;
+                    ly0 = label1y - L1h - 3;
                     lx1 = x+3;
                     ly1 =label2y + 3;
 

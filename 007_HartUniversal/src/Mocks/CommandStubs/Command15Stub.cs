@@ -24,7 +24,7 @@ namespace Hart.Universal.Mocks.CommandStubs
             SetFloatValue(_device.LowerRangeValue, data, 7);
             SetFloatValue(_device.Damping, data, 11);
             data[15] = (byte)_device.WriteProtecCode;
-            data[16] = (byte)_device.PrivateLabelDistributorCode;
+            data[16] = _device.PrivateLabelDistributorCode;
             return data;
         }
     }
