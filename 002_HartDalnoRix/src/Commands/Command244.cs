@@ -57,20 +57,17 @@ namespace Hart.DalnoRix.Commands
 			return data;
 		}
 
+		/// <summary>
+		/// Trailing characters are dropped until the UTF-8 name fits the field; the rest is padded
+		/// with spaces, as Command240 does with the long tag.
+		/// </summary>
 		static void SetUnitName(string name, byte[] data, int length)
 		{
 			var enc = new UTF8Encoding();
-			int chars = 0, bytes = 0;
-			while (chars < name.Length)
-			{
-				int step = char.IsSurrogatePair(name, chars) ? 2 : 1;
-				int n = enc.GetByteCount(name.Substring(chars, step));
-				if (bytes + n > length)
-					break;
-				bytes += n;
-				chars += step;
-			}
-			enc.GetBytes(name, 0, chars, data, 0);
+			name = name.Substring(0, length);
+			while (enc.GetByteCount(name) > length)
+				name = name.Substring(0, name.Length - 1);
+			int bytes = enc.GetBytes(name, 0, name.Length, data, 0);
 			for (int i = bytes; i < length; i++)
 				data[i] = (byte)' ';
 		}

@@ -39,9 +39,7 @@ namespace Hart.Universal.Commands
             var encoding = new UTF8Encoding();
             // The tag is cut to 32 bytes here, at a character boundary.
             // Shorter tags are padded with zeros.
-            int charsUsed, bytesUsed;
-            bool completed;
-            encoding.GetEncoder().Convert(RequestedLongTag.ToCharArray(), 0, RequestedLongTag.Length, result, 0, DataSize, true, out charsUsed, out bytesUsed, out completed);
+            encoding.GetEncoder().Convert(RequestedLongTag.ToCharArray(), 0, RequestedLongTag.Length, result, 0, DataSize, true, out _, out _, out _);
 
             return result;
         }
