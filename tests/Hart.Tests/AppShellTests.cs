@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Collections.Specialized;
 using System.Linq;
 using System.Text.RegularExpressions;
 using System.Threading.Tasks;
@@ -10,6 +12,7 @@ using Hart.Universal.Commands;
 using Hart.Universal.CommandTransactions;
 using SmartDeviceCommunicator;
 using SmartDeviceCommunicator.Modules;
+using SmartDeviceCommunicator.Domain;
 using SmartDeviceCommunicator.Pages.BtmConfig;
 using SmartDeviceCommunicator.Pages.CommandsRunning;
 using SmartDeviceCommunicator.Runner;
@@ -75,6 +78,14 @@ namespace Hart.Tests
             var shown = screen.Render();
             Assert.Contains("[ Demo mode ]", shown);
             Assert.DoesNotContain("(working...)", shown);
+
+            // A second discovery empties the list on the UI thread, where the found modems are added.
+            var modems = Field<ObservableCollection<GenericBtDevice>>(UiThread.Current.Invoke(() => ((NavigationPage)Application.Current.MainPage).CurrentPage), "_discoveredBtDevices");
+            bool? clearedOnUiThread = null;
+            modems.CollectionChanged += (sender, args) => { if (args.Action == NotifyCollectionChangedAction.Reset) clearedOnUiThread = UiThread.Current.IsCurrent; };
+            Tap(screen, AppResources.DiscoverModem);
+            Assert.True(WaitFor(() => clearedOnUiThread.HasValue));
+            Assert.True(clearedOnUiThread);
         }
 
         [Fact]

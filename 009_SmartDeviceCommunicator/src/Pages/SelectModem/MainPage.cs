@@ -336,7 +336,8 @@ namespace SmartDeviceCommunicator.Pages.SelectModem
 
             return Task.Factory.StartNew(() =>
             {
-                _discoveredBtDevices.Clear();
+                // The list is emptied on the UI thread, where the found modems are added.
+                Device.BeginInvokeOnMainThread(_discoveredBtDevices.Clear);
 
                 _bluetoothAdapter.GrantPermissions();
 
